@@ -28,6 +28,7 @@ public class instalujDane : MonoBehaviour
     public Transform tabelaItemow2;
     public Transform tabelaItemow3;
     public Transform tabelaItemowDolna;
+    public GameObject obrotItemu;
     public static instalujDane getInstance;
     GameObject[] zaladowaneItemy;
 
@@ -64,6 +65,7 @@ public class instalujDane : MonoBehaviour
         globalData.dane.tabelaItemow = tabelaItemow1;
         globalData.dane.tabelaItemow2 = tabelaItemow2;
         globalData.dane.tabelaItemowDolna = tabelaItemowDolna;
+        globalData.dane.obrotItemu = obrotItemu;
         // The MC skins inspector value feeds the zombie limit.
         globalData.dane.maxIloscZombie = maxIloscMCSkins;
         globalData.dane.maxIloscCzolgow = maxIloscCzolgow;

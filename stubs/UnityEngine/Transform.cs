@@ -25,7 +25,7 @@ namespace UnityEngine
             foreach (Transform c in childList) c.parentInternal = this;
             o.childList.Clear();
         }
-        internal void CopyLocal(Transform o) { localPos = o.localPos; localRot = o.localRot; localScl = o.localScl; }
+        internal virtual void CopyLocal(Transform o) { localPos = o.localPos; localRot = o.localRot; localScl = o.localScl; }
 
         // ---- hierarchy ----
         public Transform parent { get { return parentInternal; } set { SetParent(value, true); } }

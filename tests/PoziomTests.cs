@@ -62,6 +62,7 @@ public class PoziomTests
         Assert.Equal(1001, PlayerPrefs.GetInt("monety"));
         Assert.Equal(1, PlayerPrefs.GetInt("coinsEarned"));
         Assert.Equal("x1001", d.monety.text);
+        Assert.Empty(Host.Errors);
         Assert.True(dalsza);
         Host.RunFor(14f, 0.1f);
         Assert.False(dalsza);

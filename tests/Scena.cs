@@ -68,7 +68,7 @@ public static class Scena
         mcc.bronie = Obiekt("bronie", g.transform).transform;
         for (int i = 0; i < mcc.pokemons.Length; i++)
         {
-            GameObject p = Obiekt("pokemon" + i, g.transform);
+            GameObject p = mcc.pokemons[i] = Obiekt("pokemon" + i, g.transform);
             p.AddComponent<Animator>();
             p.AddComponent<weaponsPokemon>().w = Obiekt("w", p.transform).transform;
             p.SetActive(false);

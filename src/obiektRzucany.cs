@@ -13,8 +13,9 @@ public class obiektRzucany : MonoBehaviour {
 	public bool multi;
 
 	void OnTriggerEnter(Collider coll){
-		// The thrower's own collider is passed through.
-		if (coll == collPrzeciwnika) {
+		// The thrower's own collider and trigger volumes (an enemy's engagement sphere, pickups) are
+		// passed through.
+		if (coll == collPrzeciwnika || coll.isTrigger) {
 			return;
 		}
 		if (rzucanyPrzezWroga) {

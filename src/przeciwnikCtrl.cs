@@ -715,6 +715,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 						}
 					} else {
 						InvokeRepeating ("strzelajWGracza", 0.967f, 0.967f);
+						return;
 					}
 					InvokeRepeating ("strzelajWGracza", 0.07f, szybkoscStrzelania);
 				} else {

@@ -339,6 +339,7 @@ public class strzelajZbroni : MonoBehaviour {
             {
                 mainCharacterCtrl.getInstance.info.text = "你需要更多的石头来投掷";
                 Invoke("clearInfo", 2.0f);
+                return;
             }
 		} 
 		else if(globalData.dane.nazwaAktualnejBroni == "granat") {
@@ -369,6 +370,7 @@ public class strzelajZbroni : MonoBehaviour {
             {
                 mainCharacterCtrl.getInstance.info.text = "你需要更多的箭来射击";
                 Invoke("clearInfo", 2.0f);
+                return;
             }
         }
 		else if(globalData.dane.nazwaAktualnejBroni == "c4") {

@@ -17,9 +17,8 @@ public class airplaneCtrl : MonoBehaviour {
 	float szybkoscObrotu = 45f;
 
 	void Update () {
-		// Always flies forward; with the throttle it goes twice as fast and climbs.
+		// Always flies forward; with the throttle it goes twice as fast.
 		transform.Translate (Vector3.forward * predkosc * (1 + gaz) * Time.deltaTime);
-		transform.Translate (Vector3.up * 5f * gaz * Time.deltaTime, Space.World);
 		transform.RotateAround (transform.position, Vector3.up, skret * szybkoscObrotu * Time.deltaTime);
 	}
 

@@ -97,7 +97,7 @@ public class tworzenieSwiataMulti : Photon.MonoBehaviour, IPointerDownHandler, I
                                     if (proxy.tag.Contains("obrot"))
                                     {
                                         stworzonyItem = proxy;
-                                        globalData.dane.obrotItemu.SetActive(true);
+                                        obrotItemu.SetActive(true);
                                         globalData.dane.ldi = szescian.GetComponent<loadDataItemu>();
                                     }
                                     else
@@ -186,7 +186,7 @@ public class tworzenieSwiataMulti : Photon.MonoBehaviour, IPointerDownHandler, I
                         // be false here and then nothing is destroyed.
                         if (pv.isMine)
                         {
-                            PhotonNetwork.Destroy(hit.collider.transform.parent.gameObject);
+                            PhotonNetwork.Destroy(hit.transform.gameObject);
                         }
                     }
                 }

@@ -715,7 +715,6 @@ public class przeciwnikCtrl : MonoBehaviour {
 						}
 					} else {
 						InvokeRepeating ("strzelajWGracza", 0.967f, 0.967f);
-						return;
 					}
 					InvokeRepeating ("strzelajWGracza", 0.07f, szybkoscStrzelania);
 				} else {

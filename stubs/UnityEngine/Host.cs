@@ -344,8 +344,9 @@ namespace StandIn
                 {
                     if (!mb.invokes.Contains(e) || e.due > Time.time + 1e-5f || e.lastFrame == Time.frameCount) continue;
                     e.lastFrame = Time.frameCount;
-                    if (e.rate < 0f) mb.invokes.Remove(e);
-                    else e.due += Mathf.Max(e.rate, 0f);
+                    // A repeat rate of 0 (or Invoke's -1) calls the method once, as Unity does.
+                    if (e.rate <= 0f) mb.invokes.Remove(e);
+                    else e.due += e.rate;
                     Messages.Call(mb, e.method, null, true);
                 }
             }

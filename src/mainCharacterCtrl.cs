@@ -52,7 +52,7 @@ public class mainCharacterCtrl : MonoBehaviour {
 
         //Odpalam dopiero po załadowaniu postaci.
         yield return new WaitUntil(() => instalujDane.getInstance != null); 
-        instalujDane.getInstance.animatorGlownejPostaci = pokemons[PlayerPrefs.GetInt("pokemon",0)].GetComponent<Animator>();
+        globalData.dane.animatorGlownejPostaci = instalujDane.getInstance.animatorGlownejPostaci = pokemons[PlayerPrefs.GetInt("pokemon",0)].GetComponent<Animator>();
 		bronie.SetParent(pokemons[PlayerPrefs.GetInt("pokemon",0)].GetComponent<weaponsPokemon>().w);
         switch(PlayerPrefs.GetInt("pokemon", 0))
         {

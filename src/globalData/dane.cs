@@ -162,13 +162,14 @@ namespace globalData{
 		}
 
 		/// <summary>
-		/// Updates PlayerPrefs and the label but not monetyWartosc, so a later kolekcjaMonet works
-		/// from the in-memory value.
+		/// Updates PlayerPrefs, monetyWartosc and the label, so a later kolekcjaMonet counts from
+		/// the balance left.
 		/// </summary>
 		public static void odejmnijMonety()
 		{
 			int pobrane = PlayerPrefs.GetInt ("monety");
 			pobrane -= ilePotrzebujeMonetDoKupna;
+			monetyWartosc = pobrane;
 			PlayerPrefs.SetInt ("monety", pobrane);
 			monety.text = "x" + pobrane.ToString ();
 		}

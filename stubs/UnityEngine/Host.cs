@@ -36,9 +36,11 @@ namespace StandIn
         /// <summary>Called after a scene load cleared the objects: the host builds the new scene here.</summary>
         public static Action<int, string> SceneBuilder;
 
-        /// <summary>Clears the scene, time and every stand-in's state; objects built next load as a scene on the first frame.</summary>
+        /// <summary>Clears (destroys) the scene, time and every stand-in's state; objects built next load as a scene on the first frame.</summary>
         public static void Reset()
         {
+            // The old scene's objects are gone, as after a scene load: statics that still point at them compare equal to null.
+            foreach (GameObject r in roots) MarkDestroyed(r.transform);
             roots.Clear(); behaviours.Clear(); running.Clear(); pendingDestroys.Clear(); Errors.Clear();
             Time.time = 0f; Time.deltaTime = 0f; Time.frameCount = 0; Time.timeScale = 1f; Time.levelLoadTime = 0f;
             fixedAccumulator = 0f;

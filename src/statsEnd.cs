@@ -21,7 +21,7 @@ public class statsEnd : MonoBehaviour {
 		txt [2].text = "经验获取：" + PlayerPrefs.GetInt ("expGained").ToString ();
 		txt [3].text = "金币获取：" + PlayerPrefs.GetInt ("coinsEarned").ToString ();
 		// With 4 kills and kwota 25, 100 coins are added to the saved balance.
-		PlayerPrefs.SetInt ("coins", PlayerPrefs.GetInt ("coins") + b*kwota);
+		PlayerPrefs.SetInt ("monety", PlayerPrefs.GetInt ("monety") + b*kwota);
 		
 	}
 	

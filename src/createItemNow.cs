@@ -49,10 +49,10 @@ public class createItemNow : MonoBehaviour {
 			                   PlayerPrefs.GetInt("item_deska_klocek_count") - numerDeski);
 			if ( PlayerPrefs.GetInt("item_deska_klocek_count") <= 0 )
 				PlayerPrefs.DeleteKey("item_deska_klocek_count");
-			PlayerPrefs.SetInt("c_kamien_klocek", 
-			                   PlayerPrefs.GetInt("c_kamien_klocek") - numerKamienia);
-			if ( PlayerPrefs.GetInt("c_kamien_klocek") <= 0 )
-				PlayerPrefs.DeleteKey("c_kamien_klocek");
+			PlayerPrefs.SetInt("item_kamien_klocek_count", 
+			                   PlayerPrefs.GetInt("item_kamien_klocek_count") - numerKamienia);
+			if ( PlayerPrefs.GetInt("item_kamien_klocek_count") <= 0 )
+				PlayerPrefs.DeleteKey("item_kamien_klocek_count");
 			PlayerPrefs.SetInt("0,0,0,0_count", 
 			                   PlayerPrefs.GetInt("0,0,0,0_count") - numerItemu);
 			if ( PlayerPrefs.GetInt("0,0,0,0_count") <= 0 )

@@ -174,6 +174,7 @@ public class systemDrop : MonoBehaviour, IDropHandler
                                     craftingSystem.getInstance.clearAllSlots();
                                 }
                                 Destroy(globalData.dane.przeciaganyObiekt);
+                                break;
                             }
                         }
                     }

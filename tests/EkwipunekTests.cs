@@ -1,0 +1,197 @@
+// J27-J32: pickup into the inventory, drag and drop, crafting, building, saving the world and the panels.
+using System.Collections.Generic;
+using StandIn;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class EkwipunekTests
+{
+    [Fact]
+    public void J27_ZebranyItemTworzyIkoneAPotemZwiekszaStos()
+    {
+        Scena.Nowa();
+        Ekw.Ikona("szescianyDoTabeli", "item_deska_klocek", "item_deska_klocek");
+        GameObject znajdzka = Ekw.Znajdzka("item_deska_klocek");
+        GameObject gracz = Scena.Obiekt("Player", null, "Player");
+        gracz.AddComponent<CharacterController>();
+        instalujDane d = Scena.Poziom();
+        Host.Frames(3);
+
+        GameObject a = Object.Instantiate(znajdzka, gracz.transform.position, Quaternion.identity);
+        Host.RunFor(0.3f);
+        Transform ikona = d.tabelaItemow2.GetChild(0).GetChild(0).GetChild(0);
+        Assert.Equal("item_deska_klocek", ikona.name);
+        Assert.Equal(1, PlayerPrefs.GetInt("item_deska_klocek_count"));
+        Assert.Equal("1", ikona.GetChild(1).GetComponent<Text>().text);
+        Assert.False(a);
+
+        Object.Instantiate(znajdzka, gracz.transform.position, Quaternion.identity);
+        Host.RunFor(0.3f);
+        Assert.Equal(2, PlayerPrefs.GetInt("item_deska_klocek_count"));
+        Assert.Equal("2", ikona.GetChild(1).GetComponent<Text>().text);
+        Assert.Equal(0, d.tabelaItemow2.GetChild(1).GetChild(0).childCount);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J28_PrzeciaganieTylkoPrzyOtwartymEkwipunku()
+    {
+        Scena.Nowa();
+        Ekw.Ikona("szescianyDoTabeli", "c_kamien_klocek", "c_kamien_klocek");
+        instalujDane d = Scena.Poziom();
+        wlaczLubWylaczTabeleBroni p = Ekw.Panele(d);
+        Host.Frames(3);
+        Transform ikona = Ekw.Slot(d.tabelaItemow2, 0).GetChild(0);
+
+        p.wlaczLubWylaczInwnetarz();
+        Host.Frames(1);
+        Ekw.Przeciagnij(ikona, Ekw.Slot(d.tabelaItemow2, 2));
+        Assert.Same(Ekw.Slot(d.tabelaItemow2, 2), ikona.parent);
+        Assert.Equal(0, Ekw.Slot(d.tabelaItemow2, 0).childCount);
+        Ekw.Przeciagnij(ikona, Ekw.Slot(d.tabelaItemowDolna, 1));
+        Assert.Same(ikona, Ekw.Slot(d.tabelaItemowDolna, 1).GetChild(1));
+        Assert.True(ikona.GetComponent<CanvasGroup>().blocksRaycasts);
+
+        p.wlaczLubWylaczInwnetarz();
+        Host.Frames(1);
+        Ekw.Przeciagnij(ikona, Ekw.Slot(d.tabelaItemow2, 0));
+        Assert.Same(Ekw.Slot(d.tabelaItemowDolna, 1), ikona.parent);
+        Assert.Equal(5, PlayerPrefs.GetInt("c_kamien_klocek_count"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J29_SkladnikiWCraftinguDajaWynikKtoryTrafiaDoEkwipunku()
+    {
+        Scena.Nowa();
+        PlayerPrefs.SetInt("firstRun", 1);
+        PlayerPrefs.SetInt("item_deska_klocek_count", 1);
+        PlayerPrefs.SetInt("item_kamien_klocek_count", 3);
+        Ekw.Ikona("szescianyDoTabeli", "item_deska_klocek", "item_deska_klocek", "0");
+        Ekw.Ikona("szescianyDoTabeli", "item_kamien_klocek", "item_kamien_klocek", "1");
+        Ekw.Ikona("items", "0,1");
+        instalujDane d = Scena.Poziom();
+        wlaczLubWylaczTabeleBroni p = Ekw.Panele(d);
+        Host.Frames(3);
+        p.wlaczLubWylaczInwnetarz();
+        Host.Frames(1);
+        Transform deska = Ekw.Slot(d.tabelaItemow2, 0).GetChild(0), kamien = Ekw.Slot(d.tabelaItemow2, 1).GetChild(0);
+        craftingSystem cs = craftingSystem.getInstance;
+        Transform siatka = cs.transform.GetChild(0);
+
+        Ekw.Przeciagnij(deska, Ekw.Slot(siatka, 0));
+        Ekw.Przeciagnij(kamien, Ekw.Slot(siatka, 1));
+        Host.RunFor(0.2f);
+        Assert.False(deska);
+        Assert.False(PlayerPrefs.HasKey("item_deska_klocek_count"));
+        Assert.Equal("2", kamien.GetChild(1).GetComponent<Text>().text);
+        Assert.Same(Ekw.Slot(d.tabelaItemow2, 1), kamien.parent);
+        Transform wynik = cs.itemOutput.GetChild(0);
+        Assert.Equal("0,1", wynik.name);
+
+        Ekw.Przeciagnij(wynik, Ekw.Slot(d.tabelaItemow2, 4));
+        Host.Frames(1);
+        Assert.Equal(1, PlayerPrefs.GetInt("0,1_count"));
+        Assert.Equal("0,1", Ekw.Slot(d.tabelaItemow2, 0).GetChild(0).name);
+        Assert.Equal(0, Ekw.Slot(d.tabelaItemow2, 4).childCount + Ekw.Slot(d.tabelaItemow2, 5).childCount);
+        Assert.Equal(0, Ekw.Slot(siatka, 0).childCount + Ekw.Slot(siatka, 1).childCount + cs.itemOutput.childCount);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J29_PrzyciskStworzWydajeDeskiIKamienie()
+    {
+        Scena.Nowa();
+        PlayerPrefs.SetInt("firstRun", 1);
+        PlayerPrefs.SetInt("item_deska_klocek_count", 2);
+        PlayerPrefs.SetInt("item_kamien_klocek_count", 3);
+        Scena.Poziom();
+        GameObject okno = Scena.Obiekt("stworz");
+        Transform miejsca = Scena.Obiekt("miejsca", okno.transform).transform;
+        foreach (string n in new[] { "0", "1", "null" }) Scena.Obiekt(n, Scena.Obiekt("slot", miejsca).transform);
+        Button b = Scena.Dodaj<Button>("przycisk", okno.transform);
+        b.gameObject.AddComponent<createItemNow>();
+        Host.Frames(2);
+
+        for (int i = 0; i < 3; i++) { b.onClick.Invoke(); Host.Frames(1); }
+        Assert.False(PlayerPrefs.HasKey("item_deska_klocek_count"));
+        Assert.Equal(1, PlayerPrefs.GetInt("item_kamien_klocek_count"));
+        Assert.Equal(2, PlayerPrefs.GetInt("0,1_count"));
+        Assert.Empty(Host.Errors);
+    }
+}
+
+static class Ekw
+{
+    /// <summary>An inventory icon prefab at folder/name: child 0 its picture, 1 its count, 2 its crafting id; it drags and shows its count.</summary>
+    public static GameObject Ikona(string folder, string name, string tag = null, string id = "id")
+    {
+        GameObject p = Scena.Zasob(folder, name, tag);
+        Scena.Obiekt("obraz", p.transform);
+        Text licznik = Scena.Dodaj<Text>("licznik", p.transform);
+        Scena.Obiekt(id, p.transform);
+        p.AddComponent<CanvasGroup>();
+        p.AddComponent<systemDragAndDrop>();
+        p.AddComponent<loadDataItemu>().txt = licznik;
+        return p;
+    }
+
+    /// <summary>A floating pickup prefab at szescianyDoZebrania/tag.</summary>
+    public static GameObject Znajdzka(string tag)
+    {
+        GameObject p = Scena.Zasob("szescianyDoZebrania", tag, tag);
+        p.AddComponent<SphereCollider>().isTrigger = true;
+        p.AddComponent<AudioSource>();
+        p.AddComponent<zbierzItem>();
+        return p;
+    }
+
+    public static Transform Slot(Transform siatka, int i) { return siatka.GetChild(i).GetChild(0); }
+
+    /// <summary>The inventory as the level's scene holds it: pages strona_1 and strona_2 and crafting (its grid,
+    /// then output) in the inventory panel, the bottom bar "wszystkieItemy" of toggles; every slot takes drops.
+    /// Gives the panel buttons, every panel closed.</summary>
+    public static wlaczLubWylaczTabeleBroni Panele(instalujDane d)
+    {
+        GameObject ekw = Scena.Obiekt("tabelaInwentarza");
+        Strona(d.tabelaItemow1, "strona_1", ekw.transform);
+        Strona(d.tabelaItemow2, "strona_2", ekw.transform);
+        Strona(d.tabelaItemowDolna, "wszystkieItemy", Scena.Obiekt("dolnyPasek").transform);
+        foreach (Transform t in d.tabelaItemowDolna) t.gameObject.AddComponent<Toggle>();
+        GameObject crafting = Scena.Obiekt("crafting", ekw.transform);
+        Strona(Scena.Siatka("siatka", 3), "tabela_crafting", crafting.transform);
+        crafting.AddComponent<craftingSystem>().itemOutput = Scena.Obiekt("wynik", Scena.Obiekt("output", crafting.transform).transform).transform;
+        var p = Scena.Dodaj<wlaczLubWylaczTabeleBroni>("przyciski");
+        p.tabela = d.tabelaWyboruBroni;
+        p.tabelaSklepu = d.tabelaSklepu;
+        p.tabelaInwentarza = ekw;
+        p.touchPad = Scena.Obiekt("touchPad");
+        p.chat = Scena.Obiekt("chat");
+        p.chatCd = Scena.Obiekt("chatCd");
+        p.chatCd.transform.localPosition = new Vector3(-90f, 0, 0);
+        p.listaGraczy = Scena.Obiekt("listaGraczy");
+        p.lowerTable = d.tabelaItemowDolna;
+        foreach (GameObject g in new[] { p.tabela, p.tabelaSklepu, ekw }) g.SetActive(false);
+        return p;
+    }
+
+    static void Strona(Transform siatka, string nazwa, Transform rodzic)
+    {
+        siatka.name = nazwa;
+        siatka.SetParent(rodzic, false);
+        foreach (Transform slot in siatka) slot.GetChild(0).gameObject.AddComponent<systemDrop>();
+    }
+
+    /// <summary>What Unity's event system sends for a drag of the icon that ends over the slot.</summary>
+    public static void Przeciagnij(Transform ikona, Transform cel)
+    {
+        var e = new PointerEventData(EventSystem.current) { position = new Vector2(400f, 300f) };
+        var dd = ikona.GetComponent<systemDragAndDrop>();
+        dd.OnBeginDrag(e);
+        dd.OnDrag(e);
+        cel.GetComponent<systemDrop>().OnDrop(e);
+        dd.OnEndDrag(e);
+    }
+}

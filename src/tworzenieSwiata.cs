@@ -132,7 +132,7 @@ public class tworzenieSwiata : MonoBehaviour, IPointerDownHandler, IPointerUpHan
                                     // c_kamien_klocek block.
                                     if (nazwaSzescianu.Contains("kamien") && hit.collider.tag != "Grass" && hit.collider.tag != "c_kamien_klocek")
                                     {
-                                        return;
+                                        break;
                                     }
                                     string[] tags = { "c_kolor_zolty_klocek", "c_kolor_zielony_klocek", "c_kolor_niebieski_klocek", "c_kolor_fioletowy_klocek", "c_kolor_czerwony_klocek", "c_kolor_czarny_z_dodatkiem_klocek", "item_jajo_klocek", "fish_klocek" };
                                     // The first tag contained in the item name decides the food
@@ -232,7 +232,7 @@ public class tworzenieSwiata : MonoBehaviour, IPointerDownHandler, IPointerUpHan
                                     if ((nazwaSzescianu.Contains("kamien") && hit.normal == Vector3.up) || 
                                         (hit.collider.tag != "Grass" && hit.collider.tag != "c_kamien_klocek" && nazwaSzescianu.Contains("kamien")))
                                     {
-                                        return;
+                                        break;
                                     }
                                     // Offset from the hit block's centre along the face normal: a
                                     // hit on the +X face of a block at (0,0,0) gives (2.5,0,0).

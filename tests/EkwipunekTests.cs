@@ -101,6 +101,92 @@ public class EkwipunekTests
     }
 
     [Fact]
+    public void J30_StuknieciePostawiaKlocekNaZiemiINaKlockuAPrzytrzymanieGoRozbija()
+    {
+        tworzenieSwiata ts = Ekw.Budowa("c_drewno_klocek", 2, out instalujDane d);
+        Transform ikona = Ekw.Slot(d.tabelaItemowDolna, 0).GetChild(1);
+
+        Ekw.Stuknij(ts, 0.1f);
+        Assert.True(new Vector3(0, 1.25f, 0) == ts.swiat.GetChild(0).position);
+        Assert.Equal(1, PlayerPrefs.GetInt("c_drewno_klocek_count"));
+        Assert.Equal("1", ikona.GetChild(1).GetComponent<Text>().text);
+        Ekw.Stuknij(ts, 0.1f);
+        Assert.True(new Vector3(0, 3.75f, 0) == ts.swiat.GetChild(1).position);
+        Assert.False(PlayerPrefs.HasKey("c_drewno_klocek_count"));
+        Assert.False(ikona);
+
+        Ekw.Stuknij(ts, 0.6f);
+        Assert.Equal(1, ts.swiat.childCount);
+        zbierzItem z = Object.FindObjectOfType<zbierzItem>();
+        Assert.True(new Vector3(0, 3.75f, 0) == z.transform.position);
+        Assert.True(z.enabled);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J30_KamienNaGorzeDrewnianegoKlockaOdmowionyINicNieRozbija()
+    {
+        tworzenieSwiata ts = Ekw.Budowa("c_kamien_klocek", 5, out instalujDane d);
+        Ekw.Znajdzka("c_drewno_klocek");
+        GameObject drewno = Object.Instantiate(Ekw.Klocek("c_drewno_klocek"), new Vector3(0, 1.25f, 0), Quaternion.identity, ts.swiat);
+
+        Ekw.Stuknij(ts, 0.1f);
+        Host.RunFor(1f);
+        Assert.True(drewno);
+        Assert.Equal(1, ts.swiat.childCount);
+        Assert.Equal(5, PlayerPrefs.GetInt("c_kamien_klocek_count"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J30_ObrotowyItemCzekaNaPanelObrotu()
+    {
+        tworzenieSwiata ts = Ekw.Budowa("c_krzeslo_obrot", 2, out instalujDane d);
+        GameObject panel = d.obrotItemu;
+        var obrot = panel.AddComponent<obrotItemuCtrl>();
+        Button obroc = Scena.Dodaj<Button>("obroc", panel.transform), zatwierdz = Scena.Dodaj<Button>("ok", panel.transform);
+        obroc.onClick.AddListener(obrot.obroc);
+        zatwierdz.onClick.AddListener(obrot.zatwierdz);
+
+        Ekw.Stuknij(ts, 0.1f);
+        Transform krzeslo = ts.swiat.GetChild(0);
+        Assert.True(panel.activeSelf);
+        Assert.Equal(2, PlayerPrefs.GetInt("c_krzeslo_obrot_count"));
+        Ekw.Stuknij(ts, 0.1f);
+        Assert.Equal(1, ts.swiat.childCount);
+
+        obroc.onClick.Invoke();
+        zatwierdz.onClick.Invoke();
+        Assert.Equal(90f, krzeslo.eulerAngles.y, 3);
+        Assert.False(panel.activeSelf);
+        Assert.Equal(1, PlayerPrefs.GetInt("c_krzeslo_obrot_count"));
+        Ekw.Stuknij(ts, 0.1f);
+        Assert.Equal(2, ts.swiat.childCount);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J30_OwocCzekaNaPanelJedzenia()
+    {
+        tworzenieSwiata ts = Ekw.Budowa("c_kolor_zolty_klocek", 1, out instalujDane d);
+        Scena.Zasob("owoce", "6. sliwka_owoc");
+
+        Ekw.Stuknij(ts, 0.1f);
+        Assert.Equal("6. sliwka_owoc(Clone)", ts.swiat.GetChild(0).name);
+        Assert.False(PlayerPrefs.HasKey("c_kolor_zolty_klocek_count"));
+        Assert.True(ts.foodPanel.activeSelf);
+        Assert.False(ts.GetComponent<Image>().enabled);
+
+        ts.changeInt(1);
+        Host.Frames(1);
+        Assert.False(ts.foodPanel.activeSelf);
+        Assert.True(ts.GetComponent<Image>().enabled);
+        Assert.False(ts.toggles[0].isOn);
+        Assert.Equal(1, ts.swiat.childCount);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void J29_PrzyciskStworzWydajeDeskiIKamienie()
     {
         Scena.Nowa();
@@ -193,5 +279,67 @@ static class Ekw
         dd.OnDrag(e);
         cel.GetComponent<systemDrop>().OnDrop(e);
         dd.OnEndDrag(e);
+    }
+
+    /// <summary>A level where the player has put count items "tag" from the inventory into the first slot of
+    /// the bottom bar and switched it on, with the world tap area, the camera looking down on the ground,
+    /// the item's block prefab and its pickup.</summary>
+    public static tworzenieSwiata Budowa(string tag, int ile, out instalujDane d)
+    {
+        Scena.Nowa();
+        PlayerPrefs.SetInt("firstRun", 1);
+        PlayerPrefs.SetInt(tag + "_count", ile);
+        Ikona("szescianyDoTabeli", tag, tag);
+        Klocek(tag);
+        Znajdzka(tag);
+        Scena.Podloga();
+        GameObject kamera = Scena.Obiekt("kamera", null, "MainCamera");
+        kamera.AddComponent<Camera>();
+        kamera.transform.position = new Vector3(0, 20f, 0);
+        kamera.transform.rotation = Quaternion.Euler(90f, 0, 0);
+        Scena.Dodaj<EventSystem>("EventSystem");
+        d = Scena.Poziom();
+        wlaczLubWylaczTabeleBroni p = Panele(d);
+        GameObject obszar = Scena.Obiekt("tworzenieSzescianow");
+        obszar.AddComponent<Image>();
+        ((RectTransform)obszar.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+        obszar.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f);
+        var ts = obszar.AddComponent<tworzenieSwiata>();
+        ts.toggles = d.tabelaItemowDolna.GetComponentsInChildren<Toggle>();
+        ts.swiat = Scena.Obiekt("swiat").transform;
+        ts.aSource = obszar.AddComponent<AudioSource>();
+        ts.aClips = new[] { AudioClip.Create("postaw", 1, 1, 1, false), AudioClip.Create("rozbij", 1, 1, 1, false) };
+        ts.foodPanel = Scena.Obiekt("foodPanel");
+        Scena.Dodaj<Button>("jedz", ts.foodPanel.transform);
+        Scena.Dodaj<Button>("zostaw", ts.foodPanel.transform);
+        ts.foodPanel.SetActive(false);
+        Host.Frames(3);
+        p.wlaczLubWylaczInwnetarz();
+        Host.Frames(1);
+        Przeciagnij(Slot(d.tabelaItemow2, 0).GetChild(0), Slot(d.tabelaItemowDolna, 0));
+        p.wlaczLubWylaczInwnetarz();
+        ts.toggles[0].isOn = true;
+        Host.Frames(1);
+        return ts;
+    }
+
+    /// <summary>A block prefab at szesciany/tag.</summary>
+    public static GameObject Klocek(string tag)
+    {
+        GameObject p = Scena.Zasob("szesciany", tag, tag);
+        p.AddComponent<BoxCollider>().size = Vector3.one * 2.5f;
+        return p;
+    }
+
+    /// <summary>A press on the world at the screen's centre, held for the given seconds.</summary>
+    public static void Stuknij(tworzenieSwiata ts, float sekundy)
+    {
+        HostInput.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f);
+        HostInput.SetMouseButton(0, true);
+        ts.OnPointerDown(new PointerEventData(EventSystem.current) { position = HostInput.mousePosition });
+        Host.RunFor(sekundy);
+        HostInput.SetMouseButton(0, false);
+        ts.OnPointerUp(new PointerEventData(EventSystem.current) { position = HostInput.mousePosition });
+        Host.Frames(2);
     }
 }

@@ -235,6 +235,7 @@ public class systemDrop : MonoBehaviour, IDropHandler
                 //stwórz item na dole
                 PlayerPrefs.SetInt(globalData.dane.przeciaganyObiekt.tag + "_count", 1);
                 GameObject szescian = Instantiate(Resources.Load("szescianyDoTabeli/" + globalData.dane.przeciaganyObiekt.tag), Vector3.zero, Quaternion.identity) as GameObject;
+                szescian.name = szescian.name.Remove(szescian.name.Length - 7, 7);
 
                 if (globalData.dane.przeciaganyObiekt.tag.Contains("klocek"))
                 {

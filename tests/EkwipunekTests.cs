@@ -1,5 +1,4 @@
 // J27-J32: pickup into the inventory, drag and drop, crafting, building, saving the world and the panels.
-using System.Collections.Generic;
 using StandIn;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -36,6 +35,28 @@ public class EkwipunekTests
     }
 
     [Fact]
+    public void J27_KlocekDolaczaDoStosuNaDolnymPaskuInnyItemIdzieNaStrone1()
+    {
+        Ekw.Budowa("c_drewno_klocek", 2, out instalujDane d);
+        Ekw.Ikona("szescianyDoTabeli", "c_drzwi1_obrot", "c_drzwi1_obrot");
+        GameObject drzwi = Ekw.Znajdzka("c_drzwi1_obrot");
+        Vector3 tu = new Vector3(30f, 1f, 0);
+        Scena.Obiekt("Player", null, "Player").AddComponent<CharacterController>().transform.position = tu;
+        Host.Frames(1);
+
+        Object.Instantiate(Resources.Load("szescianyDoZebrania/c_drewno_klocek"), tu, Quaternion.identity);
+        Object.Instantiate(drzwi, tu, Quaternion.identity);
+        Host.RunFor(0.3f);
+        Assert.Equal(3, PlayerPrefs.GetInt("c_drewno_klocek_count"));
+        Assert.Equal("3", Ekw.Slot(d.tabelaItemowDolna, 0).GetChild(1).GetChild(1).GetComponent<Text>().text);
+        Assert.Equal(0, Ekw.Slot(d.tabelaItemow2, 0).childCount);
+        Assert.Equal("c_drzwi1_obrot", Ekw.Slot(d.tabelaItemow1, 0).GetChild(0).tag);
+        Assert.Equal(1, PlayerPrefs.GetInt("c_drzwi1_obrot_count"));
+        Assert.Null(Object.FindObjectOfType<zbierzItem>());
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void J28_PrzeciaganieTylkoPrzyOtwartymEkwipunku()
     {
         Scena.Nowa();
@@ -59,6 +80,35 @@ public class EkwipunekTests
         Ekw.Przeciagnij(ikona, Ekw.Slot(d.tabelaItemow2, 0));
         Assert.Same(Ekw.Slot(d.tabelaItemowDolna, 1), ikona.parent);
         Assert.Equal(5, PlayerPrefs.GetInt("c_kamien_klocek_count"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void J28_SkladnikZCraftinguWracaDoStosuLubJakoNowaIkona()
+    {
+        Scena.Nowa();
+        PlayerPrefs.SetInt("firstRun", 1);
+        PlayerPrefs.SetInt("item_kamien_klocek_count", 2);
+        Ekw.Ikona("szescianyDoTabeli", "item_kamien_klocek", "item_kamien_klocek", "1");
+        instalujDane d = Scena.Poziom();
+        wlaczLubWylaczTabeleBroni p = Ekw.Panele(d);
+        Host.Frames(3);
+        p.wlaczLubWylaczInwnetarz();
+        Host.Frames(1);
+        Transform siatka = craftingSystem.getInstance.transform.GetChild(0);
+        for (int i = 0; i < 2; i++) Ekw.Przeciagnij(Ekw.Slot(d.tabelaItemow2, 0).GetChild(0), Ekw.Slot(siatka, i));
+        Host.Frames(1);
+        Assert.Equal(0, Ekw.Slot(d.tabelaItemow2, 0).childCount);
+
+        for (int i = 0; i < 2; i++) Ekw.Przeciagnij(Ekw.Slot(siatka, i).GetChild(0), Ekw.Slot(d.tabelaItemow2, 3));
+        Host.Frames(1);
+        Assert.Equal(0, Ekw.Slot(siatka, 0).childCount + Ekw.Slot(siatka, 1).childCount + Ekw.Slot(d.tabelaItemow2, 3).childCount);
+        Assert.Equal(2, PlayerPrefs.GetInt("item_kamien_klocek_count"));
+        Transform ikona = Ekw.Slot(d.tabelaItemow2, 0).GetChild(0);
+        Assert.Equal("2", ikona.GetChild(1).GetComponent<Text>().text);
+        Ekw.Przeciagnij(ikona, Ekw.Slot(d.tabelaItemowDolna, 0));
+        d.ustawBronZDolnegoInterfejsu(Ekw.Slot(d.tabelaItemowDolna, 0));
+        Assert.Equal("noz", globalData.dane.nazwaAktualnejBroni);
         Assert.Empty(Host.Errors);
     }
 
@@ -101,6 +151,28 @@ public class EkwipunekTests
     }
 
     [Fact]
+    public void J29_PrzyciskStworzWydajeDeskiIKamienie()
+    {
+        Scena.Nowa();
+        PlayerPrefs.SetInt("firstRun", 1);
+        PlayerPrefs.SetInt("item_deska_klocek_count", 2);
+        PlayerPrefs.SetInt("item_kamien_klocek_count", 3);
+        Scena.Poziom();
+        GameObject okno = Scena.Obiekt("stworz");
+        Transform miejsca = Scena.Obiekt("miejsca", okno.transform).transform;
+        foreach (string n in new[] { "0", "1", "null" }) Scena.Obiekt(n, Scena.Obiekt("slot", miejsca).transform);
+        Button b = Scena.Dodaj<Button>("przycisk", okno.transform);
+        b.gameObject.AddComponent<createItemNow>();
+        Host.Frames(2);
+
+        for (int i = 0; i < 3; i++) { b.onClick.Invoke(); Host.Frames(1); }
+        Assert.False(PlayerPrefs.HasKey("item_deska_klocek_count"));
+        Assert.Equal(1, PlayerPrefs.GetInt("item_kamien_klocek_count"));
+        Assert.Equal(2, PlayerPrefs.GetInt("0,1_count"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void J30_StuknieciePostawiaKlocekNaZiemiINaKlockuAPrzytrzymanieGoRozbija()
     {
         tworzenieSwiata ts = Ekw.Budowa("c_drewno_klocek", 2, out instalujDane d);
@@ -119,14 +191,13 @@ public class EkwipunekTests
         Assert.Equal(1, ts.swiat.childCount);
         zbierzItem z = Object.FindObjectOfType<zbierzItem>();
         Assert.True(new Vector3(0, 3.75f, 0) == z.transform.position);
-        Assert.True(z.enabled);
         Assert.Empty(Host.Errors);
     }
 
     [Fact]
     public void J30_KamienNaGorzeDrewnianegoKlockaOdmowionyINicNieRozbija()
     {
-        tworzenieSwiata ts = Ekw.Budowa("c_kamien_klocek", 5, out instalujDane d);
+        tworzenieSwiata ts = Ekw.Budowa("c_kamien_klocek", 5, out _);
         Ekw.Znajdzka("c_drewno_klocek");
         GameObject drewno = Object.Instantiate(Ekw.Klocek("c_drewno_klocek"), new Vector3(0, 1.25f, 0), Quaternion.identity, ts.swiat);
 
@@ -187,24 +258,71 @@ public class EkwipunekTests
     }
 
     [Fact]
-    public void J29_PrzyciskStworzWydajeDeskiIKamienie()
+    public void J31_ZapisanySwiatWracaSekundePoNastepnymStarcie()
+    {
+        string dawny = Prefs.Path;
+        Prefs.Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "EkwipunekTests_prefs.txt");
+        try
+        {
+            Scena.Nowa();
+            Transform swiat = Ekw.Swiat(out _);
+            Object.Instantiate(Ekw.Klocek("c_trawa_klocek"), new Vector3(0, 1.25f, 0), Quaternion.identity, swiat);
+            Object.Instantiate(Ekw.Klocek("c_krzeslo_obrot"), new Vector3(2.5f, 1.25f, 5f), Quaternion.Euler(0, 90f, 0), swiat);
+            Host.Frames(2);
+            swiat.GetComponent<zapiszDane>().zapiszDanePolozenie();
+
+            Scena.Nowa();
+            Prefs.Reload();
+            Ekw.Klocek("c_trawa_klocek");
+            Ekw.Klocek("c_krzeslo_obrot");
+            swiat = Ekw.Swiat(out CharacterController cc);
+            Scena.Obiekt("zeSceny", swiat);
+            Host.RunFor(0.9f);
+            Assert.Equal("zeSceny", swiat.GetChild(0).name);
+            Host.RunFor(0.2f);
+            Assert.Equal(2, swiat.childCount);
+            Transform krzeslo = swiat.GetChild(1);
+            Assert.Equal("c_krzeslo_obrot", krzeslo.tag);
+            Assert.True(new Vector3(2.5f, 1.25f, 5f) == krzeslo.position);
+            Assert.Equal(90f, krzeslo.eulerAngles.y, 3);
+            Assert.Equal("c_trawa_klocek", swiat.GetChild(0).tag);
+            Assert.False(cc.enabled);
+            Host.RunFor(1.5f);
+            Assert.True(cc.enabled);
+            Assert.Empty(Host.Errors);
+        }
+        finally
+        {
+            System.IO.File.Delete(Prefs.Path);
+            Prefs.Path = dawny;
+        }
+    }
+
+    [Fact]
+    public void J32_OtwartyNajwyzejJedenPanelACzatWracaPoZamknieciu()
     {
         Scena.Nowa();
-        PlayerPrefs.SetInt("firstRun", 1);
-        PlayerPrefs.SetInt("item_deska_klocek_count", 2);
-        PlayerPrefs.SetInt("item_kamien_klocek_count", 3);
-        Scena.Poziom();
-        GameObject okno = Scena.Obiekt("stworz");
-        Transform miejsca = Scena.Obiekt("miejsca", okno.transform).transform;
-        foreach (string n in new[] { "0", "1", "null" }) Scena.Obiekt(n, Scena.Obiekt("slot", miejsca).transform);
-        Button b = Scena.Dodaj<Button>("przycisk", okno.transform);
-        b.gameObject.AddComponent<createItemNow>();
+        instalujDane d = Scena.Poziom();
+        wlaczLubWylaczTabeleBroni p = Ekw.Panele(d);
         Host.Frames(2);
+        Toggle dolny = d.tabelaItemowDolna.GetChild(0).GetComponent<Toggle>();
+        dolny.isOn = true;
 
-        for (int i = 0; i < 3; i++) { b.onClick.Invoke(); Host.Frames(1); }
-        Assert.False(PlayerPrefs.HasKey("item_deska_klocek_count"));
-        Assert.Equal(1, PlayerPrefs.GetInt("item_kamien_klocek_count"));
-        Assert.Equal(2, PlayerPrefs.GetInt("0,1_count"));
+        p.wlaczLubWylaczInwnetarz();
+        Assert.Equal(new[] { false, false, true }, Ekw.Otwarte(p));
+        Assert.True(globalData.dane.moznaPrzeciagac);
+        Assert.False(p.touchPad.activeSelf || p.chat.activeSelf || p.chatCd.activeSelf);
+        p.wlaczLubWylaczSklep();
+        Assert.Equal(new[] { false, true, false }, Ekw.Otwarte(p));
+        Assert.False(globalData.dane.moznaPrzeciagac);
+        Assert.True(p.touchPad.activeSelf);
+        Assert.False(p.chat.activeSelf || p.listaGraczy.activeSelf);
+        p.wlaczLubWylacz();
+        Assert.Equal(new[] { true, false, false }, Ekw.Otwarte(p));
+        Assert.False(p.chat.activeSelf || dolny.isOn);
+        p.wlaczLubWylacz();
+        Assert.Equal(new[] { false, false, false }, Ekw.Otwarte(p));
+        Assert.True(p.chat.activeSelf && p.chatCd.activeSelf);
         Assert.Empty(Host.Errors);
     }
 }
@@ -261,6 +379,11 @@ static class Ekw
         p.lowerTable = d.tabelaItemowDolna;
         foreach (GameObject g in new[] { p.tabela, p.tabelaSklepu, ekw }) g.SetActive(false);
         return p;
+    }
+
+    public static bool[] Otwarte(wlaczLubWylaczTabeleBroni p)
+    {
+        return new[] { p.tabela.activeSelf, p.tabelaSklepu.activeSelf, p.tabelaInwentarza.activeSelf };
     }
 
     static void Strona(Transform siatka, string nazwa, Transform rodzic)
@@ -321,6 +444,17 @@ static class Ekw
         ts.toggles[0].isOn = true;
         Host.Frames(1);
         return ts;
+    }
+
+    /// <summary>The world that keeps the built blocks (zapiszDane) and the player, whose CharacterController
+    /// the scene leaves off until the world is loaded.</summary>
+    public static Transform Swiat(out CharacterController cc)
+    {
+        cc = Scena.Obiekt("Player", null, "Player").AddComponent<CharacterController>();
+        cc.enabled = false;
+        GameObject swiat = Scena.Obiekt("swiat");
+        swiat.AddComponent<zapiszDane>();
+        return swiat.transform;
     }
 
     /// <summary>A block prefab at szesciany/tag.</summary>

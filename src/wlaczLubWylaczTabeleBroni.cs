@@ -39,8 +39,6 @@ public class wlaczLubWylaczTabeleBroni : Photon.PunBehaviour {
         if (tabelaInwentarza.activeInHierarchy) {
             
             tabelaInwentarza.SetActive(false);
-            globalData.dane.moznaPrzeciagac = false;
-            touchPad.SetActive(true);
             if (chat != null && chatCd.transform.localPosition.x == -90f)
             {
                 chat.SetActive(true);
@@ -104,8 +102,6 @@ public class wlaczLubWylaczTabeleBroni : Photon.PunBehaviour {
         {
 
             tabelaInwentarza.SetActive(false);
-            globalData.dane.moznaPrzeciagac = false;
-            touchPad.SetActive(true);
             if (chat != null && chatCd.transform.localPosition.x == -90f)
             {
                 chat.SetActive(true);

@@ -314,8 +314,6 @@ public class EkwipunekTests
         Assert.False(p.touchPad.activeSelf || p.chat.activeSelf || p.chatCd.activeSelf);
         p.wlaczLubWylaczSklep();
         Assert.Equal(new[] { false, true, false }, Ekw.Otwarte(p));
-        Assert.False(globalData.dane.moznaPrzeciagac);
-        Assert.True(p.touchPad.activeSelf);
         Assert.False(p.chat.activeSelf || p.listaGraczy.activeSelf);
         p.wlaczLubWylacz();
         Assert.Equal(new[] { true, false, false }, Ekw.Otwarte(p));

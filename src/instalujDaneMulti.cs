@@ -230,6 +230,7 @@ public class instalujDaneMulti : MonoBehaviour {
         // The name is stored before the early return for "dlon", so that choice is sent online
         // even though the ammo display and weapon effect are left untouched.
         nazwaWybranejBroni = bron; 
+        globalData.dane.nazwaAktualnejBroni = bron;
         if (bron == "dlon")
         {
             return;

@@ -219,8 +219,8 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 	}
 
 	[PunRPC]
-	void dostalZGranata(){
-		graczDostalOdInnegoGracza(0);
+	void dostalZGranata(int id){
+		graczDostalOdInnegoGracza(id);
 	}
 
 	[PunRPC]
@@ -425,9 +425,10 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 				if(!koniecSkoku) _rBody.Move(Vector3.down*9.81f*Time.deltaTime);
 			}
 
-			if(transform.position.y <= globalData.dane.ponizejPowierzchni){
+			if(transform.position.y <= gameCtrl.ponizejPowierchni){
 				//spadl z komputera, zbij hp
-				globalData.dane.hpGracza(-globalData.dane.hpWartosc);
+				hpWartosc = 0;
+				graczDostalOdBota();
 			}
 		}else{
 			nickname.transform.LookAt(Camera.main.transform);

@@ -31,7 +31,7 @@ public class obiektRzucany : MonoBehaviour {
 				if (pvGracza.isMine) {
 					return;
 				}
-				pvGracza.RPC ("dostalZGranata", pvGracza.owner);
+				pvGracza.RPC ("dostalZGranata", pvGracza.owner, PhotonNetwork.player.ID);
 			} else if (coll.tag == "przeciwnik") {
 				// Walks up to the object with enemyCtrl, as strzelajZbroniMulti does.
 				Transform doZebyDojsc = coll.transform;

@@ -181,9 +181,6 @@ public class strzelajZbroniMulti : MonoBehaviour {
                     bronReczna = false;
                     bronTrzymanaWrece = false;
 
-                    // This checks globalData.dane.nazwaAktualnejBroni, while the switch uses
-                    // gameCtrl.nazwaWybranejBroni; both names must agree for the bazooka path to
-                    // be taken.
                     if(globalData.dane.nazwaAktualnejBroni == "bazooka"){
                         animatorGlownejPostaci.Play("shotgun_anim");
                     }else{

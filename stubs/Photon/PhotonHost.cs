@@ -74,6 +74,13 @@ namespace StandIn
             return p;
         }
 
+        /// <summary>A remote player's PhotonNetwork.Instantiate arrives: the prefab (loaded through Resources) is cloned
+        /// here with each PhotonView owned by that player.</summary>
+        public static GameObject InstantiateFor(PhotonPlayer owner, string prefabName, Vector3 position, Quaternion rotation)
+        {
+            return PhotonNetwork.NetworkInstantiate(prefabName, position, rotation, owner.ID);
+        }
+
         /// <summary>Makes the given player of the room the master client.</summary>
         public static void SetMaster(PhotonPlayer player)
         {

@@ -62,7 +62,7 @@ public static class PhotonNetwork
         return NetworkInstantiate(prefabName, position, rotation, 0);
     }
 
-    static GameObject NetworkInstantiate(string prefabName, Vector3 position, Quaternion rotation, int ownerId)
+    internal static GameObject NetworkInstantiate(string prefabName, Vector3 position, Quaternion rotation, int ownerId)
     {
         Object loaded = Resources.Load(prefabName);
         GameObject prefab = loaded as GameObject ?? (loaded as Component)?.gameObject;

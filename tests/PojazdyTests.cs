@@ -36,6 +36,9 @@ public static class Pojazdy
         kamera.transform.localPosition = new Vector3(0, 0.38f, -1.79f);
         Transform c = O("canvas", t).transform;
         var m = g.AddComponent<mainCharacterCtrlMulti>();
+        // The player's instalujDaneMulti holds the fall limit; its level setup is J39's and stays off here.
+        m.gameCtrl = g.AddComponent<instalujDaneMulti>();
+        m.gameCtrl.enabled = false;
         m.hp = D<Text>("hp", c);
         m.carIn = O("carIn", c, false);
         D<Text>("txt", m.carIn.transform);

@@ -349,7 +349,8 @@ namespace UnityEngine
         { m_Collider = c; m_Point = point; m_Normal = normal; m_Distance = distance; }
 
         public Collider collider { get { return m_Collider; } }
-        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
+        /// <summary>As in Unity: the transform of the collider's attached rigidbody, else of the collider.</summary>
+        public Transform transform { get { return m_Collider == null ? null : !Object.IsNull(m_Collider.attachedRigidbody) ? m_Collider.attachedRigidbody.transform : m_Collider.transform; } }
         public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
         public Vector3 point { get { return m_Point; } set { m_Point = value; } }
         public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }

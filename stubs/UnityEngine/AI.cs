@@ -151,7 +151,8 @@ namespace UnityEngine.AI
             Vector3 to = m_Destination - pos;
             float dist = to.magnitude;
             if (dist <= m_StoppingDistance + 1e-4f) { Arrive(); return; }
-            float step = Mathf.Min(m_Speed * dt, dist - m_StoppingDistance);
+            // The last step ends just inside stoppingDistance ("stop within this distance"), not a rounding error outside it.
+            float step = Mathf.Min(m_Speed * dt, Mathf.Min(dist, dist - m_StoppingDistance + 1e-4f));
             if (step <= 0f || dt <= 0f) { m_Velocity = Vector3.zero; return; }
             Vector3 dir = to / dist;
             transform.position = pos + dir * step;

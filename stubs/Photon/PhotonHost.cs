@@ -81,12 +81,6 @@ namespace StandIn
             return PhotonNetwork.NetworkInstantiate(prefabName, position, rotation, owner.ID);
         }
 
-        /// <summary>Makes the given player of the room the master client.</summary>
-        public static void SetMaster(PhotonPlayer player)
-        {
-            if (player != null && players.Contains(player)) masterId = player.ID;
-        }
-
         /// <summary>A player asks for a view whose ownership is transferred on request: sends
         /// OnOwnershipRequest(object[] { view, requestingPlayer }) to every script, as PUN does on the owner's client.</summary>
         public static void RequestOwnership(PhotonView view, PhotonPlayer requestingPlayer)

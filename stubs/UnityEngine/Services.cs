@@ -2,7 +2,7 @@
 // Screen and StaticBatchingUtility. Written from Unity's documented behaviour (Scripting API pages).
 // The host (the example and the tests) feeds them through the StandIn classes at the end of this file:
 // StandIn.Prefs (where PlayerPrefs.Save writes), StandIn.Assets (what Resources serves), StandIn.HostInput
-// (axes, keys, buttons, mouse) and StandIn.HostApp (what Application.Quit/OpenURL recorded).
+// (axes, keys, buttons, mouse).
 // StandIn.Host.Reset() puts all of them back to their defaults (the prefs file is not read again).
 using System;
 using System.Collections.Generic;
@@ -80,12 +80,6 @@ namespace UnityEngine
     }
 
     // ---------------------------------------------------------------- Application, Cursor, Screen
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17,
-    }
-
     public static class Application
     {
         static Application() { Host.OnReset += () => { targetFrameRate = -1; productName = "Game"; }; }
@@ -94,15 +88,6 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         /// <summary>Read-only in Unity; the host may set it here (default "Game").</summary>
         public static string productName { get; set; } = "Game";
-        public static string version { get { return "1.0"; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isPlaying { get { return true; } }
-        /// <summary>Records the request in StandIn.HostApp.QuitRequested; the process goes on.</summary>
-        public static void Quit() { Quit(0); }
-        public static void Quit(int exitCode) { HostApp.QuitRequested = true; HostApp.ExitCode = exitCode; }
-        /// <summary>Records the address in StandIn.HostApp.OpenedUrls; nothing is opened.</summary>
-        public static void OpenURL(string url) { HostApp.OpenedUrls.Add(url); }
     }
 
     public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
@@ -291,15 +276,6 @@ namespace StandIn
             }
             return null;
         }
-    }
-
-    /// <summary>What Application.Quit and Application.OpenURL recorded since the last reset.</summary>
-    public static class HostApp
-    {
-        public static bool QuitRequested;
-        public static int ExitCode;
-        public static readonly List<string> OpenedUrls = new List<string>();
-        static HostApp() { Host.OnReset += () => { QuitRequested = false; ExitCode = 0; OpenedUrls.Clear(); }; }
     }
 
     /// <summary>The host's side of Input: set axes, keys, buttons and the mouse; scripts read them through Input.</summary>

@@ -334,6 +334,28 @@ public class PrzetrwanieTests
     }
 
     [Fact]
+    public void J23_ZonaSadziKamiennyKlocekZUkrytymiSzczegolami()
+    {
+        mainCharacterCtrl g = Przetrwanie.Poziom(new Vector3(0, 1.1f, -30), out _);
+        wifeAndSonCtrl w = Przetrwanie.Rodzina("wife", new Vector3(20, 0, 0));
+        Transform miejsce = Scena.Obiekt("grzadka", w.garden).transform;
+        miejsce.position = new Vector3(25, 0, 0);
+        GameObject klocek = Host.Prefab("c_kamien_klocek");
+        Scena.Obiekt("szczegoly", klocek.transform).AddComponent<MeshRenderer>();
+        klocek.AddComponent<przyblizSzescian>();
+        w.gardenObjects = new[] { klocek };
+        Scena.Dodaj<Camera>("kamera").tag = "MainCamera";
+        Random.InitState(3);
+        Assert.True(Przetrwanie.Czeka(() => miejsce.childCount > 0, 60f, 0.1f));
+        Transform posadzony = miejsce.GetChild(0);
+        Assert.Equal(miejsce.position + Vector3.up * 2.5f, posadzony.position);
+        Camera.main.transform.position = posadzony.position;
+        Host.Frames(2);
+        Assert.False(posadzony.GetChild(0).GetComponent<MeshRenderer>().enabled);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void J23_TrafionaRodzinaOstrzegaAPrzyZeruGraczGinie()
     {
         mainCharacterCtrl g = Przetrwanie.Poziom(new Vector3(0, 1.1f, -30), out _);

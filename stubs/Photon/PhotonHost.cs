@@ -88,13 +88,6 @@ namespace StandIn
             SendToAll("OnOwnershipRequest", new object[] { view, requestingPlayer });
         }
 
-        /// <summary>The connection drops: the room is left, the state becomes Disconnected and OnConnectionFail goes to every script.</summary>
-        public static void LoseConnection()
-        {
-            PhotonNetwork.Disconnect();
-            SendToAll("OnConnectionFail", null);
-        }
-
         /// <summary>Values a remote owner sent for its view: OnPhotonSerializeView reads them each frame while the view is not mine.</summary>
         public static void Receive(PhotonView view, params object[] values) { view.lastWritten = values; }
 

@@ -24,7 +24,6 @@ public static class PhotonNetwork
     public static string playerName { get { return PhotonHost.local.name; } set { PhotonHost.local.name = value; } }
     public static Room room { get { return PhotonHost.room; } }
     public static bool inRoom { get { return PhotonHost.room != null; } }
-    public static bool connected { get { return PhotonHost.state == ConnectionState.Connected; } }
     public static ConnectionState connectionState { get { return PhotonHost.state; } }
     public static bool isMasterClient { get { return PhotonHost.room != null && PhotonHost.masterId == PhotonHost.local.ID; } }
     /// <summary>The room's shared clock in seconds (the stand-in's unscaled time).</summary>

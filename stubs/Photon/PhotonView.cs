@@ -192,7 +192,6 @@ public class PhotonStream
     }
 
     public bool isWriting { get { return write; } }
-    public bool isReading { get { return !write; } }
 
     public void SendNext(object obj)
     {
@@ -231,8 +230,6 @@ public struct PhotonMessageInfo
         time = timestamp;
         photonView = view;
     }
-
-    public double timestamp { get { return time; } }
 
     public override string ToString() { return "[PhotonMessageInfo: Sender='" + sender + "' Senttime=" + time + "]"; }
 }

@@ -17,16 +17,13 @@ namespace UnityEngine.AI
         internal NavMeshPathStatus pathStatus = NavMeshPathStatus.PathInvalid;
 
         public NavMeshPath() { }
-        /// <summary>The path's corners: here the start and the end of a straight line.</summary>
-        public Vector3[] corners { get { return (Vector3[])cornerList.Clone(); } }
         public NavMeshPathStatus status { get { return pathStatus; } }
-        public void ClearCorners() { cornerList = new Vector3[0]; pathStatus = NavMeshPathStatus.PathInvalid; }
     }
 
     public class NavMeshAgent : Behaviour
     {
-        float m_Speed = 3.5f, m_AngularSpeed = 120f, m_Acceleration = 8f, m_StoppingDistance;
-        bool m_UpdateRotation = true, m_AutoBraking = true, m_IsStopped;
+        float m_Speed = 3.5f, m_AngularSpeed = 120f, m_StoppingDistance;
+        bool m_UpdateRotation = true, m_IsStopped;
         Vector3 m_Destination;
         bool m_HasDestination, m_HasPath;
         NavMeshPathStatus m_PathStatus = NavMeshPathStatus.PathComplete;
@@ -41,23 +38,10 @@ namespace UnityEngine.AI
         }
 
         public float speed { get { return m_Speed; } set { m_Speed = value; } }
-        public float angularSpeed { get { return m_AngularSpeed; } set { m_AngularSpeed = value; } }
-        /// <summary>Kept as set; the agent reaches its speed at once.</summary>
-        public float acceleration { get { return m_Acceleration; } set { m_Acceleration = value; } }
         public float stoppingDistance { get { return m_StoppingDistance; } set { m_StoppingDistance = value; } }
-        public bool updateRotation { get { return m_UpdateRotation; } set { m_UpdateRotation = value; } }
-        public bool autoBraking { get { return m_AutoBraking; } set { m_AutoBraking = value; } }
-        public bool isStopped { get { return m_IsStopped; } set { m_IsStopped = value; if (value) m_Velocity = Vector3.zero; } }
         public bool hasPath { get { return m_HasPath; } }
-        public bool pathPending { get { return false; } }
         public NavMeshPathStatus pathStatus { get { return m_PathStatus; } }
         public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-        public bool isOnNavMesh { get { return Active; } }
-        public Vector3 destination
-        {
-            get { return m_HasDestination ? m_Destination : transform.position; }
-            set { SetDestination(value); }
-        }
         /// <summary>Straight distance to the destination (0 when none was set).</summary>
         public float remainingDistance
         {
@@ -118,12 +102,6 @@ namespace UnityEngine.AI
         {
             m_HasPath = false;
             m_Velocity = Vector3.zero;
-        }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            return true;
         }
 
         internal override void OnAdded() { Register(this); }

@@ -42,7 +42,6 @@ namespace UnityEngine.EventSystems
         public Vector2 screenPosition;
         /// <summary>The hit's place in the list, 0 for the topmost.</summary>
         public float index;
-        public bool isValid { get { return gameObject != null; } }
     }
 
     public class EventSystem : UIBehaviour

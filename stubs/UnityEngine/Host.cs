@@ -130,7 +130,6 @@ namespace StandIn
         // ---- scene registry ----
         internal static void RegisterRoot(GameObject go) { if (!go.isPrefabRoot && !roots.Contains(go)) roots.Add(go); }
         internal static void UnregisterRoot(GameObject go) { roots.Remove(go); }
-        internal static int RootIndex(GameObject go) { return roots.IndexOf(go); }
         internal static IEnumerable<GameObject> SceneRoots() { return roots.Where(r => !r.destroyed).ToList(); }
         /// <summary>Every object of the running scene, in hierarchy order.</summary>
         public static IEnumerable<GameObject> SceneObjects()
@@ -379,8 +378,6 @@ namespace StandIn
             return found;
         }
 
-        public static bool Has(Type type, string name) { return Find(type, name).Length > 0; }
-
         /// <summary>Calls the method; returns its result. Exceptions are reported, as Unity logs them.</summary>
         public static object Call(object target, string name, object arg, bool warnMissing)
         {
@@ -406,13 +403,10 @@ namespace UnityEngine
         public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return time; } }
         public static float timeScale { get; set; } = 1f;
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static int frameCount { get; internal set; }
         internal static float levelLoadTime;
         public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
     }
 
     public static class Debug
@@ -428,18 +422,9 @@ namespace UnityEngine
             if (Echo) Console.Error.WriteLine(s);
         }
         public static void Log(object message) { Write("", message); }
-        public static void Log(object message, Object context) { Write("", message); }
         public static void LogWarning(object message) { Write("warning: ", message); }
-        public static void LogWarning(object message, Object context) { Write("warning: ", message); }
         public static void LogError(object message) { Write("error: ", message); }
-        public static void LogError(object message, Object context) { Write("error: ", message); }
         public static void LogException(Exception e) { Write("exception: ", e); }
-        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
         public static void Break() { }
     }

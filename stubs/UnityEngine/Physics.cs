@@ -162,7 +162,6 @@ namespace UnityEngine
     {
         Vector3 m_Center = Vector3.zero;
         Vector3 m_Size = Vector3.one;
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         public Vector3 size { get { return m_Size; } set { m_Size = value; } }
         internal override Shape WorldShape() { return Shape.OfBox(transform, m_Center, m_Size); }
     }
@@ -171,7 +170,6 @@ namespace UnityEngine
     {
         Vector3 m_Center = Vector3.zero;
         float m_Radius = 0.5f;
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         public float radius { get { return m_Radius; } set { m_Radius = value; } }
         internal override Shape WorldShape()
         {
@@ -192,21 +190,14 @@ namespace UnityEngine
     public class CharacterController : Collider
     {
         Vector3 m_Center = Vector3.zero;
-        float m_Radius = 0.5f, m_Height = 2f, m_StepOffset = 0.3f, m_SkinWidth = 0.08f, m_SlopeLimit = 45f;
+        float m_Radius = 0.5f, m_Height = 2f, m_StepOffset = 0.3f;
         CollisionFlags m_Flags;
         Vector3 m_Velocity;
         float fallSpeed;
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public float radius { get { return m_Radius; } set { m_Radius = value; } }
         public float height { get { return m_Height; } set { m_Height = value; } }
-        public float stepOffset { get { return m_StepOffset; } set { m_StepOffset = value; } }
-        public float skinWidth { get { return m_SkinWidth; } set { m_SkinWidth = value; } }
-        public float slopeLimit { get { return m_SlopeLimit; } set { m_SlopeLimit = value; } }
         /// <summary>Whether the last Move touched ground below.</summary>
         public bool isGrounded { get { return (m_Flags & CollisionFlags.Below) != 0; } }
-        public CollisionFlags collisionFlags { get { return m_Flags; } }
-        public Vector3 velocity { get { return m_Velocity; } }
 
         internal override Shape WorldShape()
         {
@@ -297,14 +288,12 @@ namespace UnityEngine
         bool m_UseGravity = true, m_IsKinematic, m_FreezeRotation;
         internal Vector3 pendingAcceleration, pendingVelocityChange;
 
-        public float mass { get { return m_Mass; } set { m_Mass = Mathf.Max(value, 1e-7f); } }
         public float drag { get { return m_Drag; } set { m_Drag = value; } }
         public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
         public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
         public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
         /// <summary>Kept as set; the stand-in never rotates bodies.</summary>
         public bool freezeRotation { get { return m_FreezeRotation; } set { m_FreezeRotation = value; } }
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
         /// <summary>Applied at the next fixed step; a kinematic body ignores forces.</summary>
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
@@ -351,7 +340,6 @@ namespace UnityEngine
         public Collider collider { get { return m_Collider; } }
         /// <summary>As in Unity: the transform of the collider's attached rigidbody, else of the collider.</summary>
         public Transform transform { get { return m_Collider == null ? null : !Object.IsNull(m_Collider.attachedRigidbody) ? m_Collider.attachedRigidbody.transform : m_Collider.transform; } }
-        public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
         public Vector3 point { get { return m_Point; } set { m_Point = value; } }
         public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
         public float distance { get { return m_Distance; } set { m_Distance = value; } }
@@ -369,50 +357,14 @@ namespace UnityEngine
         public static bool queriesHitTriggers { get; set; } = true;
 
         // ---- Raycast ----
-        public static bool Raycast(Vector3 origin, Vector3 direction)
-        { return Cast(origin, direction, Mathf.Infinity, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal, out _); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
-        { return Cast(origin, direction, maxDistance, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal, out _); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
-        { return Cast(origin, direction, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal, out _); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
-        { return Cast(origin, direction, maxDistance, layerMask, queryTriggerInteraction, out _); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
-        { return Cast(origin, direction, Mathf.Infinity, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal, out hitInfo); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         { return Cast(origin, direction, maxDistance, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal, out hitInfo); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        { return Cast(origin, direction, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal, out hitInfo); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
-        { return Cast(origin, direction, maxDistance, layerMask, queryTriggerInteraction, out hitInfo); }
-        public static bool Raycast(Ray ray)
-        { return Cast(ray.origin, ray.direction, Mathf.Infinity, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal, out _); }
-        public static bool Raycast(Ray ray, float maxDistance)
-        { return Cast(ray.origin, ray.direction, maxDistance, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal, out _); }
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask)
-        { return Cast(ray.origin, ray.direction, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal, out _); }
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
-        { return Cast(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction, out _); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         { return Cast(ray.origin, ray.direction, Mathf.Infinity, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal, out hitInfo); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        { return Cast(ray.origin, ray.direction, maxDistance, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal, out hitInfo); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        { return Cast(ray.origin, ray.direction, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal, out hitInfo); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
-        { return Cast(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction, out hitInfo); }
 
         // ---- Linecast: a ray from start to end ----
-        public static bool Linecast(Vector3 start, Vector3 end)
-        { return Linecast(start, end, out _, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal); }
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask)
-        { return Linecast(start, end, out _, layerMask, QueryTriggerInteraction.UseGlobal); }
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
-        { return Linecast(start, end, out _, layerMask, queryTriggerInteraction); }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo)
         { return Linecast(start, end, out hitInfo, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal); }
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
-        { return Linecast(start, end, out hitInfo, layerMask, QueryTriggerInteraction.UseGlobal); }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
         {
             Vector3 d = end - start;
@@ -420,12 +372,8 @@ namespace UnityEngine
         }
 
         // ---- OverlapBox: an oriented box against the colliders ----
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents)
-        { return OverlapBox(center, halfExtents, Quaternion.identity, AllLayers, QueryTriggerInteraction.UseGlobal); }
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation)
         { return OverlapBox(center, halfExtents, orientation, AllLayers, QueryTriggerInteraction.UseGlobal); }
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask)
-        { return OverlapBox(center, halfExtents, orientation, layerMask, QueryTriggerInteraction.UseGlobal); }
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
         {
             var found = new List<Collider>();

@@ -41,7 +41,6 @@ namespace UnityEngine
             get { return aspectOverride > 0f ? aspectOverride : (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); }
             set { aspectOverride = value; }
         }
-        public void ResetAspect() { aspectOverride = -1f; }
 
         float TanHalfFov { get { return Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
 
@@ -103,22 +102,12 @@ namespace UnityEngine
                 instanced = false;
             }
         }
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])shared.Clone(); }
-            set { shared = value != null ? (Material[])value.Clone() : new Material[0]; instanced = false; }
-        }
 
         /// <summary>This renderer's own copy of its first material, made on first use, as in Unity.</summary>
         public Material material
         {
             get { Instance(); return shared[0]; }
             set { sharedMaterial = value; }
-        }
-        public Material[] materials
-        {
-            get { Instance(); return (Material[])shared.Clone(); }
-            set { sharedMaterials = value; }
         }
 
         void Instance()
@@ -202,13 +191,11 @@ namespace UnityEngine
         public void SetColor(string name, Color value) { colors[name] = value; }
         /// <summary>The colour last set under that name (the main colour starts white); (0,0,0,0) if never set.</summary>
         public Color GetColor(string name) { return colors.TryGetValue(name, out Color c) ? c : new Color(0f, 0f, 0f, 0f); }
-        public bool HasProperty(string name) { return colors.ContainsKey(name) || floats.ContainsKey(name); }
     }
 
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
     }
 
     public class Sprite : Object
@@ -223,9 +210,6 @@ namespace UnityEngine
         enum PlayState { Initial, Playing, Paused, Stopped }
         PlayState state = PlayState.Initial;
         internal MinMaxCurve startSizeValue = new MinMaxCurve(1f);
-        internal bool loopValue = true;
-        internal float durationValue = 5f;
-        internal bool playOnAwakeValue = true;
 
         public struct MinMaxCurve
         {
@@ -234,8 +218,6 @@ namespace UnityEngine
             public float constantMin;
             public float constantMax;
             public MinMaxCurve(float constant) { mode = ParticleSystemCurveMode.Constant; this.constant = constant; constantMin = 0f; constantMax = constant; }
-            public MinMaxCurve(float min, float max) { mode = ParticleSystemCurveMode.TwoConstants; constant = max; constantMin = min; constantMax = max; }
-            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
         }
 
         /// <summary>The main module: a handle whose setters write through to its particle system, as in Unity.</summary>
@@ -244,32 +226,14 @@ namespace UnityEngine
             readonly ParticleSystem ps;
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
             public MinMaxCurve startSize { get { return ps.startSizeValue; } set { ps.startSizeValue = value; } }
-            public float startSizeMultiplier { get { return ps.startSizeValue.constant; } set { ps.startSizeValue.constant = value; ps.startSizeValue.constantMax = value; } }
-            public bool loop { get { return ps.loopValue; } set { ps.loopValue = value; } }
-            public float duration { get { return ps.durationValue; } set { ps.durationValue = value; } }
-            public bool playOnAwake { get { return ps.playOnAwakeValue; } set { ps.playOnAwakeValue = value; } }
         }
 
         public MainModule main { get { return new MainModule(this); } }
-
-        /// <summary>Playing after Play(), or from the start when playOnAwake is set and the object is active.</summary>
-        public bool isPlaying
-        {
-            get
-            {
-                if (state == PlayState.Initial) return playOnAwakeValue && gameObject != null && gameObject.Live;
-                return state == PlayState.Playing && gameObject != null && gameObject.activeInHierarchy;
-            }
-        }
-        public bool isPaused { get { return state == PlayState.Paused; } }
-        public bool isStopped { get { return !isPlaying && !isPaused; } }
 
         public void Play() { Play(true); }
         public void Play(bool withChildren) { Each(withChildren, p => p.state = PlayState.Playing); }
         public void Stop() { Stop(true); }
         public void Stop(bool withChildren) { Each(withChildren, p => p.state = PlayState.Stopped); }
-        public void Pause() { Pause(true); }
-        public void Pause(bool withChildren) { Each(withChildren, p => p.state = PlayState.Paused); }
         public void Clear() { Clear(true); }
         public void Clear(bool withChildren) { }
         internal override void OnCloned(Component source) { state = PlayState.Initial; }
@@ -306,11 +270,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
         bool playing;
         float playStart;
         float oneShotEnd = float.NegativeInfinity;
@@ -382,10 +343,6 @@ namespace UnityEngine
             if (layerName != null) return name == layerName + "." + state;
             return name.EndsWith("." + state, StringComparison.Ordinal);
         }
-        /// <summary>Whole loops plus the fraction of the current one, at one second per loop.</summary>
-        public float normalizedTime { get { return normalized; } }
-        public float length { get { return Animator.StateLength; } }
-        public float speed { get { return speedValue; } }
     }
 
     public class Animator : Behaviour
@@ -396,9 +353,6 @@ namespace UnityEngine
         class LayerState { public string name = ""; public float baseNorm; public float baseTime; }
         readonly Dictionary<int, LayerState> layers = new Dictionary<int, LayerState>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-        readonly HashSet<string> triggers = new HashSet<string>();
         float speedValue = 1f;
 
         public float playbackTime;
@@ -410,7 +364,6 @@ namespace UnityEngine
         }
 
         public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
         /// <summary>Switches the layer (-1: the base layer) to the state, at normalizedTime if given.</summary>
         public void Play(string stateName, int layer, float normalizedTime)
         {
@@ -435,12 +388,6 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) { bools[name] = value; }
         public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
-        public void SetInteger(string name, int value) { ints[name] = value; }
-        public int GetInteger(string name) { return ints.TryGetValue(name, out int v) ? v : 0; }
-        public void SetTrigger(string name) { triggers.Add(name); }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
 
         LayerState Layer(int index)
         {
@@ -480,8 +427,6 @@ namespace UnityEngine
     /// <summary>A constraint that src/ only switches on and off; it keeps its state and moves nothing.</summary>
     public class RotationConstraint : Behaviour
     {
-        public bool constraintActive = true;
-        public float weight = 1f;
     }
 }
 

@@ -62,7 +62,6 @@ namespace UnityEngine
             return placeholder;
         }
 
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         /// <summary>Every object registered at path or anywhere under the folder path, of the type.</summary>
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
@@ -105,13 +104,10 @@ namespace UnityEngine
         /// <summary>Read-only in Unity; the host may set it here (default 1920 x 1080).</summary>
         public static int width { get; set; } = 1920;
         public static int height { get; set; } = 1080;
-        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
     }
 
     public static class StaticBatchingUtility
     {
-        /// <summary>Nothing is drawn, so there is nothing to batch.</summary>
-        public static void Combine(GameObject staticBatchRoot) { }
         public static void Combine(GameObject[] gos, GameObject staticBatchRoot) { }
     }
 
@@ -122,20 +118,11 @@ namespace UnityEngine
     public static class Input
     {
         public static float GetAxis(string axisName) { return InputState.Axis(axisName); }
-        public static float GetAxisRaw(string axisName) { return InputState.Axis(axisName); }
 
-        public static bool GetKey(KeyCode key) { return InputState.KeySwitch(key).Held; }
         public static bool GetKeyDown(KeyCode key) { return InputState.KeySwitch(key).Down; }
-        public static bool GetKeyUp(KeyCode key) { return InputState.KeySwitch(key).Up; }
-        public static bool GetKey(string name) { return GetKey(InputState.KeyFromName(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(InputState.KeyFromName(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(InputState.KeyFromName(name)); }
 
-        public static bool GetButton(string buttonName) { return InputState.Button(buttonName).Held; }
         public static bool GetButtonDown(string buttonName) { return InputState.Button(buttonName).Down; }
-        public static bool GetButtonUp(string buttonName) { return InputState.Button(buttonName).Up; }
 
-        public static bool GetMouseButton(int button) { return InputState.Mouse(button).Held; }
         public static bool GetMouseButtonDown(int button) { return InputState.Mouse(button).Down; }
         public static bool GetMouseButtonUp(int button) { return InputState.Mouse(button).Up; }
 
@@ -286,8 +273,6 @@ namespace StandIn
         public static void SetKey(KeyCode key, bool down) { InputState.KeySwitch(key).Set(down); }
         public static void SetButton(string name, bool down) { InputState.Button(name).Set(down); }
         public static void SetMouseButton(int button, bool down) { InputState.Mouse(button).Set(down); }
-        /// <summary>Releases everything and zeroes the axes and the mouse (also done by Host.Reset).</summary>
-        public static void Clear() { InputState.Clear(); }
     }
 
     internal static class InputState
@@ -296,7 +281,6 @@ namespace StandIn
         {
             bool state, before;
             int changeFrame = -1;
-            public bool Held { get { return state; } }
             public bool Down { get { return state && !before && Time.frameCount == changeFrame; } }
             public bool Up { get { return !state && before && Time.frameCount == changeFrame; } }
             public void Set(bool value)
@@ -343,30 +327,6 @@ namespace StandIn
         {
             if (!mouseButtons.TryGetValue(button, out Switch s)) mouseButtons[button] = s = new Switch();
             return s;
-        }
-
-        /// <summary>Unity's key names: "a", "1", "space", "left shift", "up", "[1]", "enter", "mouse 0", "f1"...</summary>
-        internal static KeyCode KeyFromName(string name)
-        {
-            string n = (name ?? "").Trim().ToLowerInvariant();
-            if (n.Length == 1 && n[0] >= '0' && n[0] <= '9') return KeyCode.Alpha0 + (n[0] - '0');
-            if (n.Length == 3 && n[0] == '[' && n[2] == ']' && n[1] >= '0' && n[1] <= '9') return KeyCode.Keypad0 + (n[1] - '0');
-            switch (n)
-            {
-                case "up": return KeyCode.UpArrow;
-                case "down": return KeyCode.DownArrow;
-                case "left": return KeyCode.LeftArrow;
-                case "right": return KeyCode.RightArrow;
-                case "enter": return KeyCode.KeypadEnter;
-                case "left ctrl": return KeyCode.LeftControl;
-                case "right ctrl": return KeyCode.RightControl;
-                case "page up": return KeyCode.PageUp;
-                case "page down": return KeyCode.PageDown;
-            }
-            string compact = n.Replace(" ", "");
-            foreach (KeyCode k in Enum.GetValues(typeof(KeyCode)))
-                if (k != KeyCode.None && k.ToString().ToLowerInvariant() == compact) return k;
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
         }
     }
 }

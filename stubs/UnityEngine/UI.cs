@@ -21,7 +21,6 @@ namespace UnityEngine
         }
 
         public Vector2 sizeDelta { get { return size; } set { size = value; } }
-        public Vector2 pivot { get { return pivotPoint; } set { pivotPoint = value; } }
         /// <summary>The rectangle in the transform's local space, as Unity defines it (the pivot at the origin).</summary>
         public Rect rect { get { return new Rect(-pivotPoint.x * size.x, -pivotPoint.y * size.y, size.x, size.y); } }
 
@@ -38,7 +37,6 @@ namespace UnityEngine
     {
         float alphaValue = 1f;
         public float alpha { get { return alphaValue; } set { alphaValue = Mathf.Clamp01(value); } }
-        public bool interactable = true;
         public bool blocksRaycasts = true;
     }
 }
@@ -66,24 +64,19 @@ namespace UnityEngine.Events
             }
         }
         internal void Add(Delegate d) { if (d != null) Calls.Add(d); }
-        internal void Remove(Delegate d) { if (d != null) Calls.RemoveAll(c => c.Equals(d)); }
         /// <summary>The listeners as they are when Invoke starts: adding or removing during Invoke counts from the next one.</summary>
         internal Delegate[] Snapshot() { return Calls.ToArray(); }
-
-        public void RemoveAllListeners() { Calls.Clear(); }
     }
 
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { foreach (Delegate d in Snapshot()) ((UnityAction)d)(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0) { foreach (Delegate d in Snapshot()) ((UnityAction<T0>)d)(arg0); }
     }
 }

@@ -8,13 +8,7 @@ using D = globalData.dane;
 
 public static class GraczScena
 {
-    /// <summary>Scena.Gracz with its characters in pokemons, as the inspector holds them.</summary>
-    public static mainCharacterCtrl Gracz()
-    {
-        mainCharacterCtrl g = Scena.Gracz(new Vector3(0, 1.1f, 0));
-        for (int i = 0; i < g.pokemons.Length; i++) g.pokemons[i] = g.transform.Find("pokemon" + i).gameObject;
-        return g;
-    }
+    public static mainCharacterCtrl Gracz() { return Scena.Gracz(new Vector3(0, 1.1f, 0)); }
 
     /// <summary>Floor, player and level controller, loaded and started.</summary>
     public static (mainCharacterCtrl, instalujDane) Poziom()

@@ -15,7 +15,6 @@ public static class Przetrwanie
         Scena.Nowa();
         Scena.Podloga();
         mainCharacterCtrl g = Scena.Gracz(gdzie);
-        for (int i = 0; i < g.pokemons.Length; i++) g.pokemons[i] = g.transform.Find("pokemon" + i).gameObject;
         g.info = Scena.Dodaj<Text>("info");
         g.gameObject.AddComponent<AudioSource>();
         Scena.Poziom(g);

@@ -15,8 +15,6 @@ static class Stwory
         Scena.Podloga();
         mainCharacterCtrl g = Scena.Gracz(new Vector3(0, 1.1f, 0));
         g.info = Scena.Dodaj<Text>("info");
-        // Scena.Gracz builds the characters but leaves the array empty.
-        for (int i = 0; i < g.pokemons.Length; i++) g.pokemons[i] = g.transform.Find("pokemon" + i).gameObject;
         Scena.Poziom(g);
         Scena.Obiekt("kamera", null, "MainCamera").AddComponent<Camera>().transform.position = new Vector3(0, 5, -10);
         Transform panel = Scena.Obiekt("lvlExpCoins").transform;

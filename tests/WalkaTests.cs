@@ -26,27 +26,11 @@ static class Walka
         return s;
     }
 
-    /// <summary>Scena.Gracz with its characters in pokemons[] (Scena.Gracz leaves the array empty) and the info label.</summary>
+    /// <summary>Scena.Gracz with the info label.</summary>
     static mainCharacterCtrl Gracz()
     {
-        GameObject g = Scena.Obiekt("Player", null, "Player");
-        g.transform.position = new Vector3(0, 1.1f, 0);
-        var mcc = g.AddComponent<mainCharacterCtrl>();
-        mcc.cameraDie = Scena.Obiekt("cameraDie", g.transform);
-        mcc.cameraDie.SetActive(false);
-        mcc.UIGry = Scena.Obiekt("UIGry");
+        mainCharacterCtrl mcc = Scena.Gracz(new Vector3(0, 1.1f, 0));
         mcc.info = Scena.Dodaj<Text>("info");
-        mcc.family = Scena.Obiekt("family").transform;
-        mcc.bronie = Scena.Obiekt("bronie", g.transform).transform;
-        for (int i = 0; i < mcc.pokemons.Length; i++)
-        {
-            mcc.pokemons[i] = Scena.Obiekt("pokemon" + i, g.transform);
-            mcc.pokemons[i].AddComponent<Animator>();
-            mcc.pokemons[i].AddComponent<weaponsPokemon>().w = Scena.Obiekt("w", mcc.pokemons[i].transform).transform;
-            mcc.pokemons[i].SetActive(false);
-            Scena.Obiekt("rodzina" + i, mcc.family).SetActive(false);
-        }
-        g.AddComponent<CharacterController>();
         return mcc;
     }
 

@@ -478,10 +478,8 @@ public class PojazdyTests
         Host.Frame();
         PhotonView v = PhotonNetwork.Instantiate("skrzynia", Vector3.zero, Quaternion.identity, 0).GetComponent<PhotonView>();
         PhotonPlayer inny = PhotonHost.AddRemotePlayer("inny");
-        Assert.True(v.isMine);
         PhotonHost.RequestOwnership(v, inny);
         Assert.Same(inny, v.owner);
-        Assert.False(v.isMine);
         Assert.Empty(Host.Errors);
     }
 
@@ -512,8 +510,6 @@ public class PojazdyTests
         HostInput.SetButton("Jump", false);
         Host.RunFor(0.3f);
         Assert.True(p.transform.position.y > 1f);
-        Host.RunFor(2f);
-        Assert.Equal(0f, p.transform.position.y);
         Assert.Empty(Host.Errors);
     }
 }

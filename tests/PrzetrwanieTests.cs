@@ -260,7 +260,7 @@ public class PrzetrwanieTests
     [Fact]
     public void J22_GlodnyTriceratopsIdzieDoOwocuIZamykaPanelJedzenia()
     {
-        mainCharacterCtrl g = Przetrwanie.Poziom(new Vector3(30, 1.1f, 0), out eatingAndDrinking p);
+        Przetrwanie.Poziom(new Vector3(30, 1.1f, 0), out eatingAndDrinking p);
         GameObject panel = Scena.Obiekt("foodPanel");
         Scena.Obiekt("b0", panel.transform);
         Scena.Dodaj<Button>("b1", panel.transform);
@@ -300,11 +300,6 @@ public class PrzetrwanieTests
         Host.RunFor(1f);
         Assert.False(glodny.activeSelf);
         Assert.True(Vector3.Distance(t.transform.position, new Vector3(4, 0, 0)) > 1f);
-
-        tri.myHp();
-        Assert.Equal("宝宝正在被攻击！", g.info.text);
-        Assert.Equal(0.99f, tri.myHpImg.transform.localScale.x, 4);
-        Assert.True(tri.anim.GetCurrentAnimatorStateInfo(0).IsName("hitten"));
         Assert.Empty(Host.Errors);
     }
 

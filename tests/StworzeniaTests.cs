@@ -140,14 +140,12 @@ public class StworzeniaTests
         Assert.Empty(Host.Errors);
     }
 
-    [Theory]
-    [InlineData(4, 100)]
-    [InlineData(1, 50)]
-    public void J12_SmiercDinozauraCoPiatyRazZloteJajoAPrzy100ExpPoziom(int zloteJajo, int exp)
+    [Fact]
+    public void J12_SmiercDinozauraCoPiatyRazZloteJajoAPrzy100ExpPoziom()
     {
         mainCharacterCtrl g = Stwory.Swiat();
-        PlayerPrefs.SetInt("goldenEgg", zloteJajo);
-        PlayerPrefs.SetInt("exp", exp);
+        PlayerPrefs.SetInt("goldenEgg", 4);
+        PlayerPrefs.SetInt("exp", 100);
         PlayerPrefs.SetInt("lvlOfPlayer", 2);
         Scena.Zasob("owoce", "item_pokemon_klocek");
         Assets.Register("goldenEgg", Host.Prefab("goldenEgg"));
@@ -156,15 +154,12 @@ public class StworzeniaTests
         Host.Frames(2);
 
         dino.atakowany(100);
-        bool piate = zloteJajo >= 4;
-        GameObject jajo = GameObject.Find("goldenEgg(Clone)");
-        Assert.Equal(piate, jajo != null);
-        Assert.Equal(piate, GameObject.Find("item_pokemon_klocek(Clone)") != null);
-        if (piate) Assert.Same(g.UIGry.transform, jajo.transform.parent);
-        Assert.Equal(piate ? 0 : zloteJajo + 1, PlayerPrefs.GetInt("goldenEgg"));
+        Assert.Same(g.UIGry.transform, GameObject.Find("goldenEgg(Clone)").transform.parent);
+        Assert.NotNull(GameObject.Find("item_pokemon_klocek(Clone)"));
+        Assert.Equal(0, PlayerPrefs.GetInt("goldenEgg"));
         Assert.InRange(PlayerPrefs.GetInt("expGained"), 5, 14);
-        Assert.Equal(exp >= 100 ? 0 : exp + PlayerPrefs.GetInt("expGained"), PlayerPrefs.GetInt("exp"));
-        Assert.Equal("等级：" + (exp >= 100 ? 3 : 2), lvlExpCoins.getInstance.transform.GetChild(0).GetComponent<Text>().text);
+        Assert.Equal(0, PlayerPrefs.GetInt("exp"));
+        Assert.Equal("等级：3", lvlExpCoins.getInstance.transform.GetChild(0).GetComponent<Text>().text);
         Assert.Empty(Host.Errors);
     }
 

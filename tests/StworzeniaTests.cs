@@ -122,6 +122,7 @@ public class StworzeniaTests
         Assert.Equal(dino.transform.position + Vector3.up, GameObject.Find("mieso(Clone)").transform.position);
         Assert.Equal("Untagged", dino.transform.GetChild(0).tag);
         Assert.Equal(1, PlayerPrefs.GetInt("killedEnemies"));
+        Assert.Equal(1, PlayerPrefs.GetInt("goldenEgg"));
         Assert.InRange(PlayerPrefs.GetInt("exp"), 5, 14);
         Assert.Equal("经验：" + PlayerPrefs.GetInt("exp") + "/100", lvlExpCoins.getInstance.transform.GetChild(1).GetComponent<Text>().text);
         Host.RunFor(2f);

@@ -67,8 +67,11 @@ public class MenuTests
         MenuScena.Podpowiedz("joystick", 0, joy.transform);
         GameObject touch = MenuScena.Podpowiedz("touchpad", 1, joy.transform);
         touch.SetActive(false);
-        string[] nazwy = { "2.buttons", "3.tree", "4.cutFaster", "5.CollectAllWoodPlanks", "7.Bonfire" };
-        int[] kroki = { 2, 3, 5, 6, 8 };
+        string[] nazwy = { "2.buttons", "3.tree", "4.cutFaster", "5.CollectAllWoodPlanks", "7.Bonfire", "8.DragDropWoodPlanks", "9.CloseTable" };
+        int[] kroki = { 2, 3, 5, 6, 8, 9, 10 };
+        tut.wholeTable = Scena.Obiekt("wholeTable", g.UIGry.transform).transform;
+        tut.downTable = Scena.Obiekt("downTable", g.UIGry.transform).transform;
+        d.tabelaItemowDolna.SetParent(Scena.Obiekt("pasek", tut.downTable).transform);
         for (int i = 0; i < nazwy.Length; i++) MenuScena.Podpowiedz(nazwy[i], kroki[i]);
         roslinaDiv drzewo = Scena.Dodaj<roslinaDiv>("div", Scena.Obiekt("drzewo").transform);
         drzewo.gameObject.AddComponent<Animator>();
@@ -115,6 +118,15 @@ public class MenuTests
         Assert.Equal("7.Bonfire(Clone)", tut.transform.GetChild(0).name);
         Assert.Same(tut.transform, tut.tabelaInwentarza.parent);
         Assert.True(tut.tabelaInwentarza.GetComponent<Button>().interactable);
+
+        // Step 9 destroys the bonfire prompt and waits for the end of the frame, when it is gone,
+        // before it brings the new prompt (child 2) to the front; step 10 then destroys that prompt.
+        MenuScena.Klik(1f);
+        Assert.Equal("8.DragDropWoodPlanks(Clone)", tut.transform.GetChild(0).name);
+        Scena.Obiekt("item_deska_klocek", d.tabelaItemowDolna.GetChild(0).GetChild(0));
+        Host.RunFor(2f);
+        Assert.Same(g.UIGry.transform, tut.downTable.parent);
+        Assert.Equal("9.CloseTable(Clone)", tut.transform.GetChild(0).name);
         Assert.Empty(Host.Errors);
     }
 

@@ -97,6 +97,7 @@ namespace StandIn
                 || c.waitingFor is UnityEngine.Coroutine other && other.done
                 || c.waitingFor is CustomYieldInstruction);
             foreach (MonoBehaviour mb in Snapshot()) if (Runs(mb)) Messages.Call(mb, "LateUpdate", null, false);
+            RunDestroys();
             ResumeCoroutines(c => c.waitingFor is WaitForEndOfFrame);
             OnFrameEnd?.Invoke();
             RunDestroys();

@@ -5,8 +5,8 @@ public class showTutorial : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		if(!PlayerPrefs.HasKey("firstRun")){
-			PlayerPrefs.SetInt("firstRun",1);
+		if(!PlayerPrefs.HasKey("firstRunTutorial")){
+			PlayerPrefs.SetInt("firstRunTutorial",1);
 			GetComponent<UnityEngine.UI.Toggle>().isOn = true;
 			// The tutorial key is inverted: 0 means on and 1 means off.
 			PlayerPrefs.SetInt("tutorial",0);

@@ -84,6 +84,7 @@ public class MenuTests
         drzewo.owoc = new[] { owoc };
 
         Host.RunFor(1.2f);
+        Assert.Equal(1, PlayerPrefs.GetInt("lvl"));
         Assert.Same(tut, tutorialCtrl.getInstance);
         Assert.False(tut.enemies.activeSelf);
         Assert.False(g._rBody.enabled);

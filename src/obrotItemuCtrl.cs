@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The rotate panel (globalData.dane.obrotItemu) that tworzenieSwiata shows after placing an
-/// "obrot" item. Its buttons call obroc and zatwierdz.
+/// The rotate panel (globalData.dane.obrotItemu) that tworzenieSwiata or tworzenieSwiataMulti
+/// shows after placing an "obrot" item. Its buttons call obroc and zatwierdz.
 /// </summary>
 public class obrotItemuCtrl : MonoBehaviour {
 
@@ -11,7 +11,7 @@ public class obrotItemuCtrl : MonoBehaviour {
 		item.RotateAround (item.position, Vector3.up, 90f);
 	}
 
-	// Confirming spends the item, which tworzenieSwiata left for this panel, and hides the panel
+	// Confirming spends the item, which the builder left for this panel, and hides the panel
 	// so building goes on.
 	public void zatwierdz(){
 		globalData.dane.ldi.aktualnij ();

@@ -31,6 +31,8 @@ public class tworzenieSwiataMulti : Photon.MonoBehaviour, IPointerDownHandler, I
         // players.
         if (!photonView.isMine) {
             Destroy (this);
+        } else {
+            globalData.dane.obrotItemu = obrotItemu;
         }
     }
     void Update()
@@ -81,7 +83,7 @@ public class tworzenieSwiataMulti : Photon.MonoBehaviour, IPointerDownHandler, I
                                     proxy = PhotonNetwork.Instantiate("szesciany/" + nazwaSzescianu, hit.point + Vector3.up * 1.25f, Quaternion.identity, 0);
                                     if (proxy.tag.Contains("obrot"))
                                     {
-                                        stworzonyItem = proxy;
+                                        stworzonyItem = globalData.dane.stworzonyItem = proxy;
                                         obrotItemu.SetActive(true);
                                         globalData.dane.ldi = szescian.GetComponent<loadDataItemu>();
                                     }
@@ -96,7 +98,7 @@ public class tworzenieSwiataMulti : Photon.MonoBehaviour, IPointerDownHandler, I
                                     proxy.transform.SetParent(swiat);
                                     if (proxy.tag.Contains("obrot"))
                                     {
-                                        stworzonyItem = proxy;
+                                        stworzonyItem = globalData.dane.stworzonyItem = proxy;
                                         obrotItemu.SetActive(true);
                                         globalData.dane.ldi = szescian.GetComponent<loadDataItemu>();
                                     }

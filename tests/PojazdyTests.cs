@@ -369,6 +369,14 @@ public class PojazdyTests
         Assert.True(t.obrotItemu.activeSelf);
         Assert.Equal(3, PlayerPrefs.GetInt("c_drzwi1_obrot_count"));
         Assert.Same(t.toggles[1].transform.GetChild(0).GetChild(1).GetComponent<loadDataItemu>(), globalData.dane.ldi);
+
+        // The one rotate panel turns and confirms the chair for this builder as for the single-player one.
+        obrotItemuCtrl panel = Scena.Dodaj<obrotItemuCtrl>("przyciski", t.obrotItemu.transform);
+        panel.obroc();
+        panel.zatwierdz();
+        Assert.Equal(90f, t.stworzonyItem.transform.eulerAngles.y, 3);
+        Assert.Equal(2, PlayerPrefs.GetInt("c_drzwi1_obrot_count"));
+        Assert.False(t.obrotItemu.activeSelf);
         Assert.Empty(Host.Errors);
     }
 

@@ -17,8 +17,9 @@ public class airplaneCtrl : MonoBehaviour {
 	float szybkoscObrotu = 45f;
 
 	void Update () {
-		// Always flies forward; with the throttle it goes twice as fast.
+		// Always flies forward; with the throttle it goes twice as fast and climbs.
 		transform.Translate (Vector3.forward * predkosc * (1 + gaz) * Time.deltaTime);
+		transform.Translate (Vector3.up * 5f * gaz * Time.deltaTime, Space.World);
 		transform.RotateAround (transform.position, Vector3.up, skret * szybkoscObrotu * Time.deltaTime);
 	}
 
@@ -32,7 +33,7 @@ public class airplaneCtrl : MonoBehaviour {
 
 	/// <summary>
 	/// Started by name when the pilot leaves: the plane glides down and the script switches itself
-	/// off once there is ground just below it.
+	/// off once there is ground just below it. carSetup stops it when a pilot boards again.
 	/// </summary>
 	IEnumerator disableWhenHitGround(){
 		gaz = 0;

@@ -139,6 +139,7 @@ public class carSetup : PunBehaviour {
 				go.SetActive(false);
 			}
 			//włączenie skryptu sterowania samolotem
+			ct.transform.GetComponent<airplaneCtrl>().StopCoroutine("disableWhenHitGround");
 			ct.transform.GetComponent<airplaneCtrl>().enabled = true;
 			//ustawienie kamery podążającej za samolotem
 			sf = mchcm.cam.transform.GetChild(0).GetComponent<smoothFollow2>();

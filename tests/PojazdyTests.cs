@@ -245,13 +245,22 @@ public class PojazdyTests
         Host.RunFor(1f);
         Pojazdy.Wcisnij(cs.airplaneCtrl[2], false);
         Assert.InRange(samolot.transform.eulerAngles.y, 314f, 316f);
-        Assert.Equal(11f, samolot.transform.position.y, 3);
+        Assert.Equal(13.5f, samolot.transform.position.y, 3);
 
         cs.getInToCar();
         Assert.Null(m.transform.parent);
         Assert.False(samolot.mojAnimator.enabled);
         Assert.False(m.airplaneCtrls.activeSelf);
         Assert.False(sf.enabled);
+        Host.Frame();
+        Assert.True(m.carIn.activeSelf);
+        // Boarding again while the plane glides down stops the glide.
+        cs.getInToCar();
+        float wysokosc = samolot.transform.position.y;
+        Host.RunFor(1f);
+        Assert.True(a.enabled);
+        Assert.Equal(wysokosc, samolot.transform.position.y, 3);
+        cs.getInToCar();
         Host.RunFor(2f);
         Assert.False(a.enabled);
         Vector3 stoi = samolot.transform.position;

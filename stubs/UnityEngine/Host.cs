@@ -97,6 +97,7 @@ namespace StandIn
                 || c.waitingFor is UnityEngine.Coroutine other && other.done
                 || c.waitingFor is CustomYieldInstruction);
             foreach (MonoBehaviour mb in Snapshot()) if (Runs(mb)) Messages.Call(mb, "LateUpdate", null, false);
+            // Unity destroys after the Update loop and before rendering; WaitForEndOfFrame resumes after rendering.
             RunDestroys();
             ResumeCoroutines(c => c.waitingFor is WaitForEndOfFrame);
             OnFrameEnd?.Invoke();

@@ -62,11 +62,10 @@ public class MouseOrbitImproved : MonoBehaviour {
             // Scroll zoom is clamped to distanceMin and distanceMax before obstruction is checked.
             distance = Mathf.Clamp(distance - Input.GetAxis("Mouse ScrollWheel") * 5, distanceMin, distanceMax);
             RaycastHit hit;
-            // When geometry lies between the target and the camera, the hit distance is
-            // subtracted, which moves the camera in front of the obstacle; this can make distance
-            // negative until the next clamp.
+            // When geometry lies between the target and the camera, the camera moves up to the
+            // obstacle, in front of it.
             if (Physics.Linecast(target.position, transform.position, out hit)) {
-                distance -= hit.distance;
+                distance = hit.distance;
             }
             Vector3 negDistance = new Vector3(0.0f, 0.0f, -distance);
             Vector3 position = rotation * negDistance + target.position;

@@ -172,6 +172,12 @@ public class MenuTests
         Assert.Equal(80f, k.eulerAngles.x, 2);
         Assert.Equal(5f, Vector3.Distance(k.position, postac.position), 3);
         Assert.True(Vector3.Angle(k.forward, postac.position - k.position) < 0.1f);
+        // An obstacle 2 units out brings the camera up to it, in front of it.
+        HostInput.SetAxis("Mouse X", 0f);
+        HostInput.SetAxis("Mouse Y", 0f);
+        Stwory.Kula("sciana", postac.position + (k.position - postac.position).normalized * 2.5f, 0.5f);
+        Host.Frames(5);
+        Assert.Equal(2f, Vector3.Distance(k.position, postac.position), 2);
 
         Host.RunFor(3f);
         Assert.True(Vector3.Distance(za.transform.position, new Vector3(7, 3, 0)) < 0.01f);

@@ -195,8 +195,8 @@ public class strzelajZbroni : MonoBehaviour {
             // reloads and firing stops. The player has to start firing again afterwards.
             if (PlayerPrefs.GetInt("ammoPistolet_k") > 0)
             {
-                // The magazine size passed here is 20. The same value is subtracted from the
-                // reserve and also becomes the new magazine count.
+                // The magazine size passed here is 20. Up to that many rounds are taken from the
+                // reserve and become the new magazine count.
                 przeladujAmmo("Pistolet", 20);
                 przestanStrzelac();
             }
@@ -324,6 +324,7 @@ public class strzelajZbroni : MonoBehaviour {
 	}
 
 	private void rzutObiektu () {
+		utworzonaBron = null;
 		if (globalData.dane.nazwaAktualnejBroni == "noz") {
             if (PlayerPrefs.GetInt("ammoNoz_m") > 0)
             {
@@ -395,9 +396,12 @@ public class strzelajZbroni : MonoBehaviour {
         }
 		// Noz, granat, koktajl, trucizna and c4 all reach this shared push of 1000 along the spawn
 		// point's forward axis, so it also applies to the arrow already pushed with 6000 in
-		// stworzStrzale. Bazooka returns early and never gets here.
-		RButworzonejBroni = utworzonaBron.GetComponent<Rigidbody>();
-		RButworzonejBroni.AddForce(pktUtworzeniaBroni.transform.TransformDirection(Vector3.forward) * 1000);
+		// stworzStrzale. A fired bazooka returns early and never gets here; with an empty count
+		// nothing was thrown, and only the stop runs.
+		if (utworzonaBron) {
+			RButworzonejBroni = utworzonaBron.GetComponent<Rigidbody>();
+			RButworzonejBroni.AddForce(pktUtworzeniaBroni.transform.TransformDirection(Vector3.forward) * 1000);
+		}
         przestanStrzelac();
 	}
 
@@ -595,13 +599,14 @@ public class strzelajZbroni : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The full ileDodac is taken from the reserve and the magazine is set to it, not topped up.
-	/// Example: reserve 15 and an M16 reload of 30 leaves the reserve at -15 and the magazine at
-	/// 30.
+	/// Up to ileDodac is taken from the reserve and the magazine is set to it, not topped up.
+	/// Example: reserve 15 and an M16 reload of 30 leaves the reserve at 0 and the magazine at
+	/// 15.
 	/// </summary>
 	private void przeladujAmmo (string bron, int ileDodac) {
 		globalData.dane.gameCtrl.wlaczDzwiek (13);
 		int ileMozna = PlayerPrefs.GetInt ("ammo" + bron + "_k");
+		ileDodac = Mathf.Min (ileDodac, ileMozna);
 		ileMozna = ileMozna - ileDodac;
 		PlayerPrefs.SetInt ("ammo" + bron + "_k", ileMozna);
 		PlayerPrefs.SetInt ("ammo" + bron + "_m", ileDodac);

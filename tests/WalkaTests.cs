@@ -132,6 +132,11 @@ public class WalkaTests
         Walka.Strzal(s);
         Assert.Equal("19/60", d.ammoCount.text);
         Assert.Equal(70, w.mojeZdrowie);
+        // A reserve under a full magazine reloads only what it holds.
+        PlayerPrefs.SetInt("ammoPistolet_m", 0);
+        PlayerPrefs.SetInt("ammoPistolet_k", 5);
+        Walka.Strzal(s);
+        Assert.Equal("5/0", d.ammoCount.text);
         Assert.Empty(Host.Errors);
     }
 
@@ -225,6 +230,21 @@ public class WalkaTests
         Assert.Empty(Host.Errors);
         Host.RunFor(2f);
         Assert.Equal("", mainCharacterCtrl.getInstance.info.text);
+    }
+
+    [Fact]
+    public void J8_PustyGranatNicNieRzucaIKonczyStrzal()
+    {
+        strzelajZbroni s = Walka.Strzelec(out instalujDane d);
+        Host.Frames(3);
+        PlayerPrefs.SetInt("ammoGranat_m", 0);
+        d.ustawBron("granat");
+
+        s.strzelaj();
+        Host.RunFor(0.6f);
+        Assert.Empty(Host.Errors);
+        Assert.False(d.animatorGlownejPostaci.GetBool("attack"));
+        Assert.DoesNotContain(Host.SceneObjects(), o => o.name.StartsWith("rzut"));
     }
 
     [Fact]

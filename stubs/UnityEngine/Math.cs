@@ -343,6 +343,7 @@ namespace UnityEngine
         public static int CeilToInt(float f) => (int)System.Math.Ceiling(f);
 
         public static float Min(float a, float b) => a < b ? a : b;
+        public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
         public static float Min(params float[] values)
         {

@@ -39,6 +39,8 @@ public class wlaczLubWylaczTabeleBroni : Photon.PunBehaviour {
         if (tabelaInwentarza.activeInHierarchy) {
             
             tabelaInwentarza.SetActive(false);
+            globalData.dane.moznaPrzeciagac = false;
+            touchPad.SetActive(true);
             if (chat != null && chatCd.transform.localPosition.x == -90f)
             {
                 chat.SetActive(true);
@@ -102,6 +104,8 @@ public class wlaczLubWylaczTabeleBroni : Photon.PunBehaviour {
         {
 
             tabelaInwentarza.SetActive(false);
+            globalData.dane.moznaPrzeciagac = false;
+            touchPad.SetActive(true);
             if (chat != null && chatCd.transform.localPosition.x == -90f)
             {
                 chat.SetActive(true);
@@ -206,6 +210,8 @@ public class wlaczLubWylaczTabeleBroni : Photon.PunBehaviour {
             chat.SetActive(true);
             chatCd.SetActive(true);
             tabelaInwentarza.SetActive(false);
+            globalData.dane.moznaPrzeciagac = false;
+            touchPad.SetActive(true);
             tabela.SetActive(false);
         }
         else
@@ -214,6 +220,8 @@ public class wlaczLubWylaczTabeleBroni : Photon.PunBehaviour {
             chat.SetActive(false);
             chatCd.SetActive(false);
             tabelaInwentarza.SetActive(false);
+            globalData.dane.moznaPrzeciagac = false;
+            touchPad.SetActive(true);
             tabela.SetActive(false);
             tabelaSklepu.SetActive(false);
 

@@ -312,15 +312,23 @@ public class EkwipunekTests
         Assert.Equal(new[] { false, false, true }, Ekw.Otwarte(p));
         Assert.True(globalData.dane.moznaPrzeciagac);
         Assert.False(p.touchPad.activeSelf || p.chat.activeSelf || p.chatCd.activeSelf);
+        // Every toggle that closes the inventory gives back the touch pad and ends dragging.
+        p.wlaczLubWylaczListeGraczy();
+        Assert.True(p.touchPad.activeSelf && !globalData.dane.moznaPrzeciagac);
+        p.wlaczLubWylaczInwnetarz();
         p.wlaczLubWylaczSklep();
         Assert.Equal(new[] { false, true, false }, Ekw.Otwarte(p));
         Assert.False(p.chat.activeSelf || p.listaGraczy.activeSelf);
+        Assert.True(p.touchPad.activeSelf && !globalData.dane.moznaPrzeciagac);
         p.wlaczLubWylacz();
         Assert.Equal(new[] { true, false, false }, Ekw.Otwarte(p));
         Assert.False(p.chat.activeSelf || dolny.isOn);
         p.wlaczLubWylacz();
         Assert.Equal(new[] { false, false, false }, Ekw.Otwarte(p));
         Assert.True(p.chat.activeSelf && p.chatCd.activeSelf);
+        p.wlaczLubWylaczInwnetarz();
+        p.wlaczLubWylacz();
+        Assert.True(p.touchPad.activeSelf && !globalData.dane.moznaPrzeciagac);
         Assert.Empty(Host.Errors);
     }
 }

@@ -466,6 +466,7 @@ public class MultiTests
         w.tabela = Scena.Obiekt("tabela");
         w.tabelaSklepu = Scena.Obiekt("sklep");
         w.tabelaInwentarza = Scena.Obiekt("inwentarz");
+        w.touchPad = Scena.Obiekt("touchPad");
         w.chat = Scena.Obiekt("chat");
         w.chatCd = Scena.Obiekt("chatCd");
         w.listaGraczy = Scena.Obiekt("lista");

@@ -192,6 +192,8 @@ public class instalujDane : MonoBehaviour
                         break;
                     }
                 }
+                // With every slot taken the copy is not kept.
+                if (item.transform.parent == null) Destroy(item);
             }
         }
     }

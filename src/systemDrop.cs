@@ -251,6 +251,7 @@ public class systemDrop : MonoBehaviour, IDropHandler
                         }
                     }
                 }
+                Destroy(szescian);
             }
             else
             {
@@ -269,6 +270,7 @@ public class systemDrop : MonoBehaviour, IDropHandler
                         return;
                     }
                 }
+                Destroy(sloty);
             }
         }
         setItem();

@@ -111,8 +111,6 @@ public class zbierzItem : MonoBehaviour {
                 }
             }
             else {
-                // If every slot is full, the created icon stays unparented and this pickup is
-                // never destroyed.
                 for (int i = 0; i < globalData.dane.tabelaItemow.childCount; i++)
                 {
                     if (globalData.dane.tabelaItemow.GetChild(i).GetChild(0).childCount == 0)
@@ -126,6 +124,9 @@ public class zbierzItem : MonoBehaviour {
                     }
                 }
             }
+            // If every slot is full, the created icon and its count are removed and this pickup
+            // stays.
+            if (go.transform.parent == null) { Destroy(go); PlayerPrefs.DeleteKey(transform.tag + "_count"); }
         }
     }
 

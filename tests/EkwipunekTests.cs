@@ -35,6 +35,24 @@ public class EkwipunekTests
     }
 
     [Fact]
+    public void J27_PelnaTabelaNieZostawiaIkonyAniLicznika()
+    {
+        Scena.Nowa();
+        Ekw.Ikona("szescianyDoTabeli", "item_deska_klocek", "item_deska_klocek");
+        GameObject znajdzka = Ekw.Znajdzka("item_deska_klocek");
+        Scena.Obiekt("Player", null, "Player").AddComponent<CharacterController>();
+        instalujDane d = Scena.Poziom(null, 1);
+        Host.Frames(3);
+        Scena.Obiekt("zajety", Ekw.Slot(d.tabelaItemow2, 0));
+
+        GameObject a = Object.Instantiate(znajdzka);
+        Host.RunFor(0.3f);
+        Assert.Null(Object.FindObjectOfType<loadDataItemu>());
+        Assert.False(PlayerPrefs.HasKey("item_deska_klocek_count"));
+        Assert.True(a);
+    }
+
+    [Fact]
     public void J27_KlocekDolaczaDoStosuNaDolnymPaskuInnyItemIdzieNaStrone1()
     {
         Ekw.Budowa("c_drewno_klocek", 2, out instalujDane d);

@@ -93,6 +93,7 @@ public class tworzenieSwiata : MonoBehaviour, IPointerDownHandler, IPointerUpHan
 
     public void OnPointerUp(PointerEventData eventData)
     {
+        czas = 0; odliczajCzas = false;
     }
 
     /// <summary>
@@ -102,7 +103,7 @@ public class tworzenieSwiata : MonoBehaviour, IPointerDownHandler, IPointerUpHan
     public void OnPointerUpData(PointerEventData eventData)
     {
         // Skipped while a long-press break is in progress; przestanNiszczyc flips the flag back
-        // after 0.5 s.
+        // after the release.
         if (!zniszczKlocek)
         {
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
@@ -361,13 +362,14 @@ public class tworzenieSwiata : MonoBehaviour, IPointerDownHandler, IPointerUpHan
             }
         }       
 
-        // Flips zniszczKlocek back 0.5 s later, so the release that ends a long press places
-        // nothing.
+        // Flips zniszczKlocek back once the pointer has been up, checked every 0.5 s, so the
+        // release that ends a long press places nothing.
         Invoke("przestanNiszczyc", 0.5f);
     }
 
     private void przestanNiszczyc()
     {
+        if (Input.GetMouseButton(0)) { Invoke("przestanNiszczyc", 0.5f); return; }
         zniszczKlocek = !zniszczKlocek;
     }
 }

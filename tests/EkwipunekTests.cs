@@ -228,6 +228,24 @@ public class EkwipunekTests
     }
 
     [Fact]
+    public void J30_PuszczenieKonczyPrzytrzymanieAPoRozbiciuNicNieStawia()
+    {
+        tworzenieSwiata ts = Ekw.Budowa("c_drewno_klocek", 3, out _);
+        Ekw.Stuknij(ts, 0.1f);
+        // Let go while dragging: nothing placed, and nothing broken afterwards.
+        ts.isDragging = true;
+        Ekw.Stuknij(ts, 0.1f);
+        ts.isDragging = false;
+        Host.RunFor(1f);
+        Assert.Equal(1, ts.swiat.childCount);
+        // Held past 1 s: the block breaks and the release places none.
+        Ekw.Stuknij(ts, 1.3f);
+        Assert.Equal(0, ts.swiat.childCount);
+        Assert.Equal(2, PlayerPrefs.GetInt("c_drewno_klocek_count"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
     public void J30_ObrotowyItemCzekaNaPanelObrotu()
     {
         tworzenieSwiata ts = Ekw.Budowa("c_krzeslo_obrot", 2, out instalujDane d);

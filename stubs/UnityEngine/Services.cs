@@ -123,6 +123,7 @@ namespace UnityEngine
 
         public static bool GetButtonDown(string buttonName) { return InputState.Button(buttonName).Down; }
 
+        public static bool GetMouseButton(int button) { return InputState.Mouse(button).Held; }
         public static bool GetMouseButtonDown(int button) { return InputState.Mouse(button).Down; }
         public static bool GetMouseButtonUp(int button) { return InputState.Mouse(button).Up; }
 
@@ -281,6 +282,7 @@ namespace StandIn
         {
             bool state, before;
             int changeFrame = -1;
+            public bool Held { get { return state; } }
             public bool Down { get { return state && !before && Time.frameCount == changeFrame; } }
             public bool Up { get { return !state && before && Time.frameCount == changeFrame; } }
             public void Set(bool value)

@@ -20,8 +20,6 @@ public class zapiszDane : MonoBehaviour {
     }
 
     public void zapiszDanePolozenie () {
-        // With no children the loop never runs, so the count key is not written and an older,
-        // larger count stays; stale blocks would load again.
         for (int i = 0; i < transform.childCount; i++) {
             Transform child = transform.GetChild(i);
             PlayerPrefs.SetString("szescianNr" + i, child.tag); //zapisywanie szescianu NUmer i
@@ -29,10 +27,9 @@ public class zapiszDane : MonoBehaviour {
             PlayerPrefs.SetFloat("y_szescianNr" + i, child.transform.position.y); //zapisywanie yszescianu NUmer i
             PlayerPrefs.SetFloat("yObrot_szescianNr" + i, child.transform.eulerAngles.y); //zapisywanie yRo NUmer i
             PlayerPrefs.SetFloat("z_szescianNr" + i, child.transform.position.z); //zapisywanie zszescianu NUmer i
-            // The count is written on every pass; only the last write, equal to childCount,
-            // matters.
-            PlayerPrefs.SetInt("liczbaSzescianow", transform.childCount);
         }
+        // Written also with no children, so an emptied world does not load older blocks again.
+        PlayerPrefs.SetInt("liczbaSzescianow", transform.childCount);
         PlayerPrefs.Save();
         
     }
@@ -43,9 +40,9 @@ public class zapiszDane : MonoBehaviour {
         GameObject.FindGameObjectWithTag("Player").GetComponent<CharacterController>().enabled = true;
         if (PlayerPrefs.HasKey("liczbaSzescianow"))
         {
-            // The array is sized from the saved count but filled from current children; more
-            // children than saved entries overflow the array, fewer leave null entries.
-            gos = new GameObject[PlayerPrefs.GetInt("liczbaSzescianow")];
+            // Sized from the current children, which may differ from the saved count (skipped
+            // tags, blocks placed during the load).
+            gos = new GameObject[transform.childCount];
         }
         else {
             gos = new GameObject[transform.childCount];

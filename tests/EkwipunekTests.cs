@@ -326,6 +326,11 @@ public class EkwipunekTests
             Host.RunFor(1.5f);
             Assert.True(cc.enabled);
             Assert.Empty(Host.Errors);
+            // A world emptied and saved loads no blocks.
+            foreach (Transform t in swiat) Object.Destroy(t.gameObject);
+            Host.Frame();
+            swiat.GetComponent<zapiszDane>().zapiszDanePolozenie();
+            Assert.Equal(0, PlayerPrefs.GetInt("liczbaSzescianow"));
         }
         finally
         {

@@ -288,6 +288,10 @@ public class triceratopsFamilyCtrl : MonoBehaviour {
 				// Still hungry with fruit nearby, so it goes straight for the next one in arrival
 				// order.
 				StartCoroutine ("goForFood", foodAround[0]);
+			} else 
+			{
+				// No fruit left: walk waits hungry until food reaches 25, then walks again.
+				StartCoroutine ("walk");
 			}
 		}
 	}

@@ -300,6 +300,14 @@ public class PrzetrwanieTests
         Host.RunFor(1f);
         Assert.False(glodny.activeSelf);
         Assert.True(Vector3.Distance(t.transform.position, new Vector3(4, 0, 0)) > 1f);
+        // A fruit that leaves it below 25 with none nearby: it waits hungry, then walks once food rises.
+        p.foodAmountTriceratops = 5f;
+        owoc = Przetrwanie.Jedzenie("2. banan_owoc", t.transform.position);
+        Assert.True(Przetrwanie.Czeka(() => !owoc, 5f));
+        Host.RunFor(1f);
+        p.foodAmountTriceratops = 30f;
+        Host.RunFor(1f);
+        Assert.False(glodny.activeSelf);
         Assert.Empty(Host.Errors);
     }
 

@@ -197,6 +197,7 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 				// reachPosCo is always assigned in Start, so stopping it here is valid even before
 				// any return trip ran.
 				StopCoroutine(reachPosCo);
+				StopCoroutine(idzZaGraczemCo);
 
 				idzZaGraczemCo = idzZaGraczem();
 				StartCoroutine(idzZaGraczemCo);

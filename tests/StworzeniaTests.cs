@@ -198,6 +198,25 @@ public class StworzeniaTests
         Assert.Empty(Host.Errors);
     }
 
+    [Fact]
+    public void J12_DrugiCelWZasieguNieDublujeGonitwy()
+    {
+        Stwory.Swiat();
+        enemyCtrlSingle dino = Stwory.Dino(new Vector3(0, 1f, 6f), enemyCtrlSingle.zachowanie.agresywny);
+        Host.RunFor(1f);
+        GameObject t = Scena.Obiekt("triceratops", null, "family");
+        t.transform.position = dino.transform.position + Vector3.right * 3f;
+        t.AddComponent<BoxCollider>();
+        t.AddComponent<Rigidbody>().isKinematic = true;
+        var r = t.AddComponent<triceratopsFamilyCtrl>();
+        r.anim = t.AddComponent<Animator>();
+        r.myHpImg = Scena.Dodaj<Image>("hp");
+        Host.RunFor(5f);
+        // One chase bites at most every 0.5 s; a second one left running doubles the bites.
+        Assert.InRange(r.hp, 90, 99);
+        Assert.Empty(Host.Errors);
+    }
+
     [Theory]
     [InlineData(enemyCtrlSingle.zachowanie.bardzoAgresywny)]
     [InlineData(enemyCtrlSingle.zachowanie.neutralny)]

@@ -72,6 +72,8 @@ public class jaskiniowiecPterodaktyl : MonoBehaviour {
     /// StopAllCoroutines.
     /// </summary>
     public void deductHp(int amount) {
+        // A dying enemy takes no more hits, so death runs once.
+        if (hp <= 0) return;
 
         StartCoroutine("changeTex");
 

@@ -111,6 +111,8 @@ public class owadCtrl : MonoBehaviour {
     }
 
     public void deductHp(int amount) {
+        // A dying insect takes no more hits, so death runs once.
+        if (hp <= 0) return;
 
         StartCoroutine("changeTex");
 

@@ -278,6 +278,7 @@ public class StworzeniaTests
         Stwory.Bij(s, "topor");
         Stwory.Czekaj(() => !rb.isKinematic, 6f);
         Stwory.Pusc(s);
+        jp.deductHp(10); // a hit while dying
         Assert.True(szkielet.GetCurrentAnimatorStateInfo(0).IsName("die"));
         Host.RunFor(1.6f);
         Assert.True(j);
@@ -311,6 +312,7 @@ public class StworzeniaTests
         Assert.True(model.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("attack"));
         Stwory.Czekaj(() => model.GetComponent<Rigidbody>() != null, 6f);
         Stwory.Pusc(s);
+        o.GetComponent<owadCtrl>().deductHp(10); // a hit while dying
         Assert.True(model.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("die"));
         Host.RunFor(1.6f);
         Assert.True(o);

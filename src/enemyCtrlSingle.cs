@@ -229,14 +229,14 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 
 		Vector3 posToSpwawn = new Vector3 ();
 
-		// The bar shows hp before this hit is subtracted, so it lags by one hit.
-		pasek.localScale = new Vector3((hp/100f), 1f, 1f);
+		// The bar shows hp after this hit, and no less than 0.
+		pasek.localScale = new Vector3((Mathf.Max(hp - amount, 0)/100f), 1f, 1f);
 		if (mojeZachowanie == zachowanie.tchorzliwy) {
 			
 			nma.SetDestination (new Vector3(transform.position.x + Random.Range (-100f, 100f), transform.position.y, transform.position.z + Random.Range (-20f, 20f)));
 			StopCoroutine (reachPosCo);
-			// Restarts the same stored enumerator; once it has finished, starting it again does
-			// not rerun its body.
+			// A fresh return trip each hit, so a finished one is not restarted empty.
+			reachPosCo = reachPos ();
 			StartCoroutine(reachPosCo);
 			anim.Play ("run");
 		}

@@ -100,7 +100,7 @@ public class jaskiniowiecPterodaktyl : MonoBehaviour {
             do {
                 nma.SetDestination(mainCharacterCtrl.getInstance.transform.position);
                 yield return null;
-            } while (nma.remainingDistance >= rDist);
+            } while (nma.pathPending || nma.remainingDistance >= rDist);
             nma.SetDestination(transform.position);
             yield return new WaitForSeconds(Random.Range(0.5f, 1.5f));
             transform.LookAt(mainCharacterCtrl.getInstance.transform);

@@ -70,8 +70,9 @@ public class owadCtrl : MonoBehaviour {
                 StopCoroutine("fly");
             }
             else if (prawazka) {
-                // Leaving stops patrol and any running flash or attack.
-                StopAllCoroutines();
+                // Leaving stops patrol and any running attack; a hit flash still fades out.
+                StopCoroutine("walk");
+                StopCoroutine("attack");
                 attacking = false;
             }
         }

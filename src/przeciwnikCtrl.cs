@@ -293,7 +293,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 				zebrana.transform.rotation = mojPunktWyrzutu.transform.rotation;
 				obiektRzucany.rzucanyPrzezWroga = true;
 				obiektRzucany.collPrzeciwnika = this.gameObject.GetComponent<Collider>();
-				rb = zebrana.GetComponent<Rigidbody> ();
+				Rigidbody rb = zebrana.GetComponent<Rigidbody> ();
 				rb.AddForce (mojPunktWyrzutu.transform.TransformDirection(Vector3.forward * 1000f));
 				return;// RETURN, BO NIE MA RAYCASTA, NIE CHCEMY MIEC ZBYT DUZO ARGUMENTOW SPRAWDZACYCH
 			}
@@ -732,7 +732,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 
 	void resetujRb(){
 		if (rb != null) {
-			rb.isKinematic = false;
+			rb.isKinematic = true;
 		}
 	}
 	void dodajFizyke(){
@@ -740,7 +740,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 			rb.isKinematic = false;
 			// The integer ranges give a push of 100–499 sideways and 700–1199 upward.
 			rb.AddForce (new Vector3(UnityEngine.Random.Range(100, 500), UnityEngine.Random.Range(700, 1200), UnityEngine.Random.Range(100, 500)));
-			// The rigidbody is returned to non-kinematic after 5 s.
+			// The rigidbody is returned to kinematic after 5 s.
 			Invoke ("resetujRb", 5f);
 		}
 	}

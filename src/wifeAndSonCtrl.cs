@@ -227,6 +227,8 @@ public class wifeAndSonCtrl : MonoBehaviour
                 r.position = lastPosOfBone;
                 r.GetComponent<Rigidbody>().isKinematic = false;
             }
+            // The fireplace may have stopped an activity that put the weapons away.
+            weapons.SetActive(true);
 
 
             eating = true;
@@ -297,6 +299,8 @@ public class wifeAndSonCtrl : MonoBehaviour
         }
 
         StopCoroutine(goToPointCo);
+        // The stopped activity may have put the weapons away.
+        weapons.SetActive(true);
         // A new goToPoint() enumerator is not the running one, so this call stops nothing; the
         // line above does the stopping.
         StopCoroutine(goToPoint());

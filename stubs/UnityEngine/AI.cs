@@ -40,6 +40,8 @@ namespace UnityEngine.AI
         public float speed { get { return m_Speed; } set { m_Speed = value; } }
         public float stoppingDistance { get { return m_StoppingDistance; } set { m_StoppingDistance = value; } }
         public bool hasPath { get { return m_HasPath; } }
+        /// <summary>Paths are worked out at once here, so none is ever pending.</summary>
+        public bool pathPending { get { return false; } }
         public NavMeshPathStatus pathStatus { get { return m_PathStatus; } }
         public Vector3 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
         /// <summary>Straight distance to the destination (0 when none was set).</summary>

@@ -72,6 +72,8 @@ public class jaskiniowiecPterodaktyl : MonoBehaviour {
     /// StopAllCoroutines.
     /// </summary>
     public void deductHp(int amount) {
+        // A dying enemy takes no more hits, so death runs once.
+        if (hp <= 0) return;
 
         StartCoroutine("changeTex");
 
@@ -98,7 +100,7 @@ public class jaskiniowiecPterodaktyl : MonoBehaviour {
             do {
                 nma.SetDestination(mainCharacterCtrl.getInstance.transform.position);
                 yield return null;
-            } while (nma.remainingDistance >= rDist);
+            } while (nma.pathPending || nma.remainingDistance >= rDist);
             nma.SetDestination(transform.position);
             yield return new WaitForSeconds(Random.Range(0.5f, 1.5f));
             transform.LookAt(mainCharacterCtrl.getInstance.transform);

@@ -70,8 +70,9 @@ public class owadCtrl : MonoBehaviour {
                 StopCoroutine("fly");
             }
             else if (prawazka) {
-                // Leaving stops patrol and any running flash or attack.
-                StopAllCoroutines();
+                // Leaving stops patrol and any running attack; a hit flash still fades out.
+                StopCoroutine("walk");
+                StopCoroutine("attack");
                 attacking = false;
             }
         }
@@ -111,6 +112,8 @@ public class owadCtrl : MonoBehaviour {
     }
 
     public void deductHp(int amount) {
+        // A dying insect takes no more hits, so death runs once.
+        if (hp <= 0) return;
 
         StartCoroutine("changeTex");
 

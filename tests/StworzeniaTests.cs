@@ -198,6 +198,25 @@ public class StworzeniaTests
         Assert.Empty(Host.Errors);
     }
 
+    [Fact]
+    public void J12_DrugiCelWZasieguNieDublujeGonitwy()
+    {
+        Stwory.Swiat();
+        enemyCtrlSingle dino = Stwory.Dino(new Vector3(0, 1f, 6f), enemyCtrlSingle.zachowanie.agresywny);
+        Host.RunFor(1f);
+        GameObject t = Scena.Obiekt("triceratops", null, "family");
+        t.transform.position = dino.transform.position + Vector3.right * 3f;
+        t.AddComponent<BoxCollider>();
+        t.AddComponent<Rigidbody>().isKinematic = true;
+        var r = t.AddComponent<triceratopsFamilyCtrl>();
+        r.anim = t.AddComponent<Animator>();
+        r.myHpImg = Scena.Dodaj<Image>("hp");
+        Host.RunFor(5f);
+        // One chase bites at most every 0.5 s; a second one left running doubles the bites.
+        Assert.InRange(r.hp, 90, 99);
+        Assert.Empty(Host.Errors);
+    }
+
     [Theory]
     [InlineData(enemyCtrlSingle.zachowanie.bardzoAgresywny)]
     [InlineData(enemyCtrlSingle.zachowanie.neutralny)]
@@ -259,6 +278,7 @@ public class StworzeniaTests
         Stwory.Bij(s, "topor");
         Stwory.Czekaj(() => !rb.isKinematic, 6f);
         Stwory.Pusc(s);
+        jp.deductHp(10); // a hit while dying
         Assert.True(szkielet.GetCurrentAnimatorStateInfo(0).IsName("die"));
         Host.RunFor(1.6f);
         Assert.True(j);
@@ -292,6 +312,7 @@ public class StworzeniaTests
         Assert.True(model.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("attack"));
         Stwory.Czekaj(() => model.GetComponent<Rigidbody>() != null, 6f);
         Stwory.Pusc(s);
+        o.GetComponent<owadCtrl>().deductHp(10); // a hit while dying
         Assert.True(model.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("die"));
         Host.RunFor(1.6f);
         Assert.True(o);

@@ -67,6 +67,10 @@ public class carTrigger : MonoBehaviour {
 	/// <param name="type">Typ obrażeń</param>
 	[PunRPC]
 	void hpMaszyna(byte type){
+		// A machine already at 0 HP is broken; a later hit (e.g. during a robot's last 15 s) changes nothing.
+		if(this.hpValue <= 0){
+			return;
+		}
 		// type 0 costs 1 HP and type 1 costs 10. Any other value changes nothing, but the bar is
 		// still rescaled.
 		switch(type){

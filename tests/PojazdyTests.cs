@@ -291,6 +291,8 @@ public class PojazdyTests
         Host.Frame();
         Assert.False(auto.sc);
         Assert.Null(auto.GetComponent<MeshCollider>());
+        // A hit arriving after the break changes nothing.
+        auto.pv.RPC("hpMaszyna", PhotonTargets.AllBuffered, System.Convert.ToByte(0));
         Host.RunFor(0.6f);
         Assert.False(auto);
         Assert.Empty(Host.Errors);

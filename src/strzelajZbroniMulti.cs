@@ -236,9 +236,11 @@ public class strzelajZbroniMulti : MonoBehaviour {
             animatorGlownejPostaci.SetBool("strzela",false);
         }
         // The latch stays set while the throw animation is still playing, so a new throw cannot
-        // start mid-animation.
+        // start mid-animation; it is checked again every 0.15 s until the animation has ended.
         if(!animatorGlownejPostaci.GetCurrentAnimatorStateInfo(0).IsName("rzut_anim")){
             juzMogeStrzelac = false;
+        }else{
+            Invoke("koniecStrzelania",0.15f);
         }
     }
 
@@ -367,8 +369,9 @@ public class strzelajZbroniMulti : MonoBehaviour {
     /// Rzut obiektu. Obiekt jest spawnowany w sieci.
     /// </summary>
     void rzutObiektu(){
-        // Each throwable spawns only with magazine ammo above 0; otherwise utworzonaBron keeps
-        // whatever object was last spawned, and the code below pushes that object.
+        // Each throwable spawns only with magazine ammo above 0; otherwise utworzonaBron stays
+        // null and nothing is pushed below.
+        utworzonaBron = null;
         if(gameCtrl.nazwaWybranejBroni == "noz"){
             if(PlayerPrefs.GetInt("ammoNoz_m") > 0) // czy stan amunicji jest większy niż 0
             {
@@ -429,8 +432,10 @@ public class strzelajZbroniMulti : MonoBehaviour {
         }
 
         animatorGlownejPostaci.SetBool("rzut",false); //stop animacja rzucania
-        RButworzonejBroni = utworzonaBron.GetComponent<Rigidbody>();
-        RButworzonejBroni.AddForce(pktUtworzeniaBroni.transform.TransformDirection(Vector3.forward) * 1000);
+        if(utworzonaBron != null){
+            RButworzonejBroni = utworzonaBron.GetComponent<Rigidbody>();
+            RButworzonejBroni.AddForce(pktUtworzeniaBroni.transform.TransformDirection(Vector3.forward) * 1000);
+        }
         przestanStrzelac();
     }
 
@@ -554,17 +559,19 @@ public class strzelajZbroniMulti : MonoBehaviour {
     }
 
     /// <summary>
-    /// Fills the magazine to exactly ileDodac and takes that amount from the reserve without
-    /// clamping: with a reserve of 5 and a pistol reload of 20, the reserve ends at -15 and the
-    /// magazine at 20. Leftover magazine rounds are discarded.
+    /// Tops the magazine up to ileDodac with what the reserve holds: with a reserve of 5 and a
+    /// pistol reload of 20, the reserve ends at 0 and the magazine at 5. Leftover magazine rounds
+    /// stay; an overdrawn (negative) magazine counts as empty.
     /// </summary>
     void przeladujAmmo(string bron, int ileDodac){
         gameCtrl.wlaczDzwiek(13);
         int amountFromMemo = PlayerPrefs.GetInt("ammo"+bron+"_k");
+        int zostalo = System.Math.Max(PlayerPrefs.GetInt("ammo"+bron+"_m"), 0);
+        ileDodac = System.Math.Min(ileDodac - zostalo, amountFromMemo);
         amountFromMemo-= ileDodac;
         PlayerPrefs.SetInt("ammo"+bron+"_k",amountFromMemo);
 
-        PlayerPrefs.SetInt("ammo"+bron+"_m",ileDodac);
+        PlayerPrefs.SetInt("ammo"+bron+"_m",zostalo + ileDodac);
         int mag = PlayerPrefs.GetInt("ammo"+bron+"_m");
         ammoTxt.text = mag.ToString() + "/" + amountFromMemo.ToString();
     }

@@ -339,6 +339,12 @@ public class MultiTests
         Assert.Equal("19/80", s.ammoTxt.text);
         Assert.InRange(bob.hpWartosc, 91, 95);
         Assert.Equal(1, Klony("krew"));
+        // An empty magazine reloads only the 5 rounds left in reserve.
+        PlayerPrefs.SetInt("ammoPistolet_m", 0);
+        PlayerPrefs.SetInt("ammoPistolet_k", 5);
+        s.strzelaj();
+        Host.RunFor(0.1f);
+        Assert.Equal("5/0", s.ammoTxt.text);
         Assert.Empty(Host.Errors);
     }
 
@@ -407,6 +413,13 @@ public class MultiTests
         Assert.Equal(0, Klony(pocisk));
         Assert.Equal("99", ja.gameCtrl.ammoCount.text);
         Assert.InRange(bob.hpWartosc, 91, 95);
+        // Once the controller leaves the throw pose the weapon fires again; an empty magazine launches nothing.
+        ja.mojAnimator.Play("idle");
+        PlayerPrefs.SetInt(bron == "bazooka" ? "ammoBazooka_m" : "ammoGranat_m", 0);
+        Host.RunFor(0.2f);
+        ja.GetComponent<strzelajZbroniMulti>().strzelaj();
+        Host.RunFor(1f);
+        Assert.True(ja.mojAnimator.GetCurrentAnimatorStateInfo(0).IsName(bron == "bazooka" ? "shotgun_anim" : "rzut_anim"));
         Assert.Empty(Host.Errors);
     }
 

@@ -68,14 +68,17 @@ public class instalujDaneMulti : MonoBehaviour {
         }else
         {
             // After reading, every weapon child is hidden and only the one matching the received
-            // name is shown, so the received name must match a child's name exactly.
+            // name is shown; a name with no child (the bare hand "dlon") shows none.
             stream.Serialize(ref nazwaWybranejBroni);
             foreach(Transform child in wszystkieBronieGracza)
             {
                 child.gameObject.SetActive(false);
             }
-            GameObject w = wszystkieBronieGracza.Find(nazwaWybranejBroni).gameObject;
-            w.SetActive(true);
+            Transform w = wszystkieBronieGracza.Find(nazwaWybranejBroni);
+            if (w != null)
+            {
+                w.gameObject.SetActive(true);
+            }
         }
     }
     //INICJALIZACJA

@@ -230,6 +230,9 @@ public class MultiTests
         PhotonHost.Receive(bob.photonView, "katana", 2, "Bob", 1, 3, 4);
         Host.Frame();
         Assert.Equal(new[] { "katana" }, bob.wszystkieBronie.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name));
+        PhotonHost.Receive(bob.photonView, "dlon", 2, "Bob", 1, 3, 4);
+        Host.Frame();
+        Assert.Empty(bob.wszystkieBronie.Cast<Transform>().Where(t => t.gameObject.activeSelf));
 
         // The shop: too dear, then a refill of the shotgun for 150.
         d.sprawdzCzyGraczMaWystarczajacoDuzoMonet(1200);

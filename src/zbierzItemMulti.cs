@@ -11,6 +11,8 @@ public class zbierzItemMulti : Photon.MonoBehaviour {
 	Transform tabelaItemow;
 	Transform tabelaItemowDolna;
 	mainCharacterCtrlMulti m;
+	// Set while a pickup is taken, so entering again before the 0.16 s destroy adds nothing.
+	bool zebrany;
 
 
 
@@ -31,7 +33,8 @@ public class zbierzItemMulti : Photon.MonoBehaviour {
 		// Read before the tag check, so m is only meaningful when the collider is tagged "Player".
 		m = coll.GetComponent<mainCharacterCtrlMulti> ();
 
-		if (coll.tag == "Player") {
+		// Only this client's own character collects; the other clients' characters collect on their clients.
+		if (coll.tag == "Player" && m.photonView.isMine && !zebrany) {
 
 			if(photonView.ownerId == PhotonNetwork.player.ID){
 
@@ -60,6 +63,7 @@ public class zbierzItemMulti : Photon.MonoBehaviour {
 	/// </summary>
 	void dodajItem(){
 
+		zebrany = true;
 		tabelaItemow = m.tabelaItemow;
 		tabelaItemow2 = m.tabelaItemow2;
 		tabelaItemowDolna = m.tabelaItemowDolna;
@@ -117,15 +121,12 @@ public class zbierzItemMulti : Photon.MonoBehaviour {
 			}
 		}
 
-		// A new stack starts at 1, overwriting any count left from an earlier session.
-		PlayerPrefs.SetInt (transform.tag + "_count", 1);
-		
 		// Icon prefab is loaded by tag name, so each pickup tag needs a matching prefab under
 		// Resources/szescianyDoTabeli.
 		GameObject gara = Instantiate (Resources.Load ("szescianyDoTabeli/" + transform.tag), Vector3.zero, Quaternion.identity) as GameObject;
 		if (transform.tag.Contains ("klocek")) {
 			for (int j = 0; j<tabelaItemow2.childCount; j++) {
-				// If no slot is empty, the icon stays unparented and no 0.16 s destroy is
+				// If no slot is empty, the icon is dropped below and no 0.16 s destroy is
 				// scheduled; the 10 s timer from Start still removes the pickup.
 				if (tabelaItemow2.GetChild (j).GetChild (0).childCount == 0) {
 					
@@ -151,6 +152,14 @@ public class zbierzItemMulti : Photon.MonoBehaviour {
 				}
 			}
 		}
+		// With every slot taken the count stays as it was and the pickup can be taken later.
+		if (gara.transform.parent == null) {
+			Destroy (gara);
+			zebrany = false;
+			return;
+		}
+		// A new stack starts at 1, overwriting any count left from an earlier session.
+		PlayerPrefs.SetInt (transform.tag + "_count", 1);
 	}
 
 	void zniszcz(){

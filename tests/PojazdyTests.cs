@@ -432,7 +432,7 @@ public class PojazdyTests
         item.AddComponent<AudioSource>();
         item.AddComponent<PhotonView>();
         item.AddComponent<zbierzItemMulti>();
-        PhotonHost.AddRemotePlayer("inny");
+        PhotonPlayer inny = PhotonHost.AddRemotePlayer("inny");
         GameObject[] lezace = new GameObject[2];
         for (int i = 0; i < 2; i++)
         {
@@ -449,6 +449,20 @@ public class PojazdyTests
         Transform w = m.tabelaItemow2.GetChild(0).GetChild(0).GetChild(0);
         Assert.Equal("c_kamien_klocek", w.tag);
         Assert.Equal("2", w.GetChild(1).GetComponent<Text>().text);
+
+        // Another player's character collects nothing here; with every slot taken a new kind stays lying, uncounted.
+        item.AddComponent<Rigidbody>().isKinematic = true;
+        for (int i = 1; i < 4; i++) Scena.Obiekt("zajety", m.tabelaItemow2.GetChild(i).GetChild(0));
+        GameObject obcy = Object.Instantiate(item, new Vector3(20, 1, 0), Quaternion.identity), nowy = Object.Instantiate(item, m.transform.position, Quaternion.identity);
+        obcy.GetComponent<PhotonView>().viewID = 2003;
+        nowy.GetComponent<PhotonView>().viewID = 2004;
+        nowy.tag = "c_drewno_klocek";
+        PhotonHost.InstantiateFor(inny, "gracz", new Vector3(20, 1.1f, 0), Quaternion.identity);
+        Host.RunFor(0.5f);
+        Assert.True(obcy && nowy);
+        Assert.Equal(2, PlayerPrefs.GetInt("c_kamien_klocek_count"));
+        Assert.False(PlayerPrefs.HasKey("c_drewno_klocek_count"));
+        Assert.Empty(Pojazdy.Klony("c_drewno_klocek"));
         Assert.Empty(Host.Errors);
     }
 

@@ -65,6 +65,8 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 	public GameObject touchpad;
 	public GameObject airplaneCtrls;
 	bool wylacz = false;
+	// Set once the match end is shown, so later room property changes do not count it again.
+	bool wracaDoMenu = false;
 	InRoomRoundTimer timer;
 
 
@@ -322,7 +324,9 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 
 	[PunRPC]
 	void zniszczColl(int idOfPlayer){
-		if(bc!=null){
+		// Every other client (and each later joiner replaying the buffered call) drops the collider,
+		// but only the killer's client sends the killer's stats, so they are given once.
+		if(bc!=null && idOfPlayer == PhotonNetwork.player.ID){
 			pv.RPC("aktualnijStats",PhotonPlayer.Find(idOfPlayer));
 		}
 		Destroy(bc);
@@ -492,6 +496,9 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 
 	void OnPhotonCustomRoomPropertiesChanged()  // Photon custom properties event - called when custom properties are changed
 	{
+		if(wracaDoMenu){
+			return;
+		}
 		wynik = PhotonNetwork.room.customProperties;
 		string typGry = (string)wynik["m"];
 
@@ -655,6 +662,7 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 	}
 
 	IEnumerator wrocDoMenu() {
+		wracaDoMenu = true;
 		yield return new WaitForSeconds(5f);
 		PhotonNetwork.LeaveRoom();
 		PhotonNetwork.Disconnect();

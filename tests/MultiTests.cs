@@ -232,7 +232,7 @@ public class MultiTests
         Assert.Equal(new[] { "katana" }, bob.wszystkieBronie.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name));
         PhotonHost.Receive(bob.photonView, "dlon", 2, "Bob", 1, 3, 4);
         Host.Frame();
-        Assert.Empty(bob.wszystkieBronie.Cast<Transform>().Where(t => t.gameObject.activeSelf));
+        Assert.DoesNotContain(bob.wszystkieBronie.Cast<Transform>(), t => t.gameObject.activeSelf);
 
         // The shop: too dear, then a refill of the shotgun for 150.
         d.sprawdzCzyGraczMaWystarczajacoDuzoMonet(1200);
@@ -290,6 +290,9 @@ public class MultiTests
         PhotonNetwork.room.SetCustomProperties(new Hashtable { { "red", 2 }, { "dlaKogoPkt", 0 } });
         Assert.True(ja.timeout.gameObject.activeSelf);
         Assert.Equal("RED TEAM HAS WON THE MATCH", ja.timeout.GetChild(1).GetComponent<Text>().text);
+        Assert.Equal(1, PlayerPrefs.GetInt("won"));
+        // Each client then marks the game over: the win is not counted again.
+        PhotonNetwork.room.SetCustomProperties(new Hashtable { { "koniecGry", true } });
         Assert.Equal(1, PlayerPrefs.GetInt("won"));
         Host.RunFor(4.9f);
         Assert.Empty(SceneManager.Loaded);

@@ -230,6 +230,13 @@ public class carTrigger : MonoBehaviour {
 				// spans 20 to 100 units ahead.
 				Collider[] col = Physics.OverlapBox(transform.position + transform.forward*60f,new Vector3(0.1f,50f,40f), transform.rotation);
 				for(int i = 0; i < col.Length; i++) {
+					//cel jak dla robota: widoczny gracz albo maszyna; lufa czołgu i celownik idą za nim
+					if((col[i].tag == "Player" && col[i].GetComponent<mainCharacterCtrlMulti>().ren.isVisible) || col[i].tag == "maszyna" || col[i].tag == "car_Col" || col[i].tag == "airplane" || col[i].tag == "tank_Col"){
+						s = cs.mchcm.strzelanieZczolgu.GetComponent<strzelanieZrobota_multi>();
+						s.setTargetTank(true,col[i].transform);
+						cs.mchcm.celownik.position = Camera.main.WorldToScreenPoint(col[i].transform.position);
+						break;
+					}
 					//kasowanie przypisanego celu
 					if(s){
 						s.setTargetTank(false,null);

@@ -346,6 +346,12 @@ public class PojazdyTests
         Host.Frame();
         Assert.Equal(new Vector3(0, 100), m.celownik.localPosition);
         Assert.Equal(20f, m.cam.GetComponentInChildren<VehicleCamera>().distance);
+        // A car ahead: the barrel and the crosshair lock on it.
+        Scena.Obiekt("cel", null, "car_Col").AddComponent<BoxCollider>().transform.position = new Vector3(0, 5, 50);
+        Host.Frame();
+        Transform lufa = czolg.robot.GetChild(0).GetChild(0);
+        Assert.True(Vector3.Dot((new Vector3(0, 5, 50) - lufa.position).normalized, lufa.forward) > 0.999f);
+        Assert.Equal(Camera.main.WorldToScreenPoint(new Vector3(0, 5, 50)).x, m.celownik.position.x, 2);
         var s = m.strzelanieZczolgu.GetComponent<strzelanieZrobota_multi>();
         s.strzelajZczolgu();
         Host.Frame();

@@ -245,6 +245,10 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 
 	[PunRPC]
 	void graczDostalOdInnegoGracza(object id){
+		// A hit still on its way when the player died changes nothing, so the death is scored once.
+		if(hpWartosc<=0){
+			return;
+		}
 		int liczbaPowtorzen = UnityEngine.Random.Range(5,10);
 		hpWartosc -= liczbaPowtorzen; 
 		hp.text = hpWartosc.ToString()+" 生命";

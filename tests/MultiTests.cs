@@ -230,6 +230,7 @@ public class MultiTests
         PhotonHost.Receive(bob.photonView, "katana", 2, "Bob", 1, 3, 4);
         Host.Frame();
         Assert.Equal(new[] { "katana" }, bob.wszystkieBronie.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name));
+        // The bare hand has no weapon object: none shows.
         PhotonHost.Receive(bob.photonView, "dlon", 2, "Bob", 1, 3, 4);
         Host.Frame();
         Assert.DoesNotContain(bob.wszystkieBronie.Cast<Transform>(), t => t.gameObject.activeSelf);
@@ -261,6 +262,7 @@ public class MultiTests
         Host.Frames(2);
         PhotonView v = bob.photonView;
         for (int i = 0; i < 25 && bob.hpWartosc > 0; i++) v.RPC(rpc, v.owner, PhotonNetwork.player.ID);
+        v.RPC(rpc, v.owner, PhotonNetwork.player.ID); // a hit still in flight scores nothing more
 
         Assert.Equal("0 生命", bob.hp.text);
         Assert.Equal(1, PlayerPrefs.GetInt("killedEnemies"));

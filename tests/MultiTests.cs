@@ -230,6 +230,10 @@ public class MultiTests
         PhotonHost.Receive(bob.photonView, "katana", 2, "Bob", 1, 3, 4);
         Host.Frame();
         Assert.Equal(new[] { "katana" }, bob.wszystkieBronie.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name));
+        // The bare hand has no weapon object: none shows.
+        PhotonHost.Receive(bob.photonView, "dlon", 2, "Bob", 1, 3, 4);
+        Host.Frame();
+        Assert.DoesNotContain(bob.wszystkieBronie.Cast<Transform>(), t => t.gameObject.activeSelf);
 
         // The shop: too dear, then a refill of the shotgun for 150.
         d.sprawdzCzyGraczMaWystarczajacoDuzoMonet(1200);
@@ -258,6 +262,7 @@ public class MultiTests
         Host.Frames(2);
         PhotonView v = bob.photonView;
         for (int i = 0; i < 25 && bob.hpWartosc > 0; i++) v.RPC(rpc, v.owner, PhotonNetwork.player.ID);
+        v.RPC(rpc, v.owner, PhotonNetwork.player.ID); // a hit still in flight scores nothing more
 
         Assert.Equal("0 生命", bob.hp.text);
         Assert.Equal(1, PlayerPrefs.GetInt("killedEnemies"));
@@ -287,6 +292,9 @@ public class MultiTests
         PhotonNetwork.room.SetCustomProperties(new Hashtable { { "red", 2 }, { "dlaKogoPkt", 0 } });
         Assert.True(ja.timeout.gameObject.activeSelf);
         Assert.Equal("RED TEAM HAS WON THE MATCH", ja.timeout.GetChild(1).GetComponent<Text>().text);
+        Assert.Equal(1, PlayerPrefs.GetInt("won"));
+        // Each client then marks the game over: the win is not counted again.
+        PhotonNetwork.room.SetCustomProperties(new Hashtable { { "koniecGry", true } });
         Assert.Equal(1, PlayerPrefs.GetInt("won"));
         Host.RunFor(4.9f);
         Assert.Empty(SceneManager.Loaded);
@@ -339,6 +347,12 @@ public class MultiTests
         Assert.Equal("19/80", s.ammoTxt.text);
         Assert.InRange(bob.hpWartosc, 91, 95);
         Assert.Equal(1, Klony("krew"));
+        // An empty magazine reloads only the 5 rounds left in reserve.
+        PlayerPrefs.SetInt("ammoPistolet_m", 0);
+        PlayerPrefs.SetInt("ammoPistolet_k", 5);
+        s.strzelaj();
+        Host.RunFor(0.1f);
+        Assert.Equal("5/0", s.ammoTxt.text);
         Assert.Empty(Host.Errors);
     }
 
@@ -407,6 +421,13 @@ public class MultiTests
         Assert.Equal(0, Klony(pocisk));
         Assert.Equal("99", ja.gameCtrl.ammoCount.text);
         Assert.InRange(bob.hpWartosc, 91, 95);
+        // Once the controller leaves the throw pose the weapon fires again; an empty magazine launches nothing.
+        ja.mojAnimator.Play("idle");
+        PlayerPrefs.SetInt(bron == "bazooka" ? "ammoBazooka_m" : "ammoGranat_m", 0);
+        Host.RunFor(0.2f);
+        ja.GetComponent<strzelajZbroniMulti>().strzelaj();
+        Host.RunFor(1f);
+        Assert.True(ja.mojAnimator.GetCurrentAnimatorStateInfo(0).IsName(bron == "bazooka" ? "shotgun_anim" : "rzut_anim"));
         Assert.Empty(Host.Errors);
     }
 

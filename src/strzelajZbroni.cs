@@ -175,9 +175,11 @@ public class strzelajZbroni : MonoBehaviour {
 		}
 		// The ready flag is cleared only when the main animator's layer 0 is not in rzut_anim.
 		// While a throw animation plays, juzMogeStrzelac stays true and strzelaj ignores further
-		// calls.
+		// calls; it is checked again every 0.15 s until the animation has ended.
 		if (globalData.dane.animatorGlownejPostaci.GetCurrentAnimatorStateInfo(0).IsName("rzut_anim") != true) {
 			juzMogeStrzelac = false;
+		} else {
+			Invoke("koniecStrzelania", 0.15F);
 		}
 	}
 

@@ -245,6 +245,14 @@ public class WalkaTests
         Assert.Empty(Host.Errors);
         Assert.False(d.animatorGlownejPostaci.GetBool("attack"));
         Assert.DoesNotContain(Host.SceneObjects(), o => o.name.StartsWith("rzut"));
+        // Once the throw animation has ended, the next throw goes.
+        Host.RunFor(0.2f);
+        d.animatorGlownejPostaci.Play("idle");
+        PlayerPrefs.SetInt("ammoGranat_m", 1);
+        Host.RunFor(0.2f);
+        s.strzelaj();
+        Host.RunFor(0.6f);
+        Assert.Single(Host.SceneObjects(), o => o.name == "rzut1(Clone)");
     }
 
     [Fact]

@@ -16,12 +16,12 @@ public class statsEnd : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		int b = PlayerPrefs.GetInt ("killedEnemies");
-		txt [0].text = "杀敌数：" + b.ToString ();
+		int killedEnemies = PlayerPrefs.GetInt ("killedEnemies");
+		txt [0].text = "杀敌数：" + killedEnemies.ToString ();
 		txt [2].text = "经验获取：" + PlayerPrefs.GetInt ("expGained").ToString ();
 		txt [3].text = "金币获取：" + PlayerPrefs.GetInt ("coinsEarned").ToString ();
 		// With 4 kills and kwota 25, 100 coins are added to the saved balance.
-		PlayerPrefs.SetInt ("monety", PlayerPrefs.GetInt ("monety") + b*kwota);
+		PlayerPrefs.SetInt ("monety", PlayerPrefs.GetInt ("monety") + killedEnemies*kwota);
 		
 	}
 	

@@ -21,7 +21,7 @@ public class lvlBasedScript : MonoBehaviour {
 
 	void Start () {
 		for(int i=0; i<this.transform.childCount; i++) {
-			int a = 0;
+			int unitType = 0;
             sp = this.transform.GetChild(i).GetComponent<spawnPoint>();
 			// PlayerPrefs "lvl" indexes enemiesOnLevels, so the array needs an entry for every
 			// level that can be stored.
@@ -30,25 +30,25 @@ public class lvlBasedScript : MonoBehaviour {
 			case enemies.MC_Skins:
                 // Random.Range with ints excludes the upper bound: 0 to 3 here, 9 to 12 for
                 // Pokemony.
-                a=Random.Range(0,4);
+                unitType=Random.Range(0,4);
                 break;
 			case enemies.Pokemony:
-				a=Random.Range(9,13);
+				unitType=Random.Range(9,13);
 				break;
 			case enemies.Wyrzutnie_rakiet:
-				a=8;
+				unitType=8;
 				break;
 			case enemies.Bombowce:
-				a=7;
+				unitType=7;
 				break;
 			case enemies.Helikoptery:
-				a=6;
+				unitType=6;
                 break;
 			case enemies.Czolgi:
-				a=5;
+				unitType=5;
 				break;
 			}
-			sp.wyborJednostki = (spawnPoint.rodzajJednostki)a;
+			sp.wyborJednostki = (spawnPoint.rodzajJednostki)unitType;
 		}
 		if(lvlBased) {
 			// Adds lvl*5 extra units spread round-robin across spawn points; for lvl 2 and 3

@@ -36,16 +36,16 @@ public class lvlBasedScript : MonoBehaviour {
 				unitType=Random.Range(9,13);
 				break;
 			case enemies.Wyrzutnie_rakiet:
-				unitType=8;
+				unitType=(int)spawnPoint.rodzajJednostki.wyrzutniaRakiet;
 				break;
 			case enemies.Bombowce:
-				unitType=7;
+				unitType=(int)spawnPoint.rodzajJednostki.bombowiec;
 				break;
 			case enemies.Helikoptery:
-				unitType=6;
+				unitType=(int)spawnPoint.rodzajJednostki.helikopter;
                 break;
 			case enemies.Czolgi:
-				unitType=5;
+				unitType=(int)spawnPoint.rodzajJednostki.czolg;
 				break;
 			}
 			sp.wyborJednostki = (spawnPoint.rodzajJednostki)unitType;

@@ -60,8 +60,7 @@ public class fishCtrl : MonoBehaviour
 
 	public void atakowany(int amount)
 	{
-		int num = amount;
-		this.hp -= num;
+		this.hp -= amount;
 		base.GetComponent<AudioSource>().Play();
 		if (this.hp <= 0)
 		{
@@ -100,11 +99,7 @@ public class fishCtrl : MonoBehaviour
 		this.smr.material.color = Color.red;
 		while (this.smr.material.color.g < 1f)
 		{
-			Material material = this.smr.material;
-			float r = this.smr.material.color.r;
-			float g = Mathf.Clamp01(this.smr.material.color.g + Time.deltaTime * 2f);
-			Color color = this.smr.material.color;
-			material.color = new Color(r, g, Mathf.Clamp01(color.b + Time.deltaTime * 2f), 1f);
+			this.smr.material.color = new Color(this.smr.material.color.r, Mathf.Clamp01(this.smr.material.color.g + Time.deltaTime * 2f), Mathf.Clamp01(this.smr.material.color.b + Time.deltaTime * 2f), 1f);
 			yield return null;
 		}
 		this.smr.material.shader = Shader.Find("Mobile/Diffuse");

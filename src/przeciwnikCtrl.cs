@@ -26,7 +26,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 
 	public int mojeZdrowie = 100;
 	int wartoscDoOdjeciaHp;
-	bool gjwo;
+	bool wkroczDoAkcji;
 
 	[Header("---Ile HP, odbiera mi poszczególna broń? (na strzał)---")]
 	public int pistolet = 10;
@@ -174,7 +174,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 		}
 		else if(kimJestem == rodzajPrzeciwnika.WyrzutniaRakiet){
 			// A rocket launcher stops here and never starts chasing from Start. It only acts
-			// through the idle branch of Update, which aims and fires while gjwo is false and the
+			// through the idle branch of Update, which aims and fires while wkroczDoAkcji is false and the
 			// agent is disabled.
 			return;
 		}
@@ -182,7 +182,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 		if (mojeZachownie == zachowniePrzeciwnika.BiegneDoGraczaIStrzelamBezPrzerwy) {
 			// This mode engages at once without waiting for the trigger. OnTriggerExit skips this
 			// mode, so it never disengages or returns home.
-			gjwo = true;
+			wkroczDoAkcji = true;
 			nma.enabled = true;
 			if (mojAnimator != null) {
 				mojAnimator.SetBool ("biegnie", true);
@@ -195,7 +195,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 	/// </summary>
 	void OnTriggerEnter(Collider coll){
 		if (coll.tag == "Player") {
-			gjwo = true;
+			wkroczDoAkcji = true;
 
 			if (mojeZachownie == zachowniePrzeciwnika.BiegneDoGracza || mojeZachownie == zachowniePrzeciwnika.BiegneDoGraczaIStrzelam) {
 				nma.enabled = true;
@@ -209,7 +209,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 		// Leaving the trigger stops firing, and every mode except stationary shooting walks back
 		// to the start position.
 		if (coll.tag == "Player" && mojeZachownie != zachowniePrzeciwnika.BiegneDoGraczaIStrzelamBezPrzerwy) {
-			gjwo = false;
+			wkroczDoAkcji = false;
 			CancelInvoke ("strzelajWGracza");
 			if (mojAnimator != null) {
 				mojAnimator.SetBool ("strzela", false);
@@ -223,7 +223,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 		}
 	}
 	void Update () {
-		if (gjwo) {
+		if (wkroczDoAkcji) {
 			//JEŻELI GRACZ JEST PRZYKLEJONY, ALE STOI W MIEJSCU TO MU TAM PATRZE I STRZELAM.
 			if (mojeZachownie == zachowniePrzeciwnika.StojeIStrzelam || mojeZachownie == zachowniePrzeciwnika.StojeIRzucamPrzedmiotami) {
 				patrzNaGraczIStrzelaj ();
@@ -483,14 +483,14 @@ public class przeciwnikCtrl : MonoBehaviour {
 			nma.enabled = false;
 		}
 		if (mojeZachownie == zachowniePrzeciwnika.Neutralny) {
-			gjwo = true;
+			wkroczDoAkcji = true;
 			nma.enabled = true;
 			if (mojAnimator != null) {
 				mojAnimator.SetBool ("biegnie", true);
 			}
 			strzelamWGracza ();
 		} else if (mojeZachownie == zachowniePrzeciwnika.Tchorz) {
-			gjwo = true;
+			wkroczDoAkcji = true;
 			nma.enabled = true;
 			print ("ddd");
 			// A coward flees to a random point up to 100 units away along x and 20 along z.
@@ -576,7 +576,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 		if (mojeZdrowie <= 0) {
 			Destroy (sphere);
 			Destroy (bron);//ZNIKA CAŁA BRON, BO PISTOLET JEST DZIECKIEM BRONI
-			gjwo = false;
+			wkroczDoAkcji = false;
 			// Integer Range gives 5 to 14 experience per kill.
 			int obr = UnityEngine.Random.Range (5, 15);
 			PlayerPrefs.SetInt ("expGained", PlayerPrefs.GetInt ("expGained") + obr);

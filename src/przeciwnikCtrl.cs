@@ -288,7 +288,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 			if (mojaBron == bronPrzecwinika.Luk || mojaBron == bronPrzecwinika.Kusza) {
 				// Slot 4 holds the arrow or bolt, so bow and crossbow users need at least five
 				// entries. Slots 0–3 are the thrown items.
-				GameObject zebrana = Instantiate (mojeRzucaneBronie [4], mojPunktWyrzutu.transform.position, Quaternion.identity) as GameObject;
+				GameObject zebrana = Instantiate (mojeRzucaneBronie [4], mojPunktWyrzutu.transform.position, Quaternion.identity);
 				obiektRzucany obiektRzucany = zebrana.GetComponent<obiektRzucany> ();
 				zebrana.transform.rotation = mojPunktWyrzutu.transform.rotation;
 				obiektRzucany.rzucanyPrzezWroga = true;
@@ -364,7 +364,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 		obiektRzucany obiektRzucany;
 		switch (mojaBronRzucana){
 			case rodzajRzucanejBroni.Granat:
-				zebrana = Instantiate (mojeRzucaneBronie [0], mojPunktWystrzalu.transform.position, Quaternion.identity) as GameObject;
+				zebrana = Instantiate (mojeRzucaneBronie [0], mojPunktWystrzalu.transform.position, Quaternion.identity);
 				obiektRzucany = zebrana.GetComponent<obiektRzucany> ();
 				obiektRzucany.rzucanyPrzezWroga = true;
 				obiektRzucany.collPrzeciwnika = this.gameObject.GetComponent<Collider>();
@@ -372,7 +372,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 				rb.AddForce (mojPunktWyrzutu.transform.TransformDirection(Vector3.forward * silaRzucaniaPrzedmiotem));
 				break;
 			case rodzajRzucanejBroni.Koktajl:
-				zebrana = Instantiate (mojeRzucaneBronie [1], mojPunktWystrzalu.transform.position, Quaternion.identity) as GameObject;
+				zebrana = Instantiate (mojeRzucaneBronie [1], mojPunktWystrzalu.transform.position, Quaternion.identity);
 				obiektRzucany = zebrana.GetComponent<obiektRzucany> ();
 				obiektRzucany.rzucanyPrzezWroga = true;
 				obiektRzucany.collPrzeciwnika = this.gameObject.GetComponent<Collider>();
@@ -380,7 +380,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 				rb.AddForce (mojPunktWyrzutu.transform.TransformDirection(Vector3.forward * silaRzucaniaPrzedmiotem));
 				break;
 			case rodzajRzucanejBroni.C4:
-				zebrana = Instantiate (mojeRzucaneBronie [2], mojPunktWystrzalu.transform.position, Quaternion.identity) as GameObject;
+				zebrana = Instantiate (mojeRzucaneBronie [2], mojPunktWystrzalu.transform.position, Quaternion.identity);
 				obiektRzucany = zebrana.GetComponent<obiektRzucany> ();
 				obiektRzucany.rzucanyPrzezWroga = true;
 				obiektRzucany.collPrzeciwnika = this.gameObject.GetComponent<Collider>();
@@ -388,7 +388,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 				rb.AddForce (mojPunktWyrzutu.transform.TransformDirection(Vector3.forward * silaRzucaniaPrzedmiotem));
 				break;
 			case rodzajRzucanejBroni.Topor:
-				zebrana = Instantiate (mojeRzucaneBronie [3], mojPunktWystrzalu.transform.position, Quaternion.identity) as GameObject;
+				zebrana = Instantiate (mojeRzucaneBronie [3], mojPunktWystrzalu.transform.position, Quaternion.identity);
 				obiektRzucany = zebrana.GetComponent<obiektRzucany> ();
 				obiektRzucany.rzucanyPrzezWroga = true;
 				obiektRzucany.collPrzeciwnika = this.gameObject.GetComponent<Collider>();
@@ -409,7 +409,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 		strzelamWGracza ();
 	}
 	void stworzRakiete(float silaWystrzalu){
-		GameObject proxyPocisk = Instantiate (rakieta, mojPunktWystrzalu.transform.position, Quaternion.identity) as GameObject;
+		GameObject proxyPocisk = Instantiate (rakieta, mojPunktWystrzalu.transform.position, Quaternion.identity);
 		proxyPocisk.transform.rotation = mojPunktWystrzalu.transform.rotation;
 		obiektRzucany obiektRzucany = proxyPocisk.GetComponent<obiektRzucany> ();
 		obiektRzucany.rzucanyPrzezWroga = true;
@@ -465,7 +465,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 			// character.
 			wartoscDoOdjeciaHp = miotaczInt;
 			zdrowie ();
-			GameObject proxyEfektObj = Instantiate (efektPodpalenia, punktTrafienia, Quaternion.identity) as GameObject;
+			GameObject proxyEfektObj = Instantiate (efektPodpalenia, punktTrafienia, Quaternion.identity);
 			proxyEfektObj.transform.parent = trafionaPostac.transform;
 		}
 
@@ -532,35 +532,35 @@ public class przeciwnikCtrl : MonoBehaviour {
 		switch (globalData.dane.nazwaAktualnejBroni) {
 		case "trucizna":
 			wartoscDoOdjeciaHp = trucizna;
-			proxyEfekt = Instantiate (efektTrucizny, transform.position, Quaternion.identity) as GameObject;
+			proxyEfekt = Instantiate (efektTrucizny, transform.position, Quaternion.identity);
 			proxyEfekt.transform.parent = transform;
 			break;
 		case "koktajl":
 			wartoscDoOdjeciaHp = koktajl;
-			proxyEfekt = Instantiate (efektPodpalenia, transform.position + new Vector3 (0, 1, 0), Quaternion.identity) as GameObject;
+			proxyEfekt = Instantiate (efektPodpalenia, transform.position + new Vector3 (0, 1, 0), Quaternion.identity);
 			proxyEfekt.transform.parent = transform;
 			break;
 		case "granat":
 			wartoscDoOdjeciaHp = granat;
-			proxyEfekt = Instantiate (efektPodpalenia, transform.position + new Vector3 (0, 1, 0), Quaternion.identity) as GameObject;
+			proxyEfekt = Instantiate (efektPodpalenia, transform.position + new Vector3 (0, 1, 0), Quaternion.identity);
 			proxyEfekt.transform.parent = transform;
 			dodajFizyke ();
 			break;
 		case "c4":
 			wartoscDoOdjeciaHp = c4;
-			proxyEfekt = Instantiate (efektPodpalenia, transform.position + new Vector3 (0, 1, 0), Quaternion.identity) as GameObject;
+			proxyEfekt = Instantiate (efektPodpalenia, transform.position + new Vector3 (0, 1, 0), Quaternion.identity);
 			proxyEfekt.transform.parent = transform;
 			dodajFizyke ();
 			break;
 		case "bazooka":
 			wartoscDoOdjeciaHp = bazooka;
-			proxyEfekt = Instantiate (efektPodpalenia, transform.position + new Vector3 (0, 1, 0), Quaternion.identity) as GameObject;
+			proxyEfekt = Instantiate (efektPodpalenia, transform.position + new Vector3 (0, 1, 0), Quaternion.identity);
 			proxyEfekt.transform.parent = transform;
 			dodajFizyke ();
 			break;
 		case "noz":
 			wartoscDoOdjeciaHp = noz;
-			proxyEfekt = Instantiate (efektKrwi, transform.position + new Vector3 (0, 1, 0), Quaternion.identity) as GameObject;
+			proxyEfekt = Instantiate (efektKrwi, transform.position + new Vector3 (0, 1, 0), Quaternion.identity);
 			proxyEfekt.transform.parent = transform;
 			mojAnimator.Play ("dostal_anim", 0, 0);
 			break;

@@ -288,12 +288,12 @@ public class przeciwnikCtrl : MonoBehaviour {
 			if (mojaBron == bronPrzecwinika.Luk || mojaBron == bronPrzecwinika.Kusza) {
 				// Slot 4 holds the arrow or bolt, so bow and crossbow users need at least five
 				// entries. Slots 0–3 are the thrown items.
-				GameObject zebrana = Instantiate (mojeRzucaneBronie [4], mojPunktWyrzutu.transform.position, Quaternion.identity);
-				obiektRzucany obiektRzucany = zebrana.GetComponent<obiektRzucany> ();
-				zebrana.transform.rotation = mojPunktWyrzutu.transform.rotation;
+				GameObject pocisk = Instantiate (mojeRzucaneBronie [4], mojPunktWyrzutu.transform.position, Quaternion.identity);
+				obiektRzucany obiektRzucany = pocisk.GetComponent<obiektRzucany> ();
+				pocisk.transform.rotation = mojPunktWyrzutu.transform.rotation;
 				obiektRzucany.rzucanyPrzezWroga = true;
 				obiektRzucany.collPrzeciwnika = this.gameObject.GetComponent<Collider>();
-				Rigidbody rb = zebrana.GetComponent<Rigidbody> ();
+				Rigidbody rb = pocisk.GetComponent<Rigidbody> ();
 				rb.AddForce (mojPunktWyrzutu.transform.TransformDirection(Vector3.forward * 1000f));
 				return;// RETURN, BO NIE MA RAYCASTA, NIE CHCEMY MIEC ZBYT DUZO ARGUMENTOW SPRAWDZACYCH
 			}
@@ -359,40 +359,40 @@ public class przeciwnikCtrl : MonoBehaviour {
 		}
 	}
 	void rzucWGraczaPrzedmiotem(){
-		GameObject zebrana;
+		GameObject pocisk;
 		Rigidbody rb;
 		obiektRzucany obiektRzucany;
 		switch (mojaBronRzucana){
 			case rodzajRzucanejBroni.Granat:
-				zebrana = Instantiate (mojeRzucaneBronie [0], mojPunktWystrzalu.transform.position, Quaternion.identity);
-				obiektRzucany = zebrana.GetComponent<obiektRzucany> ();
+				pocisk = Instantiate (mojeRzucaneBronie [0], mojPunktWystrzalu.transform.position, Quaternion.identity);
+				obiektRzucany = pocisk.GetComponent<obiektRzucany> ();
 				obiektRzucany.rzucanyPrzezWroga = true;
 				obiektRzucany.collPrzeciwnika = this.gameObject.GetComponent<Collider>();
-				rb = zebrana.GetComponent<Rigidbody> ();
+				rb = pocisk.GetComponent<Rigidbody> ();
 				rb.AddForce (mojPunktWyrzutu.transform.TransformDirection(Vector3.forward * silaRzucaniaPrzedmiotem));
 				break;
 			case rodzajRzucanejBroni.Koktajl:
-				zebrana = Instantiate (mojeRzucaneBronie [1], mojPunktWystrzalu.transform.position, Quaternion.identity);
-				obiektRzucany = zebrana.GetComponent<obiektRzucany> ();
+				pocisk = Instantiate (mojeRzucaneBronie [1], mojPunktWystrzalu.transform.position, Quaternion.identity);
+				obiektRzucany = pocisk.GetComponent<obiektRzucany> ();
 				obiektRzucany.rzucanyPrzezWroga = true;
 				obiektRzucany.collPrzeciwnika = this.gameObject.GetComponent<Collider>();
-				rb = zebrana.GetComponent<Rigidbody> ();
+				rb = pocisk.GetComponent<Rigidbody> ();
 				rb.AddForce (mojPunktWyrzutu.transform.TransformDirection(Vector3.forward * silaRzucaniaPrzedmiotem));
 				break;
 			case rodzajRzucanejBroni.C4:
-				zebrana = Instantiate (mojeRzucaneBronie [2], mojPunktWystrzalu.transform.position, Quaternion.identity);
-				obiektRzucany = zebrana.GetComponent<obiektRzucany> ();
+				pocisk = Instantiate (mojeRzucaneBronie [2], mojPunktWystrzalu.transform.position, Quaternion.identity);
+				obiektRzucany = pocisk.GetComponent<obiektRzucany> ();
 				obiektRzucany.rzucanyPrzezWroga = true;
 				obiektRzucany.collPrzeciwnika = this.gameObject.GetComponent<Collider>();
-				rb = zebrana.GetComponent<Rigidbody> ();
+				rb = pocisk.GetComponent<Rigidbody> ();
 				rb.AddForce (mojPunktWyrzutu.transform.TransformDirection(Vector3.forward * silaRzucaniaPrzedmiotem));
 				break;
 			case rodzajRzucanejBroni.Topor:
-				zebrana = Instantiate (mojeRzucaneBronie [3], mojPunktWystrzalu.transform.position, Quaternion.identity);
-				obiektRzucany = zebrana.GetComponent<obiektRzucany> ();
+				pocisk = Instantiate (mojeRzucaneBronie [3], mojPunktWystrzalu.transform.position, Quaternion.identity);
+				obiektRzucany = pocisk.GetComponent<obiektRzucany> ();
 				obiektRzucany.rzucanyPrzezWroga = true;
 				obiektRzucany.collPrzeciwnika = this.gameObject.GetComponent<Collider>();
-				rb = zebrana.GetComponent<Rigidbody> ();
+				rb = pocisk.GetComponent<Rigidbody> ();
 				rb.AddForce (mojPunktWyrzutu.transform.TransformDirection(Vector3.forward * silaRzucaniaPrzedmiotem));
 				break;
 		}
@@ -402,10 +402,10 @@ public class przeciwnikCtrl : MonoBehaviour {
 
 		// Only the y and w components of the current rotation are kept, which drops pitch and roll
 		// before blending toward the player.
-		Quaternion odbijanie = new Quaternion (0, transform.rotation.y, 0, transform.rotation.w);
+		Quaternion obecnyObrot = new Quaternion (0, transform.rotation.y, 0, transform.rotation.w);
 		// The interpolation fraction is szybkoscObrotu * deltaTime per frame. At 1 and 60 fps each
 		// frame closes about 1/60 of the remaining angle, so larger values turn faster.
-		transform.rotation  = Quaternion.Slerp (odbijanie, lookOnTarget, szybkoscObrotu * Time.deltaTime);
+		transform.rotation  = Quaternion.Slerp (obecnyObrot, lookOnTarget, szybkoscObrotu * Time.deltaTime);
 		strzelamWGracza ();
 	}
 	void stworzRakiete(float silaWystrzalu){
@@ -578,15 +578,15 @@ public class przeciwnikCtrl : MonoBehaviour {
 			Destroy (bron);//ZNIKA CAŁA BRON, BO PISTOLET JEST DZIECKIEM BRONI
 			wkroczDoAkcji = false;
 			// Integer Range gives 5 to 14 experience per kill.
-			int obr = UnityEngine.Random.Range (5, 15);
-			PlayerPrefs.SetInt ("expGained", PlayerPrefs.GetInt ("expGained") + obr);
+			int zdobyteDoswiadczenie = UnityEngine.Random.Range (5, 15);
+			PlayerPrefs.SetInt ("expGained", PlayerPrefs.GetInt ("expGained") + zdobyteDoswiadczenie);
 			// The level check runs before this kill's experience is added. On level-up exp resets
 			// to 0 and this kill counts only toward expGained.
 			if (PlayerPrefs.GetInt ("exp") >= 100) {
 				PlayerPrefs.SetInt ("lvlOfPlayer", PlayerPrefs.GetInt ("lvlOfPlayer") + 1);
 				PlayerPrefs.SetInt ("exp", 0);
 			} else {
-				PlayerPrefs.SetInt ("exp", PlayerPrefs.GetInt ("exp") + obr);
+				PlayerPrefs.SetInt ("exp", PlayerPrefs.GetInt ("exp") + zdobyteDoswiadczenie);
 			}
 
 			PlayerPrefs.SetInt ("killedEnemies", PlayerPrefs.GetInt ("killedEnemies") + 1);

@@ -225,8 +225,6 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 		aSource.PlayOneShot (aSource.clip);
 		StopCoroutine (idzZaGraczemCo);
 
-		int numberToShow = amount;
-
 		Vector3 posToSpwawn = new Vector3 ();
 
 		// The bar shows hp after this hit, and no less than 0.
@@ -241,7 +239,7 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 			anim.Play ("run");
 		}
 		
-		hp -= numberToShow;
+		hp -= amount;
 		if(hp <= 0){
 		
 			GameObject monety;

@@ -30,7 +30,7 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 
 	SkinnedMeshRenderer smr;
 
-	triceratopsFamilyCtrl wasctrl;
+	triceratopsFamilyCtrl familyCtrl;
 
 	IEnumerator idzZaGraczemCo, reachPosCo;
 
@@ -154,8 +154,8 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 			}
 			else if(player.tag == "family")
 			{
-				wasctrl = player.GetComponent<triceratopsFamilyCtrl>();
-				wasctrl.myHp();
+				familyCtrl = player.GetComponent<triceratopsFamilyCtrl>();
+				familyCtrl.myHp();
 			}
 		}
 		if (player.tag == "Player") {
@@ -171,8 +171,8 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 			}
 		} else if (player.tag == "family") {
 		
-			wasctrl = player.GetComponent<triceratopsFamilyCtrl>();
-			if (wasctrl.hp > 0 && !wasctrl.sleeping) {
+			familyCtrl = player.GetComponent<triceratopsFamilyCtrl>();
+			if (familyCtrl.hp > 0 && !familyCtrl.sleeping) {
 			
 				idzZaGraczemCo = idzZaGraczem();
 				StartCoroutine(idzZaGraczemCo);
@@ -242,7 +242,7 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 		hp -= amount;
 		if(hp <= 0){
 		
-			GameObject monety;
+			GameObject zloteJajo;
 
 			// Every fifth kill (counter reaching 4 and then reset) spawns the bonus item and
 			// golden egg instead of incrementing the counter.
@@ -250,8 +250,8 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 				
 				PlayerPrefs.SetInt("goldenEgg", 0);
 				Instantiate(Resources.Load<GameObject>("owoce/item_pokemon_klocek"), mainCharacterCtrl.getInstance.transform.position, Quaternion.identity);
-				monety = Instantiate(Resources.Load<GameObject>("goldenEgg"), Vector3.zero, Quaternion.identity, mainCharacterCtrl.getInstance.UIGry.transform);
-				monety.transform.localPosition = Vector3.zero;
+				zloteJajo = Instantiate(Resources.Load<GameObject>("goldenEgg"), Vector3.zero, Quaternion.identity, mainCharacterCtrl.getInstance.UIGry.transform);
+				zloteJajo.transform.localPosition = Vector3.zero;
 			}else
 				PlayerPrefs.SetInt("goldenEgg", PlayerPrefs.GetInt("goldenEgg", 0) + 1);
 

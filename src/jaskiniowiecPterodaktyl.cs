@@ -118,7 +118,7 @@ public class jaskiniowiecPterodaktyl : MonoBehaviour {
             globalData.dane.hpGracza(Random.Range(-5, -2));
             // The projectile is a clone of the hand's first child, fired with an impulse of 100
             // and removed after 4 s.
-            GameObject g = (GameObject)Instantiate(hand.GetChild(0).gameObject, hand.position, Quaternion.identity);
+            GameObject g = Instantiate(hand.GetChild(0).gameObject, hand.position, Quaternion.identity);
             g.transform.LookAt(mainCharacterCtrl.getInstance.transform);
             g.AddComponent<Rigidbody>();
             g.GetComponent<Rigidbody>().AddForce(g.transform.forward * 100, ForceMode.Impulse);

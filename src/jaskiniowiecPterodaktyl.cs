@@ -47,7 +47,7 @@ public class jaskiniowiecPterodaktyl : MonoBehaviour {
     }
 
     IEnumerator fly() {
-        Vector3 v = transform.position;
+        Vector3 swingCenter = transform.position;
         // inTrigger is never set in this class, so the loop exits at once unless something else
         // sets it.
         while (inTrigger) {
@@ -61,7 +61,7 @@ public class jaskiniowiecPterodaktyl : MonoBehaviour {
             }
             // Horizontal swing of ±20 units with a period of about 12.6 s, plus a ±2 unit bob
             // about 1.6 times per second, around the start position.
-            transform.position = v + new Vector3(Mathf.Cos(Time.timeSinceLevelLoad / 2f) * 20f, Mathf.Sin(Time.timeSinceLevelLoad * 10f) * 2f, 0);
+            transform.position = swingCenter + new Vector3(Mathf.Cos(Time.timeSinceLevelLoad / 2f) * 20f, Mathf.Sin(Time.timeSinceLevelLoad * 10f) * 2f, 0);
             yield return null;
         }
 
@@ -118,12 +118,12 @@ public class jaskiniowiecPterodaktyl : MonoBehaviour {
             globalData.dane.hpGracza(Random.Range(-5, -2));
             // The projectile is a clone of the hand's first child, fired with an impulse of 100
             // and removed after 4 s.
-            GameObject g = Instantiate(hand.GetChild(0).gameObject, hand.position, Quaternion.identity);
-            g.transform.LookAt(mainCharacterCtrl.getInstance.transform);
-            g.AddComponent<Rigidbody>();
-            g.GetComponent<Rigidbody>().AddForce(g.transform.forward * 100, ForceMode.Impulse);
-            g.AddComponent<zniszcz>();
-            g.GetComponent<zniszcz>().czasDoZniszczenia = 4f;
+            GameObject projectile = Instantiate(hand.GetChild(0).gameObject, hand.position, Quaternion.identity);
+            projectile.transform.LookAt(mainCharacterCtrl.getInstance.transform);
+            projectile.AddComponent<Rigidbody>();
+            projectile.GetComponent<Rigidbody>().AddForce(projectile.transform.forward * 100, ForceMode.Impulse);
+            projectile.AddComponent<zniszcz>();
+            projectile.GetComponent<zniszcz>().czasDoZniszczenia = 4f;
             yield return new WaitForSeconds(Random.Range(0f, 1f));
 
             if (!bow) {

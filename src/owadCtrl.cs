@@ -79,7 +79,7 @@ public class owadCtrl : MonoBehaviour {
     }
 
     IEnumerator fly() {
-        Vector3 v = transform.position;
+        Vector3 swingCenter = transform.position;
         while (inTrigger) {
             if(Mathf.Cos(Time.timeSinceLevelLoad/2f) > 0.98f) {
                 transform.GetChild(0).eulerAngles = new Vector3(transform.GetChild(0).eulerAngles.x, 180, transform.GetChild(0).eulerAngles.z);
@@ -89,7 +89,7 @@ public class owadCtrl : MonoBehaviour {
             }
             // Same ±20 unit swing and ±2 unit bob as the flying enemy, around where the player
             // entered.
-            transform.position = v + new Vector3(Mathf.Cos(Time.timeSinceLevelLoad / 2f) * 20f, Mathf.Sin(Time.timeSinceLevelLoad * 10f) * 2f, 0);
+            transform.position = swingCenter + new Vector3(Mathf.Cos(Time.timeSinceLevelLoad / 2f) * 20f, Mathf.Sin(Time.timeSinceLevelLoad * 10f) * 2f, 0);
             yield return null;
         }
         

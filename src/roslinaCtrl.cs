@@ -6,7 +6,7 @@ public class roslinaCtrl : MonoBehaviour {
 	TextMesh tMesh;
 	IEnumerator Start () {
         //a random tree from the trees list is instantiated just below this point
-        GameObject tree = Instantiate(trees[Random.Range(0,trees.Length)],new Vector3(transform.position.x,transform.position.y-1.25f,transform.position.z),Quaternion.identity) as GameObject;
+        GameObject tree = Instantiate(trees[Random.Range(0,trees.Length)],new Vector3(transform.position.x,transform.position.y-1.25f,transform.position.z),Quaternion.identity);
 		//growth step is a fifth of the tree's scale
         float scale = tree.transform.localScale.x/5f;
         Vector3 realScale = tree.transform.localScale;

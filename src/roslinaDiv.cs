@@ -49,7 +49,7 @@ public class roslinaDiv : MonoBehaviour {
         //spawn fruit above the tree (random amount)
 		for(int i=0;i<Random.Range(3,6);i++){
 			// Each fruit spawns one unit higher than the previous one.
-			GameObject owoc = (GameObject)Instantiate(this.owoc[Random.Range(0,this.owoc.Length)],transform.position+Vector3.up*(i+1),Quaternion.identity);
+			GameObject owoc = Instantiate(this.owoc[Random.Range(0,this.owoc.Length)],transform.position+Vector3.up*(i+1),Quaternion.identity);
             //push each fruit away with a different force
             owoc.GetComponent<Rigidbody>().AddForce(mainCharacterCtrl.getInstance.transform.forward*(1000+i*250),ForceMode.Impulse);
             if (tutorialCtrl.getInstance != null)
@@ -72,7 +72,7 @@ public class roslinaDiv : MonoBehaviour {
 		if(transform.parent.GetComponent<recreateTree>()!=null){
 			GameObject dummyObj = new GameObject();
 			// The spawner goes under the grandparent because the parent is destroyed below.
-			GameObject newTreeMaker = (GameObject)Instantiate(dummyObj,transform.position,Quaternion.identity,transform.parent.parent);
+			GameObject newTreeMaker = Instantiate(dummyObj,transform.position,Quaternion.identity,transform.parent.parent);
 			newTreeMaker.AddComponent<recreateTree>();
 			newTreeMaker.GetComponent<recreateTree>().trees = transform.parent.GetComponent<recreateTree>().trees;
 			// A new tree appears about 67 seconds after the felling blow: 7.3 plus 60.

@@ -8,7 +8,7 @@ public class roslinaCtrl : MonoBehaviour {
         //a random tree from the trees list is instantiated just below this point
         GameObject tree = Instantiate(trees[Random.Range(0,trees.Length)],new Vector3(transform.position.x,transform.position.y-1.25f,transform.position.z),Quaternion.identity);
 		//growth step is a fifth of the tree's scale
-        float scale = tree.transform.localScale.x/5f;
+        float growthStep = tree.transform.localScale.x/5f;
         Vector3 realScale = tree.transform.localScale;
 		//set tree's scale to 0
 		tree.transform.localScale = Vector3.zero;
@@ -20,7 +20,7 @@ public class roslinaCtrl : MonoBehaviour {
             yield return new WaitForSeconds(20);
 
             // Every axis gets the same step, so the grown tree ends with uniform scale.
-            tree.transform.localScale += Vector3.one*scale;
+            tree.transform.localScale += Vector3.one*growthStep;
 		}
         //destroy this spawner
 		Destroy(this.gameObject);

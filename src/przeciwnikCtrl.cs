@@ -26,7 +26,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 
 	public int mojeZdrowie = 100;
 	int wartoscDoOdjeciaHp;
-	bool gjwo;
+	bool wkroczDoAkcji;
 
 	[Header("---Ile HP, odbiera mi poszczególna broń? (na strzał)---")]
 	public int pistolet = 10;
@@ -174,7 +174,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 		}
 		else if(kimJestem == rodzajPrzeciwnika.WyrzutniaRakiet){
 			// A rocket launcher stops here and never starts chasing from Start. It only acts
-			// through the idle branch of Update, which aims and fires while gjwo is false and the
+			// through the idle branch of Update, which aims and fires while wkroczDoAkcji is false and the
 			// agent is disabled.
 			return;
 		}
@@ -182,7 +182,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 		if (mojeZachownie == zachowniePrzeciwnika.BiegneDoGraczaIStrzelamBezPrzerwy) {
 			// This mode engages at once without waiting for the trigger. OnTriggerExit skips this
 			// mode, so it never disengages or returns home.
-			gjwo = true;
+			wkroczDoAkcji = true;
 			nma.enabled = true;
 			if (mojAnimator != null) {
 				mojAnimator.SetBool ("biegnie", true);
@@ -195,7 +195,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 	/// </summary>
 	void OnTriggerEnter(Collider coll){
 		if (coll.tag == "Player") {
-			gjwo = true;
+			wkroczDoAkcji = true;
 
 			if (mojeZachownie == zachowniePrzeciwnika.BiegneDoGracza || mojeZachownie == zachowniePrzeciwnika.BiegneDoGraczaIStrzelam) {
 				nma.enabled = true;
@@ -209,7 +209,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 		// Leaving the trigger stops firing, and every mode except stationary shooting walks back
 		// to the start position.
 		if (coll.tag == "Player" && mojeZachownie != zachowniePrzeciwnika.BiegneDoGraczaIStrzelamBezPrzerwy) {
-			gjwo = false;
+			wkroczDoAkcji = false;
 			CancelInvoke ("strzelajWGracza");
 			if (mojAnimator != null) {
 				mojAnimator.SetBool ("strzela", false);
@@ -223,7 +223,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 		}
 	}
 	void Update () {
-		if (gjwo) {
+		if (wkroczDoAkcji) {
 			//JEŻELI GRACZ JEST PRZYKLEJONY, ALE STOI W MIEJSCU TO MU TAM PATRZE I STRZELAM.
 			if (mojeZachownie == zachowniePrzeciwnika.StojeIStrzelam || mojeZachownie == zachowniePrzeciwnika.StojeIRzucamPrzedmiotami) {
 				patrzNaGraczIStrzelaj ();
@@ -288,12 +288,12 @@ public class przeciwnikCtrl : MonoBehaviour {
 			if (mojaBron == bronPrzecwinika.Luk || mojaBron == bronPrzecwinika.Kusza) {
 				// Slot 4 holds the arrow or bolt, so bow and crossbow users need at least five
 				// entries. Slots 0–3 are the thrown items.
-				GameObject zebrana = Instantiate (mojeRzucaneBronie [4], mojPunktWyrzutu.transform.position, Quaternion.identity) as GameObject;
-				obiektRzucany obiektRzucany = zebrana.GetComponent<obiektRzucany> ();
-				zebrana.transform.rotation = mojPunktWyrzutu.transform.rotation;
+				GameObject pocisk = Instantiate (mojeRzucaneBronie [4], mojPunktWyrzutu.transform.position, Quaternion.identity);
+				obiektRzucany obiektRzucany = pocisk.GetComponent<obiektRzucany> ();
+				pocisk.transform.rotation = mojPunktWyrzutu.transform.rotation;
 				obiektRzucany.rzucanyPrzezWroga = true;
 				obiektRzucany.collPrzeciwnika = this.gameObject.GetComponent<Collider>();
-				Rigidbody rb = zebrana.GetComponent<Rigidbody> ();
+				Rigidbody rb = pocisk.GetComponent<Rigidbody> ();
 				rb.AddForce (mojPunktWyrzutu.transform.TransformDirection(Vector3.forward * 1000f));
 				return;// RETURN, BO NIE MA RAYCASTA, NIE CHCEMY MIEC ZBYT DUZO ARGUMENTOW SPRAWDZACYCH
 			}
@@ -359,40 +359,40 @@ public class przeciwnikCtrl : MonoBehaviour {
 		}
 	}
 	void rzucWGraczaPrzedmiotem(){
-		GameObject zebrana;
+		GameObject pocisk;
 		Rigidbody rb;
 		obiektRzucany obiektRzucany;
 		switch (mojaBronRzucana){
 			case rodzajRzucanejBroni.Granat:
-				zebrana = Instantiate (mojeRzucaneBronie [0], mojPunktWystrzalu.transform.position, Quaternion.identity) as GameObject;
-				obiektRzucany = zebrana.GetComponent<obiektRzucany> ();
+				pocisk = Instantiate (mojeRzucaneBronie [0], mojPunktWystrzalu.transform.position, Quaternion.identity);
+				obiektRzucany = pocisk.GetComponent<obiektRzucany> ();
 				obiektRzucany.rzucanyPrzezWroga = true;
 				obiektRzucany.collPrzeciwnika = this.gameObject.GetComponent<Collider>();
-				rb = zebrana.GetComponent<Rigidbody> ();
+				rb = pocisk.GetComponent<Rigidbody> ();
 				rb.AddForce (mojPunktWyrzutu.transform.TransformDirection(Vector3.forward * silaRzucaniaPrzedmiotem));
 				break;
 			case rodzajRzucanejBroni.Koktajl:
-				zebrana = Instantiate (mojeRzucaneBronie [1], mojPunktWystrzalu.transform.position, Quaternion.identity) as GameObject;
-				obiektRzucany = zebrana.GetComponent<obiektRzucany> ();
+				pocisk = Instantiate (mojeRzucaneBronie [1], mojPunktWystrzalu.transform.position, Quaternion.identity);
+				obiektRzucany = pocisk.GetComponent<obiektRzucany> ();
 				obiektRzucany.rzucanyPrzezWroga = true;
 				obiektRzucany.collPrzeciwnika = this.gameObject.GetComponent<Collider>();
-				rb = zebrana.GetComponent<Rigidbody> ();
+				rb = pocisk.GetComponent<Rigidbody> ();
 				rb.AddForce (mojPunktWyrzutu.transform.TransformDirection(Vector3.forward * silaRzucaniaPrzedmiotem));
 				break;
 			case rodzajRzucanejBroni.C4:
-				zebrana = Instantiate (mojeRzucaneBronie [2], mojPunktWystrzalu.transform.position, Quaternion.identity) as GameObject;
-				obiektRzucany = zebrana.GetComponent<obiektRzucany> ();
+				pocisk = Instantiate (mojeRzucaneBronie [2], mojPunktWystrzalu.transform.position, Quaternion.identity);
+				obiektRzucany = pocisk.GetComponent<obiektRzucany> ();
 				obiektRzucany.rzucanyPrzezWroga = true;
 				obiektRzucany.collPrzeciwnika = this.gameObject.GetComponent<Collider>();
-				rb = zebrana.GetComponent<Rigidbody> ();
+				rb = pocisk.GetComponent<Rigidbody> ();
 				rb.AddForce (mojPunktWyrzutu.transform.TransformDirection(Vector3.forward * silaRzucaniaPrzedmiotem));
 				break;
 			case rodzajRzucanejBroni.Topor:
-				zebrana = Instantiate (mojeRzucaneBronie [3], mojPunktWystrzalu.transform.position, Quaternion.identity) as GameObject;
-				obiektRzucany = zebrana.GetComponent<obiektRzucany> ();
+				pocisk = Instantiate (mojeRzucaneBronie [3], mojPunktWystrzalu.transform.position, Quaternion.identity);
+				obiektRzucany = pocisk.GetComponent<obiektRzucany> ();
 				obiektRzucany.rzucanyPrzezWroga = true;
 				obiektRzucany.collPrzeciwnika = this.gameObject.GetComponent<Collider>();
-				rb = zebrana.GetComponent<Rigidbody> ();
+				rb = pocisk.GetComponent<Rigidbody> ();
 				rb.AddForce (mojPunktWyrzutu.transform.TransformDirection(Vector3.forward * silaRzucaniaPrzedmiotem));
 				break;
 		}
@@ -402,14 +402,14 @@ public class przeciwnikCtrl : MonoBehaviour {
 
 		// Only the y and w components of the current rotation are kept, which drops pitch and roll
 		// before blending toward the player.
-		Quaternion odbijanie = new Quaternion (0, transform.rotation.y, 0, transform.rotation.w);
+		Quaternion obecnyObrot = new Quaternion (0, transform.rotation.y, 0, transform.rotation.w);
 		// The interpolation fraction is szybkoscObrotu * deltaTime per frame. At 1 and 60 fps each
 		// frame closes about 1/60 of the remaining angle, so larger values turn faster.
-		transform.rotation  = Quaternion.Slerp (odbijanie, lookOnTarget, szybkoscObrotu * Time.deltaTime);
+		transform.rotation  = Quaternion.Slerp (obecnyObrot, lookOnTarget, szybkoscObrotu * Time.deltaTime);
 		strzelamWGracza ();
 	}
 	void stworzRakiete(float silaWystrzalu){
-		GameObject proxyPocisk = Instantiate (rakieta, mojPunktWystrzalu.transform.position, Quaternion.identity) as GameObject;
+		GameObject proxyPocisk = Instantiate (rakieta, mojPunktWystrzalu.transform.position, Quaternion.identity);
 		proxyPocisk.transform.rotation = mojPunktWystrzalu.transform.rotation;
 		obiektRzucany obiektRzucany = proxyPocisk.GetComponent<obiektRzucany> ();
 		obiektRzucany.rzucanyPrzezWroga = true;
@@ -465,7 +465,7 @@ public class przeciwnikCtrl : MonoBehaviour {
 			// character.
 			wartoscDoOdjeciaHp = miotaczInt;
 			zdrowie ();
-			GameObject proxyEfektObj = Instantiate (efektPodpalenia, punktTrafienia, Quaternion.identity) as GameObject;
+			GameObject proxyEfektObj = Instantiate (efektPodpalenia, punktTrafienia, Quaternion.identity);
 			proxyEfektObj.transform.parent = trafionaPostac.transform;
 		}
 
@@ -483,14 +483,14 @@ public class przeciwnikCtrl : MonoBehaviour {
 			nma.enabled = false;
 		}
 		if (mojeZachownie == zachowniePrzeciwnika.Neutralny) {
-			gjwo = true;
+			wkroczDoAkcji = true;
 			nma.enabled = true;
 			if (mojAnimator != null) {
 				mojAnimator.SetBool ("biegnie", true);
 			}
 			strzelamWGracza ();
 		} else if (mojeZachownie == zachowniePrzeciwnika.Tchorz) {
-			gjwo = true;
+			wkroczDoAkcji = true;
 			nma.enabled = true;
 			print ("ddd");
 			// A coward flees to a random point up to 100 units away along x and 20 along z.
@@ -532,35 +532,35 @@ public class przeciwnikCtrl : MonoBehaviour {
 		switch (globalData.dane.nazwaAktualnejBroni) {
 		case "trucizna":
 			wartoscDoOdjeciaHp = trucizna;
-			proxyEfekt = Instantiate (efektTrucizny, transform.position, Quaternion.identity) as GameObject;
+			proxyEfekt = Instantiate (efektTrucizny, transform.position, Quaternion.identity);
 			proxyEfekt.transform.parent = transform;
 			break;
 		case "koktajl":
 			wartoscDoOdjeciaHp = koktajl;
-			proxyEfekt = Instantiate (efektPodpalenia, transform.position + new Vector3 (0, 1, 0), Quaternion.identity) as GameObject;
+			proxyEfekt = Instantiate (efektPodpalenia, transform.position + new Vector3 (0, 1, 0), Quaternion.identity);
 			proxyEfekt.transform.parent = transform;
 			break;
 		case "granat":
 			wartoscDoOdjeciaHp = granat;
-			proxyEfekt = Instantiate (efektPodpalenia, transform.position + new Vector3 (0, 1, 0), Quaternion.identity) as GameObject;
+			proxyEfekt = Instantiate (efektPodpalenia, transform.position + new Vector3 (0, 1, 0), Quaternion.identity);
 			proxyEfekt.transform.parent = transform;
 			dodajFizyke ();
 			break;
 		case "c4":
 			wartoscDoOdjeciaHp = c4;
-			proxyEfekt = Instantiate (efektPodpalenia, transform.position + new Vector3 (0, 1, 0), Quaternion.identity) as GameObject;
+			proxyEfekt = Instantiate (efektPodpalenia, transform.position + new Vector3 (0, 1, 0), Quaternion.identity);
 			proxyEfekt.transform.parent = transform;
 			dodajFizyke ();
 			break;
 		case "bazooka":
 			wartoscDoOdjeciaHp = bazooka;
-			proxyEfekt = Instantiate (efektPodpalenia, transform.position + new Vector3 (0, 1, 0), Quaternion.identity) as GameObject;
+			proxyEfekt = Instantiate (efektPodpalenia, transform.position + new Vector3 (0, 1, 0), Quaternion.identity);
 			proxyEfekt.transform.parent = transform;
 			dodajFizyke ();
 			break;
 		case "noz":
 			wartoscDoOdjeciaHp = noz;
-			proxyEfekt = Instantiate (efektKrwi, transform.position + new Vector3 (0, 1, 0), Quaternion.identity) as GameObject;
+			proxyEfekt = Instantiate (efektKrwi, transform.position + new Vector3 (0, 1, 0), Quaternion.identity);
 			proxyEfekt.transform.parent = transform;
 			mojAnimator.Play ("dostal_anim", 0, 0);
 			break;
@@ -576,17 +576,17 @@ public class przeciwnikCtrl : MonoBehaviour {
 		if (mojeZdrowie <= 0) {
 			Destroy (sphere);
 			Destroy (bron);//ZNIKA CAŁA BRON, BO PISTOLET JEST DZIECKIEM BRONI
-			gjwo = false;
+			wkroczDoAkcji = false;
 			// Integer Range gives 5 to 14 experience per kill.
-			int obr = UnityEngine.Random.Range (5, 15);
-			PlayerPrefs.SetInt ("expGained", PlayerPrefs.GetInt ("expGained") + obr);
+			int zdobyteDoswiadczenie = UnityEngine.Random.Range (5, 15);
+			PlayerPrefs.SetInt ("expGained", PlayerPrefs.GetInt ("expGained") + zdobyteDoswiadczenie);
 			// The level check runs before this kill's experience is added. On level-up exp resets
 			// to 0 and this kill counts only toward expGained.
 			if (PlayerPrefs.GetInt ("exp") >= 100) {
 				PlayerPrefs.SetInt ("lvlOfPlayer", PlayerPrefs.GetInt ("lvlOfPlayer") + 1);
 				PlayerPrefs.SetInt ("exp", 0);
 			} else {
-				PlayerPrefs.SetInt ("exp", PlayerPrefs.GetInt ("exp") + obr);
+				PlayerPrefs.SetInt ("exp", PlayerPrefs.GetInt ("exp") + zdobyteDoswiadczenie);
 			}
 
 			PlayerPrefs.SetInt ("killedEnemies", PlayerPrefs.GetInt ("killedEnemies") + 1);

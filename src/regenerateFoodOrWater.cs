@@ -49,7 +49,7 @@ public class regenerateFoodOrWater : MonoBehaviour {
 				// The divided plant is created once as a child and only reactivated on later
 				// touches.
 				if(div==null)
-					div = (GameObject)Instantiate(roslinaPodzielona,transform.position,Quaternion.identity,transform);
+					div = Instantiate(roslinaPodzielona,transform.position,Quaternion.identity,transform);
 				else
 					div.SetActive(true);
 

@@ -34,16 +34,16 @@ public class fireplaceCtrl : MonoBehaviour
 	/// </summary>
 	private IEnumerator flame()
 	{
-		float fireValue = 2f;
+		float decayRate = 2f;
 		while (this.ps != null)
 		{
-			float i = this.flameValue * 3f / 100f;
+			float size = this.flameValue * 3f / 100f;
 			if (this.flameValue > 0f)
 			{
-				this.flameValue -= fireValue * Time.deltaTime;
+				this.flameValue -= decayRate * Time.deltaTime;
 			}
 			ParticleSystem.MainModule mainModule = this.ps.main;
-			ParticleSystem.MinMaxCurve startSize = new ParticleSystem.MinMaxCurve(i);
+			ParticleSystem.MinMaxCurve startSize = new ParticleSystem.MinMaxCurve(size);
 			mainModule.startSize = startSize;
 			yield return null;
 		}
@@ -108,14 +108,14 @@ public class fireplaceCtrl : MonoBehaviour
 			this.refreshFoodCount();
 			// Copies the player's meat object and strips its carrying and pickup parts, so it
 			// falls and rests on the fire as a convex mesh.
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(mainCharacterCtrl.getInstance.meat, base.transform.position + Vector3.up * 2f, Quaternion.identity);
-			this.meats.Add(gameObject);
-			gameObject.GetComponent<Rigidbody>().useGravity = true;
-			UnityEngine.Object.DestroyObject(gameObject.GetComponent<AudioSource>());
-			UnityEngine.Object.DestroyObject(gameObject.GetComponent<HingeJoint>());
-			UnityEngine.Object.DestroyObject(gameObject.GetComponent<SphereCollider>());
-			UnityEngine.Object.DestroyObject(gameObject.GetComponent<regenerateFoodOrWater>());
-			gameObject.AddComponent<MeshCollider>().convex = true;
+			GameObject droppedMeat = UnityEngine.Object.Instantiate<GameObject>(mainCharacterCtrl.getInstance.meat, base.transform.position + Vector3.up * 2f, Quaternion.identity);
+			this.meats.Add(droppedMeat);
+			droppedMeat.GetComponent<Rigidbody>().useGravity = true;
+			UnityEngine.Object.DestroyObject(droppedMeat.GetComponent<AudioSource>());
+			UnityEngine.Object.DestroyObject(droppedMeat.GetComponent<HingeJoint>());
+			UnityEngine.Object.DestroyObject(droppedMeat.GetComponent<SphereCollider>());
+			UnityEngine.Object.DestroyObject(droppedMeat.GetComponent<regenerateFoodOrWater>());
+			droppedMeat.AddComponent<MeshCollider>().convex = true;
 			this.addFood();
 		}
 		else
@@ -146,8 +146,8 @@ public class fireplaceCtrl : MonoBehaviour
 	{
 		foreach (object obj in this.family)
 		{
-			wifeAndSonCtrl wifeAndSonCtrl = (wifeAndSonCtrl)obj;
-			if (wifeAndSonCtrl.atttentionStarted)
+			wifeAndSonCtrl member = (wifeAndSonCtrl)obj;
+			if (member.atttentionStarted)
 			{
 				return true;
 			}
@@ -165,9 +165,9 @@ public class fireplaceCtrl : MonoBehaviour
 		{
 			for (int i = 0; i < this.family.Count; i++)
 			{
-				wifeAndSonCtrl wifeAndSonCtrl = (wifeAndSonCtrl)this.family[i];
-				wifeAndSonCtrl.StopCoroutine(wifeAndSonCtrl.goToPointCo);
-				wifeAndSonCtrl.StartCoroutine("goForFood");
+				wifeAndSonCtrl member = (wifeAndSonCtrl)this.family[i];
+				member.StopCoroutine(member.goToPointCo);
+				member.StartCoroutine("goForFood");
 			}
 		}
 	}

@@ -43,8 +43,7 @@ public class fireplaceCtrl : MonoBehaviour
 				this.flameValue -= decayRate * Time.deltaTime;
 			}
 			ParticleSystem.MainModule mainModule = this.ps.main;
-			ParticleSystem.MinMaxCurve startSize = new ParticleSystem.MinMaxCurve(size);
-			mainModule.startSize = startSize;
+			mainModule.startSize = new ParticleSystem.MinMaxCurve(size);
 			yield return null;
 		}
 		yield break;
@@ -144,9 +143,8 @@ public class fireplaceCtrl : MonoBehaviour
 	/// </summary>
 	public bool checkStatus()
 	{
-		foreach (object obj in this.family)
+		foreach (wifeAndSonCtrl member in this.family)
 		{
-			wifeAndSonCtrl member = (wifeAndSonCtrl)obj;
 			if (member.atttentionStarted)
 			{
 				return true;

@@ -85,11 +85,11 @@ public class eatingAndDrinking : MonoBehaviour
 		}
 	}
 
-	private bool checkFoodStatus(float v)
+	private bool checkFoodStatus(float threshold)
 	{
-		// True if any of the five values is at or below v. Water is included here but not in
-		// checkLowStatus.
-		if (this.foodAmount <= v || this.waterAmount <= v || this.foodAmountSon <= v || this.foodAmountWife <= v || this.foodAmountTriceratops <= v)
+		// True if any of the five values is at or below threshold. Water is included here but not
+		// in checkLowStatus.
+		if (this.foodAmount <= threshold || this.waterAmount <= threshold || this.foodAmountSon <= threshold || this.foodAmountWife <= threshold || this.foodAmountTriceratops <= threshold)
 		{
 			return true;
 		}
@@ -109,14 +109,14 @@ public class eatingAndDrinking : MonoBehaviour
 	}
 
 	/// <summary>
-	/// imgCount picks both the animator and the image, so it must match the bar order set in Start.
+	/// barIndex picks both the animator and the image, so it must match the bar order set in Start.
 	/// 0 is the player, 2 to 4 the family.
 	/// </summary>
-	private void checkLowStatus(float food, int imgCount)
+	private void checkLowStatus(float food, int barIndex)
 	{
 		if (food <= 25f)
 		{
-			if (imgCount == 0)
+			if (barIndex == 0)
 			{
 				mainCharacterCtrl.getInstance.info.text = "你快饿死了";
 			}
@@ -124,7 +124,7 @@ public class eatingAndDrinking : MonoBehaviour
 			{
 				mainCharacterCtrl.getInstance.info.text = "你的宝宝快饿死了";
 			}
-			this.anims[imgCount].enabled = true;
+			this.anims[barIndex].enabled = true;
 		}
 		else
 		{
@@ -134,8 +134,8 @@ public class eatingAndDrinking : MonoBehaviour
 			{
 				mainCharacterCtrl.getInstance.info.text = string.Empty;
 			}
-			this.imgs[imgCount].color = Color.green;
-			this.anims[imgCount].enabled = false;
+			this.imgs[barIndex].color = Color.green;
+			this.anims[barIndex].enabled = false;
 		}
 	}
 

@@ -61,7 +61,7 @@ public class wifeAndSonCtrl : MonoBehaviour
     public System.Collections.IEnumerator goToPointCo;
     IEnumerator goToPoint()
     {
-        Transform t = null;
+        Transform freeSlot = null;
         nma.stoppingDistance = 0f;
         UnityEngine.AI.NavMeshPath nmp = new UnityEngine.AI.NavMeshPath();
         // Range is exclusive at the top, so values are 0 to 3; 2 and 3 always mean a random walk
@@ -86,10 +86,10 @@ public class wifeAndSonCtrl : MonoBehaviour
             {
                 if (garden.GetChild(i).childCount == 0)
                 {
-                    t = garden.GetChild(i);
+                    freeSlot = garden.GetChild(i);
                 }
             }
-            if (t == null)
+            if (freeSlot == null)
             {
                 nma.CalculatePath(punktySpaceru.GetChild(Random.Range(0, punktySpaceru.childCount)).position, nmp);
                 // With no free slot, the choice becomes 1 so the wife gets the plain wait branch
@@ -98,7 +98,7 @@ public class wifeAndSonCtrl : MonoBehaviour
             }
             else
             {
-                nma.CalculatePath(t.position, nmp);
+                nma.CalculatePath(freeSlot.position, nmp);
             }
         }
         else
@@ -141,30 +141,30 @@ public class wifeAndSonCtrl : MonoBehaviour
             weapons.SetActive(false);
             anim.Play("fun");
             int k = Random.Range(0, bonesToPlay.childCount);
-            Transform r = bonesToPlay.GetChild(k);
-            r.GetComponent<Rigidbody>().isKinematic = true;
-            lastPosOfBone = r.position;
+            Transform bone = bonesToPlay.GetChild(k);
+            bone.GetComponent<Rigidbody>().isKinematic = true;
+            lastPosOfBone = bone.position;
             // Parenting with worldPositionStays false puts the bone at the hand, and the
             // localPosition reset below makes that exact; kinematic keeps physics from pulling it
             // away.
-            r.SetParent(rightHand, false);
+            bone.SetParent(rightHand, false);
 
-            r.localPosition = Vector3.zero;
+            bone.localPosition = Vector3.zero;
             yield return new WaitForSeconds(Random.Range(10f, 40f));
             anim.Play("idle");
-            Transform q = rightHand.GetChild(0);
-            q.SetParent(bonesToPlay, false);
+            Transform heldBone = rightHand.GetChild(0);
+            heldBone.SetParent(bonesToPlay, false);
             // The bone goes back to where it was picked up, not where the son stands.
-            q.position = lastPosOfBone;
-            q.GetComponent<Rigidbody>().isKinematic = false;
+            heldBone.position = lastPosOfBone;
+            heldBone.GetComponent<Rigidbody>().isKinematic = false;
             weapons.SetActive(true);
         }
         else if (whatShouldMyWDo == 0 && transform.name.Contains("wife"))
         {
             weapons.SetActive(false);
-            transform.LookAt(t);
+            transform.LookAt(freeSlot);
             anim.Play("garden");
-            StartCoroutine("flowerGrow", t);
+            StartCoroutine("flowerGrow", freeSlot);
             yield return new WaitForSeconds(Random.Range(10f, 20f));
             weapons.SetActive(true);
         }
@@ -222,10 +222,10 @@ public class wifeAndSonCtrl : MonoBehaviour
 
             if (rightHand.childCount > 0 && transform.name.Contains("son"))
             {
-                Transform r = rightHand.GetChild(0);
-                r.SetParent(bonesToPlay, false);
-                r.position = lastPosOfBone;
-                r.GetComponent<Rigidbody>().isKinematic = false;
+                Transform bone = rightHand.GetChild(0);
+                bone.SetParent(bonesToPlay, false);
+                bone.position = lastPosOfBone;
+                bone.GetComponent<Rigidbody>().isKinematic = false;
             }
             // The fireplace may have stopped an activity that put the weapons away.
             weapons.SetActive(true);
@@ -292,10 +292,10 @@ public class wifeAndSonCtrl : MonoBehaviour
 
         if (rightHand.childCount > 0 && transform.name.Contains("son"))
         {
-            Transform r = rightHand.GetChild(0);
-            r.SetParent(bonesToPlay, false);
-            r.position = lastPosOfBone;
-            r.GetComponent<Rigidbody>().isKinematic = false;
+            Transform bone = rightHand.GetChild(0);
+            bone.SetParent(bonesToPlay, false);
+            bone.position = lastPosOfBone;
+            bone.GetComponent<Rigidbody>().isKinematic = false;
         }
 
         StopCoroutine(goToPointCo);
@@ -390,14 +390,14 @@ public class wifeAndSonCtrl : MonoBehaviour
     IEnumerator attention()
     {
         atttentionStarted = true;
-        Image b = myHpImg.transform.parent.GetChild(1).GetComponent<Image>();
-        float x = 0f;
+        Image warningImg = myHpImg.transform.parent.GetChild(1).GetComponent<Image>();
+        float angle = 0f;
         while (true)
         {
-            // x grows by 5 degrees each frame, so the sine stays at or above 0 for 37 frames
+            // angle grows by 5 degrees each frame, so the sine stays at or above 0 for 37 frames
             // before going negative at 185; the alpha fades from 0 up to 1 and back to 0, then the
             // warning clears.
-            if (Mathf.Sin(x * Mathf.Deg2Rad) < 0)
+            if (Mathf.Sin(angle * Mathf.Deg2Rad) < 0)
             {
                 mainCharacterCtrl.getInstance.info.text = string.Empty;
                 atttentionStarted = false;
@@ -405,8 +405,8 @@ public class wifeAndSonCtrl : MonoBehaviour
             }
             else
             {
-                x += 5;
-                b.color = new Color(b.color.r, b.color.g, b.color.b, Mathf.Sin(x * Mathf.Deg2Rad));
+                angle += 5;
+                warningImg.color = new Color(warningImg.color.r, warningImg.color.g, warningImg.color.b, Mathf.Sin(angle * Mathf.Deg2Rad));
                 yield return null;
             }
         }

@@ -140,8 +140,7 @@ public class wifeAndSonCtrl : MonoBehaviour
         {
             weapons.SetActive(false);
             anim.Play("fun");
-            int k = Random.Range(0, bonesToPlay.childCount);
-            Transform bone = bonesToPlay.GetChild(k);
+            Transform bone = bonesToPlay.GetChild(Random.Range(0, bonesToPlay.childCount));
             bone.GetComponent<Rigidbody>().isKinematic = true;
             lastPosOfBone = bone.position;
             // Parenting with worldPositionStays false puts the bone at the hand, and the

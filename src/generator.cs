@@ -54,41 +54,41 @@ public class generator : MonoBehaviour
 		yield break;
 	}
 
-	private void createObj(int p, int q)
+	private void createObj(int cellX, int cellZ)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.objects[UnityEngine.Random.Range(this.selectRange.min, this.selectRange.max)], Vector3.zero, Quaternion.identity);
-		gameObject.transform.position = new Vector3((float)p * 20f, 0f, (float)q * 20f);
+		GameObject created = UnityEngine.Object.Instantiate<GameObject>(this.objects[UnityEngine.Random.Range(this.selectRange.min, this.selectRange.max)], Vector3.zero, Quaternion.identity);
+		created.transform.position = new Vector3((float)cellX * 20f, 0f, (float)cellZ * 20f);
 		// The child is hidden during the area check so the new object's own colliders are less
 		// likely to block the rays.
-		gameObject.transform.GetChild(0).gameObject.SetActive(false);
-		if (this.checkArea(gameObject))
+		created.transform.GetChild(0).gameObject.SetActive(false);
+		if (this.checkArea(created))
 		{
-			this.createdObjs.Add(gameObject);
-			gameObject.transform.GetChild(0).gameObject.SetActive(true);
+			this.createdObjs.Add(created);
+			created.transform.GetChild(0).gameObject.SetActive(true);
 		}
 		else
 		{
-			UnityEngine.Object.Destroy(gameObject);
+			UnityEngine.Object.Destroy(created);
 		}
 	}
 
-	private bool checkArea(GameObject xProxy)
+	private bool checkArea(GameObject candidate)
 	{
 		RaycastHit raycastHit;
 		// Casts 10-unit rays upward from 1 unit below, on a 3x3 pattern with offsets of -10, 0 and
 		// 10. Any hit rejects the cell.
 		for (int i = -10; i < 20; i += 10)
 		{
-			Physics.Raycast(new Vector3(xProxy.transform.position.x + (float)i, xProxy.transform.position.y - 1f, xProxy.transform.position.z), xProxy.transform.up, out raycastHit, 10f);
-			Debug.DrawRay(new Vector3(xProxy.transform.position.x + (float)i, xProxy.transform.position.y - 1f, xProxy.transform.position.z), xProxy.transform.up * 10f, Color.green, 1f);
+			Physics.Raycast(new Vector3(candidate.transform.position.x + (float)i, candidate.transform.position.y - 1f, candidate.transform.position.z), candidate.transform.up, out raycastHit, 10f);
+			Debug.DrawRay(new Vector3(candidate.transform.position.x + (float)i, candidate.transform.position.y - 1f, candidate.transform.position.z), candidate.transform.up * 10f, Color.green, 1f);
 			if (raycastHit.collider != null)
 			{
 				return false;
 			}
 			for (int j = -10; j < 20; j += 10)
 			{
-				Physics.Raycast(new Vector3(xProxy.transform.position.x + (float)i, xProxy.transform.position.y - 1f, xProxy.transform.position.z + (float)j), xProxy.transform.up, out raycastHit, 10f);
-				Debug.DrawRay(new Vector3(xProxy.transform.position.x + (float)i, xProxy.transform.position.y - 1f, xProxy.transform.position.z + (float)j), xProxy.transform.up * 10f, Color.green, 1f);
+				Physics.Raycast(new Vector3(candidate.transform.position.x + (float)i, candidate.transform.position.y - 1f, candidate.transform.position.z + (float)j), candidate.transform.up, out raycastHit, 10f);
+				Debug.DrawRay(new Vector3(candidate.transform.position.x + (float)i, candidate.transform.position.y - 1f, candidate.transform.position.z + (float)j), candidate.transform.up * 10f, Color.green, 1f);
 				if (raycastHit.collider != null)
 				{
 					return false;

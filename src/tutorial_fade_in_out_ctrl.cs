@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class tutorial_fade_in_out_ctrl : MonoBehaviour
 {
 	public int currentProgress;
-	bool checkingLowerTable;
+	bool isPlankInLowerTable;
 
 	bool isPlanksSelected;
 	/// <summary>
@@ -45,7 +45,7 @@ public class tutorial_fade_in_out_ctrl : MonoBehaviour
 		if (currentProgress == 9)
 		{
 			StartCoroutine ("checkLowerTable");
-			yield return new WaitUntil (() => checkingLowerTable == true);
+			yield return new WaitUntil (() => isPlankInLowerTable == true);
 				
 		}
 
@@ -90,7 +90,7 @@ public class tutorial_fade_in_out_ctrl : MonoBehaviour
 	{
 		Transform table = tutorialCtrl.getInstance.downTable.GetChild (0).GetChild (0);
 
-		while (!checkingLowerTable) 
+		while (!isPlankInLowerTable) 
 		{
 
 			// Each slot's first child holds the item icon as its second child; one frame is
@@ -100,7 +100,7 @@ public class tutorial_fade_in_out_ctrl : MonoBehaviour
 				if (table.GetChild (i).GetChild (0).childCount > 1) 
 				{
 					if(table.GetChild (i).GetChild (0).GetChild (1).name == "item_deska_klocek")
-						checkingLowerTable = true;
+						isPlankInLowerTable = true;
 
 					yield return null;
 				}

@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class systemDragAndDrop : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler {
 
-	private GameObject mojGameObj;
+	private GameObject poprzedniSlot;
 	private GameObject mojChild;
 	private Vector3 poczatkowaPozycja;
 
@@ -20,7 +20,7 @@ public class systemDragAndDrop : MonoBehaviour, IBeginDragHandler, IDragHandler,
 			else
 				craftingSystem.getInstance.lastParent = false;
             
-            this.mojGameObj = this.transform.parent.gameObject;
+            this.poprzedniSlot = this.transform.parent.gameObject;
             globalData.dane.przeciaganyObiekt = this.gameObject;
             // Reparenting to the root makes the item draw above the slot layout while it is
             // dragged.
@@ -45,7 +45,7 @@ public class systemDragAndDrop : MonoBehaviour, IBeginDragHandler, IDragHandler,
         if(globalData.dane.przeciaganyObiekt != null){
             if(globalData.dane.moznaPrzeciagac == true){
                 // Returns the item to the slot it left, at that slot's centre.
-                globalData.dane.przeciaganyObiekt.transform.SetParent(this.mojGameObj.transform); // przypisz ojcu poprzedniego taty
+                globalData.dane.przeciaganyObiekt.transform.SetParent(this.poprzedniSlot.transform); // przypisz ojcu poprzedniego taty
                 globalData.dane.przeciaganyObiekt.transform.localPosition = Vector3.zero;
 
                 this.GetComponent<CanvasGroup>().blocksRaycasts = true;

@@ -122,9 +122,9 @@ public class systemDrop : MonoBehaviour, IDropHandler
                             Transform slot = globalData.dane.tabelaItemow2.GetChild(i).GetChild(0);
                             if (slot.childCount > 0 && slot.GetChild(0).name == globalData.dane.przeciaganyObiekt.name)
                             {
-                                int petlaIteracja = PlayerPrefs.GetInt(globalData.dane.przeciaganyObiekt.name + "_count") + 1;
-                                slot.GetChild(0).GetChild(1).GetComponent<Text>().text = petlaIteracja.ToString();
-                                PlayerPrefs.SetInt(globalData.dane.przeciaganyObiekt.name + "_count", petlaIteracja);
+                                int licznik = PlayerPrefs.GetInt(globalData.dane.przeciaganyObiekt.name + "_count") + 1;
+                                slot.GetChild(0).GetChild(1).GetComponent<Text>().text = licznik.ToString();
+                                PlayerPrefs.SetInt(globalData.dane.przeciaganyObiekt.name + "_count", licznik);
                                 globalData.dane.gameCtrl.ustawBron(globalData.dane.nazwaAktualnejBroni);
 
                                 if (globalData.dane.przeciaganyObiekt.transform.childCount > 1) //update craftingu
@@ -143,9 +143,9 @@ public class systemDrop : MonoBehaviour, IDropHandler
                             Transform slot = globalData.dane.tabelaItemowDolna.GetChild(i).GetChild(0);
                             if (slot.childCount > 1 && slot.GetChild(1).name == globalData.dane.przeciaganyObiekt.name)
                             {
-                                int petlaIteracja = PlayerPrefs.GetInt(globalData.dane.przeciaganyObiekt.name + "_count") + 1;
-                                slot.GetChild(1).GetChild(1).GetComponent<Text>().text = petlaIteracja.ToString();
-                                PlayerPrefs.SetInt(globalData.dane.przeciaganyObiekt.name + "_count", petlaIteracja);
+                                int licznik = PlayerPrefs.GetInt(globalData.dane.przeciaganyObiekt.name + "_count") + 1;
+                                slot.GetChild(1).GetChild(1).GetComponent<Text>().text = licznik.ToString();
+                                PlayerPrefs.SetInt(globalData.dane.przeciaganyObiekt.name + "_count", licznik);
 
                                 if (globalData.dane.przeciaganyObiekt.transform.childCount > 1) //update craftingu
                                 {
@@ -256,21 +256,21 @@ public class systemDrop : MonoBehaviour, IDropHandler
             else
             {
                 PlayerPrefs.SetInt(globalData.dane.przeciaganyObiekt.name + "_count", 1);
-                GameObject sloty = Instantiate(Resources.Load("items/" + globalData.dane.przeciaganyObiekt.name), Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject przedmiot = Instantiate(Resources.Load("items/" + globalData.dane.przeciaganyObiekt.name), Vector3.zero, Quaternion.identity) as GameObject;
 
 
                 for (int i = 0; i < globalData.dane.tabelaItemow2.childCount; i++)
                 {
                     if (globalData.dane.tabelaItemow2.GetChild(i).GetChild(0).childCount == 0)
                     {
-                        sloty.transform.parent = globalData.dane.tabelaItemow2.GetChild(i).GetChild(0);
-                        sloty.transform.localPosition = Vector3.zero;
-                        sloty.transform.localScale = new Vector3(2.0f, 2.0f);
+                        przedmiot.transform.parent = globalData.dane.tabelaItemow2.GetChild(i).GetChild(0);
+                        przedmiot.transform.localPosition = Vector3.zero;
+                        przedmiot.transform.localScale = new Vector3(2.0f, 2.0f);
                         Destroy(globalData.dane.przeciaganyObiekt);
                         return;
                     }
                 }
-                Destroy(sloty);
+                Destroy(przedmiot);
             }
         }
         setItem();

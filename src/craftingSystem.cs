@@ -57,8 +57,7 @@ public class craftingSystem : MonoBehaviour {
 
 		for ( int i = 0; i < slots.Length; i++){
 			if ( slots[i].childCount > 0 && slots[i].GetChild(0).childCount > 0 ){
-				Transform j = slots[i].GetChild(0).GetChild(0);
-				currentValue[i] = j.name;
+				currentValue[i] = slots[i].GetChild(0).GetChild(0).name;
 			}
 		}
 

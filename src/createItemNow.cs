@@ -26,35 +26,35 @@ public class createItemNow : MonoBehaviour {
 			}
 		}
 		items = Array.FindAll<string>(items, x => x != null);
-		int numerDeski = 0;
-		int numerKamienia = 0;
-		int numerItemu = 0;
+		int iloscDesek = 0;
+		int iloscKamieni = 0;
+		int iloscItemow = 0;
 		for ( int i = 0; i < items.Length; i++){
 			// Slot name "0" draws on the deska stock, and "1" on the kamien stock.
 			if ( items[i] == "0" ){
-				numerDeski++;
+				iloscDesek++;
 			}
 			else if ( items[i] == "1" ){
-				numerKamienia++;
+				iloscKamieni++;
 			}
 		}
 
 		// Missing keys read as 0, so an ingredient with no stored count blocks crafting whenever
 		// the grid uses it.
-		if ( PlayerPrefs.GetInt("item_deska_klocek_count") >= numerDeski &&
-		    PlayerPrefs.GetInt("item_kamien_klocek_count") >= numerKamienia &&
-		    PlayerPrefs.GetInt("0,0,0,0_count") >= numerItemu ){
+		if ( PlayerPrefs.GetInt("item_deska_klocek_count") >= iloscDesek &&
+		    PlayerPrefs.GetInt("item_kamien_klocek_count") >= iloscKamieni &&
+		    PlayerPrefs.GetInt("0,0,0,0_count") >= iloscItemow ){
 
 			PlayerPrefs.SetInt("item_deska_klocek_count", 
-			                   PlayerPrefs.GetInt("item_deska_klocek_count") - numerDeski);
+			                   PlayerPrefs.GetInt("item_deska_klocek_count") - iloscDesek);
 			if ( PlayerPrefs.GetInt("item_deska_klocek_count") <= 0 )
 				PlayerPrefs.DeleteKey("item_deska_klocek_count");
 			PlayerPrefs.SetInt("item_kamien_klocek_count", 
-			                   PlayerPrefs.GetInt("item_kamien_klocek_count") - numerKamienia);
+			                   PlayerPrefs.GetInt("item_kamien_klocek_count") - iloscKamieni);
 			if ( PlayerPrefs.GetInt("item_kamien_klocek_count") <= 0 )
 				PlayerPrefs.DeleteKey("item_kamien_klocek_count");
 			PlayerPrefs.SetInt("0,0,0,0_count", 
-			                   PlayerPrefs.GetInt("0,0,0,0_count") - numerItemu);
+			                   PlayerPrefs.GetInt("0,0,0,0_count") - iloscItemow);
 			if ( PlayerPrefs.GetInt("0,0,0,0_count") <= 0 )
 				PlayerPrefs.DeleteKey("0,0,0,0_count");
 			// The key is the slot names in grid order, comma-joined, plus "_count": "0","1","0"

@@ -9,12 +9,10 @@ public class loadDataItemu : MonoBehaviour {
         // key is "<tag or name>_count".
         if(transform.tag != "Untagged")
         {
-            int x = PlayerPrefs.GetInt(transform.tag + "_count");
-            txt.text = x.ToString();
+            txt.text = PlayerPrefs.GetInt(transform.tag + "_count").ToString();
         }else
         {
-            int x = PlayerPrefs.GetInt(transform.name + "_count");
-            txt.text = x.ToString();
+            txt.text = PlayerPrefs.GetInt(transform.name + "_count").ToString();
         }
 	}
 
@@ -23,11 +21,11 @@ public class loadDataItemu : MonoBehaviour {
         // Each use takes one from the count under the tag; at zero or less the key is deleted and
         // the item is removed, so HasKey in instalujDaneMulti leaves it out of the item table
         // later.
-        int x = PlayerPrefs.GetInt(transform.tag + "_count");
-        x--;
-        PlayerPrefs.SetInt(transform.tag + "_count", x);
-        txt.text = x.ToString();
-        if(x <= 0)
+        int ilosc = PlayerPrefs.GetInt(transform.tag + "_count");
+        ilosc--;
+        PlayerPrefs.SetInt(transform.tag + "_count", ilosc);
+        txt.text = ilosc.ToString();
+        if(ilosc <= 0)
         {
             if(PlayerPrefs.HasKey(transform.tag + "_count"))
             {

@@ -8,7 +8,7 @@ public class zapiszDane : MonoBehaviour {
     float x;
     float y;
     float z;
-    string rS;
+    string tagSzescianu;
     GameObject[] gos;
 
     void Start () {
@@ -49,8 +49,7 @@ public class zapiszDane : MonoBehaviour {
         }
         for (int i = 0; i < transform.childCount; i++)
         {
-            GameObject goob = transform.GetChild(i).gameObject;
-            gos[i] = goob;
+            gos[i] = transform.GetChild(i).gameObject;
         }
         // Static batching makes the blocks immovable, so it runs last, after all loaded blocks are
         // parented.
@@ -65,13 +64,13 @@ public class zapiszDane : MonoBehaviour {
         {
             Destroy(t.gameObject);
         }
-        int y = PlayerPrefs.GetInt("liczbaSzescianow");
+        int liczbaSzescianow = PlayerPrefs.GetInt("liczbaSzescianow");
 
-        for (int i = 0; i<y; i++) {
-            rS = PlayerPrefs.GetString("szescianNr" + i);
+        for (int i = 0; i<liczbaSzescianow; i++) {
+            tagSzescianu = PlayerPrefs.GetString("szescianNr" + i);
             // Only listed tags are rebuilt; an unknown or missing tag (GetString gives "") skips
             // that index silently. Each name must match a prefab under Resources/szesciany.
-            switch (rS)
+            switch (tagSzescianu)
             {//zaladowanie szescianu o id i
                 case "c_trawa_klocek":
                     zaladujDanySzescian("c_trawa_klocek", i);

@@ -236,19 +236,18 @@ public class wlaczLubWylaczTabeleBroni : Photon.PunBehaviour {
                 GameObject go = Instantiate(Resources.Load("daneGracza"), Vector3.zero, Quaternion.identity) as GameObject;
                 go.transform.SetParent(siatkaListyGraczy);
                 go.transform.localScale = Vector3.one;
-                Transform tt = go.transform.GetChild(0);
-                tt.GetChild(0).GetComponent<Text>().text = p.name;
-                Image ii = go.transform.GetChild(1).GetComponent<Image>();
+                go.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = p.name;
+                Image flaga = go.transform.GetChild(1).GetComponent<Image>();
                 // Every player needs an int "kolorFlagi" custom property; a missing one makes the
                 // cast throw. 0 gives red, any other value blue.
-                int i = (int)p.customProperties["kolorFlagi"];
-                if (i == 0)
+                int kolorFlagi = (int)p.customProperties["kolorFlagi"];
+                if (kolorFlagi == 0)
                 {
-                    ii.color = Color.red;
+                    flaga.color = Color.red;
                 }
                 else
                 {
-                    ii.color = Color.blue;
+                    flaga.color = Color.blue;
                 }
             }
 

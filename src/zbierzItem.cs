@@ -30,16 +30,16 @@ public class zbierzItem : MonoBehaviour {
             {
                 for (int i = 0; i< globalData.dane.tabelaItemow2.childCount; i++)
                 {
-                    Transform ti = globalData.dane.tabelaItemow2.GetChild(i).GetChild(0);
+                    Transform slot = globalData.dane.tabelaItemow2.GetChild(i).GetChild(0);
 
-                    if (ti.childCount > 0)
+                    if (slot.childCount > 0)
                     {
-                        if (ti.GetChild(0).tag == transform.tag)
+                        if (slot.GetChild(0).tag == transform.tag)
                         {
                             // The stack count lives in PlayerPrefs under "<tag>_count", and the
                             // slot's second child Text mirrors it.
                             int ilosc = PlayerPrefs.GetInt(transform.tag + "_count") + 1;
-                            ti.GetChild(0).GetChild(1).GetComponent<UnityEngine.UI.Text>().text = ilosc.ToString();
+                            slot.GetChild(0).GetChild(1).GetComponent<UnityEngine.UI.Text>().text = ilosc.ToString();
                             PlayerPrefs.SetInt(transform.tag + "_count", ilosc);
                             // The short delay gives the pickup sound time to start before the
                             // object is removed.
@@ -52,14 +52,14 @@ public class zbierzItem : MonoBehaviour {
             else {
                 for (int i = 0; i < globalData.dane.tabelaItemow.childCount; i++)
                 {
-                    Transform ti = globalData.dane.tabelaItemow.GetChild(i).GetChild(0);
+                    Transform slot = globalData.dane.tabelaItemow.GetChild(i).GetChild(0);
 
-                    if (ti.childCount > 0)
+                    if (slot.childCount > 0)
                     {
-                        if (ti.GetChild(0).tag == transform.tag)
+                        if (slot.GetChild(0).tag == transform.tag)
                         {
                             int ilosc = PlayerPrefs.GetInt(transform.tag + "_count") + 1;
-                            ti.GetChild(0).GetChild(1).GetComponent<UnityEngine.UI.Text>().text = ilosc.ToString();
+                            slot.GetChild(0).GetChild(1).GetComponent<UnityEngine.UI.Text>().text = ilosc.ToString();
                             PlayerPrefs.SetInt(transform.tag + "_count", ilosc);
                             Invoke("zniszcz", 0.16f);
                             return;
@@ -69,15 +69,15 @@ public class zbierzItem : MonoBehaviour {
             }
             for (int i = 0; i < globalData.dane.tabelaItemowDolna.childCount; i++)
             {
-                Transform ti = globalData.dane.tabelaItemowDolna.GetChild(i).GetChild(0);
+                Transform slot = globalData.dane.tabelaItemowDolna.GetChild(i).GetChild(0);
 
                 // Lower-bar slots keep the item as their second child, so only slots with at least
                 // two children are checked.
-                if (ti.childCount > 1) {
-                    if (ti.GetChild(1).tag == transform.tag)
+                if (slot.childCount > 1) {
+                    if (slot.GetChild(1).tag == transform.tag)
                     {
                         int ilosc = PlayerPrefs.GetInt(transform.tag + "_count") + 1;
-                        ti.GetChild(1).GetChild(1).GetComponent<UnityEngine.UI.Text>().text = ilosc.ToString();
+                        slot.GetChild(1).GetChild(1).GetComponent<UnityEngine.UI.Text>().text = ilosc.ToString();
                         PlayerPrefs.SetInt(transform.tag + "_count", ilosc);
                         Invoke("zniszcz", 0.16f);
                         return;

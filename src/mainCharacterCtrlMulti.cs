@@ -166,8 +166,7 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 			stream.Serialize(ref nicknameStr);
 			nicknameTxt.text = nicknameStr;
 			//flaga
-			ExitGames.Client.Photon.Hashtable hash = PhotonNetwork.room.customProperties;
-			string typGry = (string)hash["m"];
+			string typGry = (string)PhotonNetwork.room.customProperties["m"];
 			rodzajFlagi = (int)stream.ReceiveNext();
 			flagaAktywna = (int)stream.ReceiveNext();
 			if(typGry=="0"){
@@ -227,8 +226,7 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 
 	[PunRPC]
 	void graczDostalOdBota(){
-		int liczbaPowtorzen = UnityEngine.Random.Range(5,10);
-		hpWartosc -= liczbaPowtorzen; 
+		hpWartosc -= UnityEngine.Random.Range(5,10); 
 		hp.text = hpWartosc.ToString()+" 生命";
 		pasekEnergii.transform.localScale = new Vector3((float)hpWartosc/100f,1,1);
 		if(hpWartosc<=0){
@@ -249,8 +247,7 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 		if(hpWartosc<=0){
 			return;
 		}
-		int liczbaPowtorzen = UnityEngine.Random.Range(5,10);
-		hpWartosc -= liczbaPowtorzen; 
+		hpWartosc -= UnityEngine.Random.Range(5,10); 
 		hp.text = hpWartosc.ToString()+" 生命";
 		pasekEnergii.transform.localScale = new Vector3((float)hpWartosc/100f,1,1);
 		if(hpWartosc<=0){
@@ -462,8 +459,7 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 			hash["c"] = TIME;
 			PhotonNetwork.room.SetCustomProperties (hash, null, false);
 		}
-		ExitGames.Client.Photon.Hashtable hash3 = PhotonNetwork.room.customProperties;
-		odliczanyCzas.text = "TIME LEFT: " + (hash3["c"]).ToString()+" sek";
+		odliczanyCzas.text = "TIME LEFT: " + (PhotonNetwork.room.customProperties["c"]).ToString()+" sek";
 	}
 
     //kontroler_podskoku

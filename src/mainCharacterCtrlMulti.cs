@@ -213,8 +213,8 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 	}
 
 	void wlaczEfekt(){
-		Transform dzieci = wszystkieBronie.Find(gameCtrl.nazwaWybranejBroni);
-		ps = dzieci.GetChild(0).GetComponent<ParticleSystem>();
+		Transform bron = wszystkieBronie.Find(gameCtrl.nazwaWybranejBroni);
+		ps = bron.GetChild(0).GetComponent<ParticleSystem>();
 		ps.Stop();
 		ps.Play();
 	}
@@ -289,25 +289,25 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 			}else if(typGry=="1"){
 				if((int)pv.owner.customProperties["kolorFlagi"]==0){
 					ExitGames.Client.Photon.Hashtable hash2 = PhotonNetwork.room.customProperties;
-					int ktory = (int)hash2["blue"];
-					ktory++;
-					hash2["blue"] =  ktory;
+					int punkty = (int)hash2["blue"];
+					punkty++;
+					hash2["blue"] =  punkty;
 					hash2["dlaKogoPkt"] =  1;
 					PhotonNetwork.room.SetCustomProperties (hash, null, false);
 				}else{
 					ExitGames.Client.Photon.Hashtable hash1 = PhotonNetwork.room.customProperties;
-					int ktory = (int)hash1["red"];
-					ktory++;
-					hash1["red"] =  ktory;
+					int punkty = (int)hash1["red"];
+					punkty++;
+					hash1["red"] =  punkty;
 					hash1["dlaKogoPkt"] =  0;
 					PhotonNetwork.room.SetCustomProperties (hash1, null, false);
 				}			 
 			}else if(typGry=="2"){
 				if(transform.tag=="Player"){
 					ExitGames.Client.Photon.Hashtable hash2 = PhotonNetwork.room.customProperties;
-					int ktory = (int)hash2[PhotonPlayer.Find((int)id).name+"_name"];
-					ktory++;
-					hash2[PhotonPlayer.Find((int)id).name+"_name"] =  ktory; //dodajemy dla niego punkcik
+					int punkty = (int)hash2[PhotonPlayer.Find((int)id).name+"_name"];
+					punkty++;
+					hash2[PhotonPlayer.Find((int)id).name+"_name"] =  punkty; //dodajemy dla niego punkcik
 					hash2["dlaKogoPkt"] =  PhotonPlayer.Find((int)id).name;
 					PhotonNetwork.room.SetCustomProperties (hash2, null, false);
 
@@ -344,19 +344,19 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 	[PunRPC]
 	void aktualnijStats(){
 		//exp
-		var dobrChyba = UnityEngine.Random.Range(5,15);
-		PlayerPrefs.SetInt("expGained",(PlayerPrefs.GetInt("expGained")+dobrChyba));
+		var zdobytyExp = UnityEngine.Random.Range(5,15);
+		PlayerPrefs.SetInt("expGained",(PlayerPrefs.GetInt("expGained")+zdobytyExp));
 		if(PlayerPrefs.GetInt("exp")>=100){
 			PlayerPrefs.SetInt("lvlOfPlayer",(PlayerPrefs.GetInt("lvlOfPlayer")+1));
 			PlayerPrefs.SetInt("exp",0);
 		}else{
-			PlayerPrefs.SetInt("exp",(PlayerPrefs.GetInt("exp")+dobrChyba));
+			PlayerPrefs.SetInt("exp",(PlayerPrefs.GetInt("exp")+zdobytyExp));
 
 		}
 		
-		var dobrChyba2 = UnityEngine.Random.Range(1,10);
-		PlayerPrefs.SetInt("coinsEarned",(PlayerPrefs.GetInt("coinsEarned")+dobrChyba2));
-		PlayerPrefs.SetInt("monety",(PlayerPrefs.GetInt("monety")+dobrChyba2));
+		var zdobyteMonety = UnityEngine.Random.Range(1,10);
+		PlayerPrefs.SetInt("coinsEarned",(PlayerPrefs.GetInt("coinsEarned")+zdobyteMonety));
+		PlayerPrefs.SetInt("monety",(PlayerPrefs.GetInt("monety")+zdobyteMonety));
 
 		PlayerPrefs.SetInt("killedEnemies",(PlayerPrefs.GetInt("killedEnemies")+1));
 	}
@@ -411,18 +411,18 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 		if(pv.isMine){
 			//poruszanie sie po X i Z w zaleznosci od punktu widzenia kamesy
 
-			Vector3 boxFireDir = new Vector3(CnInputManager.GetAxis("Horizontal"), CnInputManager.GetAxis("Vertical"), 0);
-			if(boxFireDir.sqrMagnitude > 0.001f && !jetpackBool){
+			Vector3 move = new Vector3(CnInputManager.GetAxis("Horizontal"), CnInputManager.GetAxis("Vertical"), 0);
+			if(move.sqrMagnitude > 0.001f && !jetpackBool){
 				if(!mojAnimator.GetBool("biegnie")){
 					mojAnimator.SetBool("biegnie",true);
 				}
-				_rBody.SimpleMove(this.transform.TransformDirection(boxFireDir.x, 0, boxFireDir.y)*_speedMovement);
+				_rBody.SimpleMove(this.transform.TransformDirection(move.x, 0, move.y)*_speedMovement);
 				if(!koniecSkoku) _rBody.Move(Vector3.down*9.81f*Time.deltaTime);
-			}else if(boxFireDir.sqrMagnitude > 0.001f && jetpackBool){
+			}else if(move.sqrMagnitude > 0.001f && jetpackBool){
 				if(!mojAnimator.GetBool("biegnie")){
 					mojAnimator.SetBool("biegnie",true);
 				}
-				_rBody.Move(Camera.main.transform.TransformDirection(boxFireDir.x, 0, boxFireDir.y)*0.25f);
+				_rBody.Move(Camera.main.transform.TransformDirection(move.x, 0, move.y)*0.25f);
 			}else if(!jetpackBool){
 				if(mojAnimator.GetBool("biegnie")){
 					mojAnimator.SetBool("biegnie",false);
@@ -530,15 +530,15 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 							wynikiInt.Add((int)wynik[key.ToString()]);
 						}
 					}
-					int id2 = wynikiInt.Max();
-					int index2 = wynikiInt.FindIndex(x => x == id2);
+					int najwiecejPkt = wynikiInt.Max();
+					int indexZwyciezcy = wynikiInt.FindIndex(x => x == najwiecejPkt);
 					timeout.gameObject.SetActive(true);
 					timeout.GetChild(0).gameObject.SetActive(false);
 					Text wygral = timeout.GetChild(1).GetComponent<Text>();
-					string dzielenie = wyniki[index2];
-					wygral.text = dzielenie.Remove((dzielenie.Length-5))+" HAS WON THE MATCH";
+					string kluczZwyciezcy = wyniki[indexZwyciezcy];
+					wygral.text = kluczZwyciezcy.Remove((kluczZwyciezcy.Length-5))+" HAS WON THE MATCH";
 					wygral.color = Color.red;
-					if(dzielenie==PhotonNetwork.playerName+"_name"){
+					if(kluczZwyciezcy==PhotonNetwork.playerName+"_name"){
 						PlayerPrefs.SetInt("won",(PlayerPrefs.GetInt("won")+1));
 					}
 					StartCoroutine("wrocDoMenu");

@@ -572,8 +572,7 @@ public class strzelajZbroniMulti : MonoBehaviour {
         PlayerPrefs.SetInt("ammo"+bron+"_k",amountFromMemo);
 
         PlayerPrefs.SetInt("ammo"+bron+"_m",zostalo + ileDodac);
-        int mag = PlayerPrefs.GetInt("ammo"+bron+"_m");
-        ammoTxt.text = mag.ToString() + "/" + amountFromMemo.ToString();
+        ammoTxt.text = PlayerPrefs.GetInt("ammo"+bron+"_m").ToString() + "/" + amountFromMemo.ToString();
     }
 
 

@@ -76,9 +76,9 @@ public class zbierzItemMulti : Photon.MonoBehaviour {
 				if (temp.childCount > 0 && temp.GetChild (0).tag == transform.tag) {
 					// Count 2 becomes 3 here; the slot's second child Text shows the new value
 					// before it is saved.
-					int jedynkaKlocka = PlayerPrefs.GetInt (transform.tag + "_count") + 1;
-					temp.GetChild (0).GetChild (1).GetComponent<Text> ().text = jedynkaKlocka.ToString ();
-					PlayerPrefs.SetInt (transform.tag + "_count", jedynkaKlocka);
+					int ilosc = PlayerPrefs.GetInt (transform.tag + "_count") + 1;
+					temp.GetChild (0).GetChild (1).GetComponent<Text> ().text = ilosc.ToString ();
+					PlayerPrefs.SetInt (transform.tag + "_count", ilosc);
 					Invoke ("zniszcz", .16f);
 					return;
 				}
@@ -94,9 +94,9 @@ public class zbierzItemMulti : Photon.MonoBehaviour {
 
 				if (temp.childCount>0 && temp.GetChild (0).tag == transform.tag) {
 					
-						int jedynkaKlocka = PlayerPrefs.GetInt (transform.tag + "_count") + 1;
-						temp.GetChild (0).GetChild (1).GetComponent<Text> ().text = jedynkaKlocka.ToString ();
-						PlayerPrefs.SetInt (transform.tag + "_count", jedynkaKlocka);
+						int ilosc = PlayerPrefs.GetInt (transform.tag + "_count") + 1;
+						temp.GetChild (0).GetChild (1).GetComponent<Text> ().text = ilosc.ToString ();
+						PlayerPrefs.SetInt (transform.tag + "_count", ilosc);
 						Invoke ("zniszcz", .16f);
 						return;
 					
@@ -112,9 +112,9 @@ public class zbierzItemMulti : Photon.MonoBehaviour {
 			// In lower-table slots the item icon is the second child (index 1), unlike index 0 in
 			// the upper tables.
 			if (temp.childCount > 1 && temp.GetChild (1).tag == transform.tag) {
-				int jedynkaKlocka = PlayerPrefs.GetInt (transform.tag + "_count") + 1;
-				temp.GetChild (1).GetChild (1).GetComponent<Text> ().text = jedynkaKlocka.ToString ();
-				PlayerPrefs.SetInt (transform.tag + "_count", jedynkaKlocka);
+				int ilosc = PlayerPrefs.GetInt (transform.tag + "_count") + 1;
+				temp.GetChild (1).GetChild (1).GetComponent<Text> ().text = ilosc.ToString ();
+				PlayerPrefs.SetInt (transform.tag + "_count", ilosc);
 				Invoke ("zniszcz", .16f);
 				return;
 

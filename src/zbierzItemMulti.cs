@@ -123,16 +123,16 @@ public class zbierzItemMulti : Photon.MonoBehaviour {
 
 		// Icon prefab is loaded by tag name, so each pickup tag needs a matching prefab under
 		// Resources/szescianyDoTabeli.
-		GameObject gara = Instantiate (Resources.Load ("szescianyDoTabeli/" + transform.tag), Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject ikona = Instantiate (Resources.Load ("szescianyDoTabeli/" + transform.tag), Vector3.zero, Quaternion.identity) as GameObject;
 		if (transform.tag.Contains ("klocek")) {
 			for (int j = 0; j<tabelaItemow2.childCount; j++) {
 				// If no slot is empty, the icon is dropped below and no 0.16 s destroy is
 				// scheduled; the 10 s timer from Start still removes the pickup.
 				if (tabelaItemow2.GetChild (j).GetChild (0).childCount == 0) {
 					
-					gara.transform.parent = tabelaItemow2.GetChild (j).GetChild(0);
-					gara.transform.localPosition = Vector3.zero;
-					gara.transform.localScale = new Vector3 (2f, 2f);
+					ikona.transform.parent = tabelaItemow2.GetChild (j).GetChild(0);
+					ikona.transform.localPosition = Vector3.zero;
+					ikona.transform.localScale = new Vector3 (2f, 2f);
 					Invoke ("zniszcz", .16f);
 					break;
 				}
@@ -144,17 +144,17 @@ public class zbierzItemMulti : Photon.MonoBehaviour {
 			for (int j = 0; j<tabelaItemow.childCount; j++) {
 				if (tabelaItemow.GetChild (j).GetChild (0).childCount == 0) {
 					
-					gara.transform.parent = tabelaItemow.GetChild (j).GetChild(0);
-					gara.transform.localPosition = Vector3.zero;
-					gara.transform.localScale = new Vector3 (2f, 2f);
+					ikona.transform.parent = tabelaItemow.GetChild (j).GetChild(0);
+					ikona.transform.localPosition = Vector3.zero;
+					ikona.transform.localScale = new Vector3 (2f, 2f);
 					Invoke ("zniszcz", .16f);
 					break;
 				}
 			}
 		}
 		// With every slot taken the count stays as it was and the pickup can be taken later.
-		if (gara.transform.parent == null) {
-			Destroy (gara);
+		if (ikona.transform.parent == null) {
+			Destroy (ikona);
 			zebrany = false;
 			return;
 		}

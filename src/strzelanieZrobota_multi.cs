@@ -38,9 +38,9 @@ public class strzelanieZrobota_multi : Photon.PunBehaviour {
 	IEnumerator f16minigun(){
 		for(int i = 0; i<robot.GetChild(1).childCount; i++){
 
-			Transform  lufka2 = robot.GetChild(1).GetChild(i);
-			PhotonNetwork.Instantiate ("naboj", lufka2.position, lufka2.rotation, 0);
-			PhotonNetwork.Instantiate ("FxMachinecunMuzzleFlash", lufka2.position, lufka2.rotation, 0);
+			Transform  lufka = robot.GetChild(1).GetChild(i);
+			PhotonNetwork.Instantiate ("naboj", lufka.position, lufka.rotation, 0);
+			PhotonNetwork.Instantiate ("FxMachinecunMuzzleFlash", lufka.position, lufka.rotation, 0);
 			yield return new WaitForSeconds (.1f);
 		}
 
@@ -55,8 +55,8 @@ public class strzelanieZrobota_multi : Photon.PunBehaviour {
 
 		for(int i = 0; i<robot.GetChild(1).childCount; i++){
 
-			Transform  lufka3 = robot.GetChild(1).GetChild(i);
-			PhotonNetwork.Instantiate ("MissilePodMissileMulti", lufka3.position, lufka3.rotation, 0);
+			Transform  lufka = robot.GetChild(1).GetChild(i);
+			PhotonNetwork.Instantiate ("MissilePodMissileMulti", lufka.position, lufka.rotation, 0);
 			yield return new WaitForSeconds (.5f);
 		}
 
@@ -70,13 +70,13 @@ public class strzelanieZrobota_multi : Photon.PunBehaviour {
 
 	IEnumerator tankShoot(){
 
-		Transform  lufka4 = robot.GetChild(0).GetChild(0);
-		GameObject granat = PhotonNetwork.Instantiate ("naboj", lufka4.position, lufka4.rotation, 0);
+		Transform  lufka = robot.GetChild(0).GetChild(0);
+		GameObject granat = PhotonNetwork.Instantiate ("naboj", lufka.position, lufka.rotation, 0);
 		// Launcher projectiles turn physics on so they fall in an arc.
 		if (robot.name.Contains ("wyrzutnia")) {
 			granat.GetComponent<Rigidbody> ().isKinematic = false;
 		}
-		PhotonNetwork.Instantiate ("FxMachinecunMuzzleFlash", lufka4.position, lufka4.rotation, 0);
+		PhotonNetwork.Instantiate ("FxMachinecunMuzzleFlash", lufka.position, lufka.rotation, 0);
 		yield return new WaitForSeconds (.5f);
 
 		StartCoroutine ("tankShoot");
@@ -86,8 +86,8 @@ public class strzelanieZrobota_multi : Photon.PunBehaviour {
 		if (canShoot) {
 			// Blocks further bombs until resetBtnBomb flips the flag back after 2 seconds.
 			canShoot = !canShoot;
-			Transform  lufka5 = robot.GetChild(0).GetChild(0);
-			PhotonNetwork.Instantiate ("bronie/granat", lufka5.position, lufka5.rotation, 0);
+			Transform  lufka = robot.GetChild(0).GetChild(0);
+			PhotonNetwork.Instantiate ("bronie/granat", lufka.position, lufka.rotation, 0);
 
 			Invoke ("resetBtnBomb", 2f);
 		}
@@ -101,8 +101,8 @@ public class strzelanieZrobota_multi : Photon.PunBehaviour {
 	
 		if (x) {
 
-			Transform  lufka4 = robot.GetChild(0).GetChild(0);
-			lufka4.LookAt (target.position);
+			Transform  lufka = robot.GetChild(0).GetChild(0);
+			lufka.LookAt (target.position);
 
 		} else {
 			robot.GetChild (0).GetChild (0).localEulerAngles = new Vector3 (0f, 0f,90f);

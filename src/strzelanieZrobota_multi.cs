@@ -97,9 +97,9 @@ public class strzelanieZrobota_multi : Photon.PunBehaviour {
 		canShoot = !canShoot;
 	}
 
-	public void setTargetTank(bool x,Transform target){
+	public void setTargetTank(bool hasTarget,Transform target){
 	
-		if (x) {
+		if (hasTarget) {
 
 			Transform  lufka = robot.GetChild(0).GetChild(0);
 			lufka.LookAt (target.position);
@@ -109,9 +109,9 @@ public class strzelanieZrobota_multi : Photon.PunBehaviour {
 		}
 	}
 
-	public void setTarget(bool x,Transform target){
+	public void setTarget(bool hasTarget,Transform target){
 
-		if (x) {
+		if (hasTarget) {
 
 			for(int i = 0; i<robot.childCount; i++){
 

@@ -130,9 +130,9 @@ public class tworzenieSwiataMulti : Photon.MonoBehaviour, IPointerDownHandler, I
     private Vector3 najblizszyWierzcholek(Vector3[] w)
     {
         List<float> lista = new List<float>();
-        foreach(Vector3 v2 in w)
+        foreach(Vector3 wierzcholek in w)
         {
-            lista.Add(Vector3.Distance(v2, hitTransform.position));
+            lista.Add(Vector3.Distance(wierzcholek, hitTransform.position));
         }
         float naj = Mathf.Min(lista.ToArray());
         int i = lista.FindIndex(x => x == naj);

@@ -228,13 +228,13 @@ public class carTrigger : MonoBehaviour {
 			if(pv.isMine){
 				// OverlapBox takes half extents, so the box is 0.2 wide, 100 tall and 80 deep. It
 				// spans 20 to 100 units ahead.
-				Collider[] col = Physics.OverlapBox(transform.position + transform.forward*60f,new Vector3(0.1f,50f,40f), transform.rotation);
-				for(int i = 0; i < col.Length; i++) {
+				Collider[] hits = Physics.OverlapBox(transform.position + transform.forward*60f,new Vector3(0.1f,50f,40f), transform.rotation);
+				for(int i = 0; i < hits.Length; i++) {
 					//cel jak dla robota: widoczny gracz albo maszyna; lufa czołgu i celownik idą za nim
-					if((col[i].tag == "Player" && col[i].GetComponent<mainCharacterCtrlMulti>().ren.isVisible) || col[i].tag == "maszyna" || col[i].tag == "car_Col" || col[i].tag == "airplane" || col[i].tag == "tank_Col"){
+					if((hits[i].tag == "Player" && hits[i].GetComponent<mainCharacterCtrlMulti>().ren.isVisible) || hits[i].tag == "maszyna" || hits[i].tag == "car_Col" || hits[i].tag == "airplane" || hits[i].tag == "tank_Col"){
 						s = cs.mchcm.strzelanieZczolgu.GetComponent<strzelanieZrobota_multi>();
-						s.setTargetTank(true,col[i].transform);
-						cs.mchcm.celownik.position = Camera.main.WorldToScreenPoint(col[i].transform.position);
+						s.setTargetTank(true,hits[i].transform);
+						cs.mchcm.celownik.position = Camera.main.WorldToScreenPoint(hits[i].transform.position);
 						break;
 					}
 					//kasowanie przypisanego celu
@@ -275,27 +275,27 @@ public class carTrigger : MonoBehaviour {
 					}
 				}
 				// The robot's box is 8 wide, with the same height and depth as the tank's.
-				Collider[] col = Physics.OverlapBox(transform.position + transform.forward*60f,new Vector3(4,50f,40f), transform.rotation);
+				Collider[] hits = Physics.OverlapBox(transform.position + transform.forward*60f,new Vector3(4,50f,40f), transform.rotation);
 				//szukanie celu przed robotem
-				for(int i = 0; i < col.Length; i++) {
+				for(int i = 0; i < hits.Length; i++) {
 					//collider otagowany jako gracz
-					if(col[i].tag == "Player"){
+					if(hits[i].tag == "Player"){
 						//Get reference to player character
-						mainCharacterCtrlMulti mcc = col[i].GetComponent<mainCharacterCtrlMulti>();
+						mainCharacterCtrlMulti mcc = hits[i].GetComponent<mainCharacterCtrlMulti>();
 						//jeżeli gracz jest widoczny
 						if(mcc.ren.isVisible){
 							s = cs.mchcm.strzelanieZrobota.GetComponent<strzelanieZrobota_multi>();
-							s.setTarget(true,col[i].transform);
+							s.setTarget(true,hits[i].transform);
 							// WorldToScreenPoint returns pixels, so the crosshair uses position
 							// here rather than localPosition.
-							cs.mchcm.celownik.position = Camera.main.WorldToScreenPoint(col[i].transform.position);
+							cs.mchcm.celownik.position = Camera.main.WorldToScreenPoint(hits[i].transform.position);
 							// break keeps the first matching collider as the target.
 							break;
 						}
-					}else if(col[i].tag == "maszyna" || col[i].tag == "car_Col" || col[i].tag == "airplane" || col[i].tag == "tank_Col"){
+					}else if(hits[i].tag == "maszyna" || hits[i].tag == "car_Col" || hits[i].tag == "airplane" || hits[i].tag == "tank_Col"){
 						s = cs.mchcm.strzelanieZrobota.GetComponent<strzelanieZrobota_multi>();
-						s.setTarget(true,col[i].transform);
-						cs.mchcm.celownik.position = Camera.main.WorldToScreenPoint(col[i].transform.position);
+						s.setTarget(true,hits[i].transform);
+						cs.mchcm.celownik.position = Camera.main.WorldToScreenPoint(hits[i].transform.position);
 						break;
 					}
 					if(s){

@@ -76,9 +76,9 @@ public class zbierzItemMulti : Photon.MonoBehaviour {
 				if (temp.childCount > 0 && temp.GetChild (0).tag == transform.tag) {
 					// Count 2 becomes 3 here; the slot's second child Text shows the new value
 					// before it is saved.
-					int jedynkaKlocka = PlayerPrefs.GetInt (transform.tag + "_count") + 1;
-					temp.GetChild (0).GetChild (1).GetComponent<Text> ().text = jedynkaKlocka.ToString ();
-					PlayerPrefs.SetInt (transform.tag + "_count", jedynkaKlocka);
+					int ilosc = PlayerPrefs.GetInt (transform.tag + "_count") + 1;
+					temp.GetChild (0).GetChild (1).GetComponent<Text> ().text = ilosc.ToString ();
+					PlayerPrefs.SetInt (transform.tag + "_count", ilosc);
 					Invoke ("zniszcz", .16f);
 					return;
 				}
@@ -94,9 +94,9 @@ public class zbierzItemMulti : Photon.MonoBehaviour {
 
 				if (temp.childCount>0 && temp.GetChild (0).tag == transform.tag) {
 					
-						int jedynkaKlocka = PlayerPrefs.GetInt (transform.tag + "_count") + 1;
-						temp.GetChild (0).GetChild (1).GetComponent<Text> ().text = jedynkaKlocka.ToString ();
-						PlayerPrefs.SetInt (transform.tag + "_count", jedynkaKlocka);
+						int ilosc = PlayerPrefs.GetInt (transform.tag + "_count") + 1;
+						temp.GetChild (0).GetChild (1).GetComponent<Text> ().text = ilosc.ToString ();
+						PlayerPrefs.SetInt (transform.tag + "_count", ilosc);
 						Invoke ("zniszcz", .16f);
 						return;
 					
@@ -112,9 +112,9 @@ public class zbierzItemMulti : Photon.MonoBehaviour {
 			// In lower-table slots the item icon is the second child (index 1), unlike index 0 in
 			// the upper tables.
 			if (temp.childCount > 1 && temp.GetChild (1).tag == transform.tag) {
-				int jedynkaKlocka = PlayerPrefs.GetInt (transform.tag + "_count") + 1;
-				temp.GetChild (1).GetChild (1).GetComponent<Text> ().text = jedynkaKlocka.ToString ();
-				PlayerPrefs.SetInt (transform.tag + "_count", jedynkaKlocka);
+				int ilosc = PlayerPrefs.GetInt (transform.tag + "_count") + 1;
+				temp.GetChild (1).GetChild (1).GetComponent<Text> ().text = ilosc.ToString ();
+				PlayerPrefs.SetInt (transform.tag + "_count", ilosc);
 				Invoke ("zniszcz", .16f);
 				return;
 
@@ -123,16 +123,16 @@ public class zbierzItemMulti : Photon.MonoBehaviour {
 
 		// Icon prefab is loaded by tag name, so each pickup tag needs a matching prefab under
 		// Resources/szescianyDoTabeli.
-		GameObject gara = Instantiate (Resources.Load ("szescianyDoTabeli/" + transform.tag), Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject ikona = Instantiate (Resources.Load ("szescianyDoTabeli/" + transform.tag), Vector3.zero, Quaternion.identity) as GameObject;
 		if (transform.tag.Contains ("klocek")) {
 			for (int j = 0; j<tabelaItemow2.childCount; j++) {
 				// If no slot is empty, the icon is dropped below and no 0.16 s destroy is
 				// scheduled; the 10 s timer from Start still removes the pickup.
 				if (tabelaItemow2.GetChild (j).GetChild (0).childCount == 0) {
 					
-					gara.transform.parent = tabelaItemow2.GetChild (j).GetChild(0);
-					gara.transform.localPosition = Vector3.zero;
-					gara.transform.localScale = new Vector3 (2f, 2f);
+					ikona.transform.parent = tabelaItemow2.GetChild (j).GetChild(0);
+					ikona.transform.localPosition = Vector3.zero;
+					ikona.transform.localScale = new Vector3 (2f, 2f);
 					Invoke ("zniszcz", .16f);
 					break;
 				}
@@ -144,17 +144,17 @@ public class zbierzItemMulti : Photon.MonoBehaviour {
 			for (int j = 0; j<tabelaItemow.childCount; j++) {
 				if (tabelaItemow.GetChild (j).GetChild (0).childCount == 0) {
 					
-					gara.transform.parent = tabelaItemow.GetChild (j).GetChild(0);
-					gara.transform.localPosition = Vector3.zero;
-					gara.transform.localScale = new Vector3 (2f, 2f);
+					ikona.transform.parent = tabelaItemow.GetChild (j).GetChild(0);
+					ikona.transform.localPosition = Vector3.zero;
+					ikona.transform.localScale = new Vector3 (2f, 2f);
 					Invoke ("zniszcz", .16f);
 					break;
 				}
 			}
 		}
 		// With every slot taken the count stays as it was and the pickup can be taken later.
-		if (gara.transform.parent == null) {
-			Destroy (gara);
+		if (ikona.transform.parent == null) {
+			Destroy (ikona);
 			zebrany = false;
 			return;
 		}

@@ -18,7 +18,7 @@ public class mainCharacterCtrl : MonoBehaviour {
 
     float yPos;
 	float wartoscPodskoku;
-    bool koniecSkoku;
+    bool trwaSkok;
     public GameObject meat;
     public GameObject[] enemy;
 
@@ -97,7 +97,7 @@ public class mainCharacterCtrl : MonoBehaviour {
 
                 // Extra downward movement is applied only while no jump coroutine is lifting the
                 // character.
-                if (!koniecSkoku)
+                if (!trwaSkok)
                 {
                     _rBody.Move(Vector3.down * 9.81f * Time.deltaTime);
                 }
@@ -126,7 +126,7 @@ public class mainCharacterCtrl : MonoBehaviour {
                 {
                     globalData.dane.animatorGlownejPostaci.SetBool("biegnie", false);
                 }
-                if (!koniecSkoku)
+                if (!trwaSkok)
                 {
                     _rBody.Move(Vector3.down * 9.81f * Time.deltaTime);
                 }
@@ -157,7 +157,7 @@ public class mainCharacterCtrl : MonoBehaviour {
 
 	IEnumerator lecDoGory()
 	{
-        koniecSkoku = true;
+        trwaSkok = true;
         while(yPos <= wartoscPodskoku)
         {
             // The lift step grows each frame, so the rise speeds up until the step passes the jump
@@ -166,7 +166,7 @@ public class mainCharacterCtrl : MonoBehaviour {
             transform.position = new Vector3 (transform.position.x, transform.position.y + yPos, transform.position.z);
             yield return new WaitForFixedUpdate();
         }
-        koniecSkoku = false;
+        trwaSkok = false;
         yPos = 0;
 	}
 

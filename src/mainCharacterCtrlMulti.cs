@@ -23,7 +23,7 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 	public GameObject carCtrl,carIn;
 	float yPos = 0;
 	float wartoscPodskoku = 0;
-	bool koniecSkoku= false;
+	bool trwaSkok= false;
 	public Transform canvas;
 	public GameObject cam;
 	public Animator mojAnimator;
@@ -417,7 +417,7 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 					mojAnimator.SetBool("biegnie",true);
 				}
 				_rBody.SimpleMove(this.transform.TransformDirection(move.x, 0, move.y)*_speedMovement);
-				if(!koniecSkoku) _rBody.Move(Vector3.down*9.81f*Time.deltaTime);
+				if(!trwaSkok) _rBody.Move(Vector3.down*9.81f*Time.deltaTime);
 			}else if(move.sqrMagnitude > 0.001f && jetpackBool){
 				if(!mojAnimator.GetBool("biegnie")){
 					mojAnimator.SetBool("biegnie",true);
@@ -427,7 +427,7 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 				if(mojAnimator.GetBool("biegnie")){
 					mojAnimator.SetBool("biegnie",false);
 				}
-				if(!koniecSkoku) _rBody.Move(Vector3.down*9.81f*Time.deltaTime);
+				if(!trwaSkok) _rBody.Move(Vector3.down*9.81f*Time.deltaTime);
 			}
 
 			if(transform.position.y <= gameCtrl.ponizejPowierchni){
@@ -464,13 +464,13 @@ public class mainCharacterCtrlMulti : Photon.PunBehaviour {
 
     //kontroler_podskoku
 	IEnumerator lecDoGory() {
-		koniecSkoku = true;
+		trwaSkok = true;
 		while (yPos <= wartoscPodskoku) {
 			yPos += Time.deltaTime;
 			transform.position = new Vector3(transform.position.x, transform.position.y + yPos, transform.position.z); 
 			yield return null;
 		}
-		koniecSkoku = false;
+		trwaSkok = false;
 		yPos = 0;
 	}
 

@@ -292,7 +292,7 @@ public class instalujDane : MonoBehaviour
         else if (bron == "tesla")
         {
             ammoImg.sprite = ammoSprite[4];
-            ammoCount.text = "" + PlayerPrefs.GetInt("ammoTesla_m"); ;
+            ammoCount.text = "" + PlayerPrefs.GetInt("ammoTesla_m");
         }
         else if (bron == "topor")
         {
@@ -380,6 +380,6 @@ public class instalujDane : MonoBehaviour
     public void resetujLvl()
     {
         // Loads the scene at build index 0.
-        SceneManager.LoadScene((0));
+        SceneManager.LoadScene(0);
     }
 }

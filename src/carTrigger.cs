@@ -130,7 +130,7 @@ public class carTrigger : MonoBehaviour {
 				gameObject.AddComponent<zniszcz>().czasDoZniszczenia = 0.5f;
 				GetComponent<zniszcz>().multi = true;
 			}
-			GameObject g = Instantiate(Resources.Load("effectExplosion") as GameObject,transform.position,Quaternion.identity);
+			Instantiate(Resources.Load("effectExplosion") as GameObject,transform.position,Quaternion.identity);
 		}
 	}
 	/// <summary>

@@ -331,7 +331,7 @@ public class enemyCtrlSingle : Photon.PunBehaviour {
 		transform.GetChild((int)mojaPostac).gameObject.SetActive(false);
 		transform.GetChild((int)mojaPostac).GetComponent<BoxCollider>().enabled = false;
 		yield return new WaitForSeconds(120f);
-		GameObject enemyNext = Instantiate(mainCharacterCtrl.getInstance.enemy[Random.Range(0, mainCharacterCtrl.getInstance.enemy.Length)], initPos, Quaternion.identity);
+		Instantiate(mainCharacterCtrl.getInstance.enemy[Random.Range(0, mainCharacterCtrl.getInstance.enemy.Length)], initPos, Quaternion.identity);
 		Destroy(gameObject);
 	}
 

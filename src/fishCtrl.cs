@@ -45,7 +45,6 @@ public class fishCtrl : MonoBehaviour
 
 	private IEnumerator play()
 	{
-		Vector3 startPos = base.transform.position;
 		float speed = UnityEngine.Random.Range(2f, 5f);
 		// Turns 45 degrees per second, clockwise or counter-clockwise at random.
 		Vector3 dir = (UnityEngine.Random.Range(0, 2) != 0) ? (-Vector3.up) : Vector3.up;
@@ -64,7 +63,7 @@ public class fishCtrl : MonoBehaviour
 		base.GetComponent<AudioSource>().Play();
 		if (this.hp <= 0)
 		{
-			// Stops the swim by name. This works because Start started it by string.
+			// Stops the swim by name. This works because OnTriggerEnter started it by string.
 			base.StopCoroutine("play");
 			base.StartCoroutine("die");
 		}

@@ -57,7 +57,7 @@ public class generator : MonoBehaviour
 	private void createObj(int cellX, int cellZ)
 	{
 		GameObject created = UnityEngine.Object.Instantiate<GameObject>(this.objects[UnityEngine.Random.Range(this.selectRange.min, this.selectRange.max)], Vector3.zero, Quaternion.identity);
-		created.transform.position = new Vector3((float)cellX * 20f, 0f, (float)cellZ * 20f);
+		created.transform.position = new Vector3(cellX * 20f, 0f, cellZ * 20f);
 		// The child is hidden during the area check so the new object's own colliders are less
 		// likely to block the rays.
 		created.transform.GetChild(0).gameObject.SetActive(false);
@@ -79,16 +79,16 @@ public class generator : MonoBehaviour
 		// 10. Any hit rejects the cell.
 		for (int i = -10; i < 20; i += 10)
 		{
-			Physics.Raycast(new Vector3(candidate.transform.position.x + (float)i, candidate.transform.position.y - 1f, candidate.transform.position.z), candidate.transform.up, out raycastHit, 10f);
-			Debug.DrawRay(new Vector3(candidate.transform.position.x + (float)i, candidate.transform.position.y - 1f, candidate.transform.position.z), candidate.transform.up * 10f, Color.green, 1f);
+			Physics.Raycast(new Vector3(candidate.transform.position.x + i, candidate.transform.position.y - 1f, candidate.transform.position.z), candidate.transform.up, out raycastHit, 10f);
+			Debug.DrawRay(new Vector3(candidate.transform.position.x + i, candidate.transform.position.y - 1f, candidate.transform.position.z), candidate.transform.up * 10f, Color.green, 1f);
 			if (raycastHit.collider != null)
 			{
 				return false;
 			}
 			for (int j = -10; j < 20; j += 10)
 			{
-				Physics.Raycast(new Vector3(candidate.transform.position.x + (float)i, candidate.transform.position.y - 1f, candidate.transform.position.z + (float)j), candidate.transform.up, out raycastHit, 10f);
-				Debug.DrawRay(new Vector3(candidate.transform.position.x + (float)i, candidate.transform.position.y - 1f, candidate.transform.position.z + (float)j), candidate.transform.up * 10f, Color.green, 1f);
+				Physics.Raycast(new Vector3(candidate.transform.position.x + i, candidate.transform.position.y - 1f, candidate.transform.position.z + j), candidate.transform.up, out raycastHit, 10f);
+				Debug.DrawRay(new Vector3(candidate.transform.position.x + i, candidate.transform.position.y - 1f, candidate.transform.position.z + j), candidate.transform.up * 10f, Color.green, 1f);
 				if (raycastHit.collider != null)
 				{
 					return false;
